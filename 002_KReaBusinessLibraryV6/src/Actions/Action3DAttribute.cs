@@ -1,0 +1,17 @@
+using System;
+using KReaBusinessLibraryV6.Enums;
+
+namespace KReaBusinessLibraryV6.Actions
+{
+    /// <summary>
+    /// Can only be placed on fields; it carries no data and serves only as a marker.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class Action3DAttribute : Attribute
+    {
+        /*** Constructors ***/
+        public Action3DAttribute()
+        {
+        }
+    }
+}
