@@ -21,16 +21,16 @@ namespace KreaV6Provider.Krea
         {
             switch (actionType)
             {
-                case EnumActions.Applied:
-                case EnumActions.Required:
-                case EnumActions.ExceptionalForce:
+                case EnumActions.Tirant:
+                case EnumActions.Buton:
+                case EnumActions.AppuiSurfacique:
                     return new ForceAnchorFormater();
-                case EnumActions.Moment:
+                case EnumActions.Encastrement:
                     return new MomentAnchorFormater();
-                case EnumActions.Force_Noeud_Decomposition:
+                case EnumActions.Lierne:
                     return new OrthoradialAnchorFormater();
-                case EnumActions.Moment_Force_noeud:
-                case EnumActions.PieceLiaison:
+                case EnumActions.AncrageLiaison:
+                case EnumActions.Dalle:
                     return new ForceAndMomentAnchorFormater();
                 default:
                     // Any action type not listed above, including values added to EnumActions
@@ -46,8 +46,8 @@ namespace KreaV6Provider.Krea
         {
             public string GetDisplayString(KReaAction action, ResultatsEffortsAncrage results)
             {
-                // Force_Noeud_Decomposition reads results.Effort like the axial formatter does,
-                // but labels it as the orthoradial effort.
+                // A waler's results.Effort is read like the axial formatter does, but labelled as
+                // the orthoradial effort.
                 return $"{Localizer[$"EnumComboActionsAncragesEcran.{action.TypeAction}", LocalizedGroup.Enums]} n°{action.NumeroAction} | {Localizer["KreaPrintResultsTab.EffortOrthoradial", LocalizedGroup.Printing]} {results.Effort.DisplayValueAndUnit} ";
             }
 

@@ -235,7 +235,7 @@ namespace KreaV6Provider.Krea
                 // use one of two MEL files chosen by the MEL computation method, other walls use
                 // the MISS file.
                 if (phaseMere.EcranConsole)
-                    if (phaseMere.GetActionMEL().CalculMEL == ActionCoefficientMEL.EnumCalculMEL.CM975)
+                    if (phaseMere.GetActionMEL().CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeF)
                         fileok0 = "file.ok072";
                     else
                         fileok0 = "file.ok082";
@@ -295,7 +295,7 @@ namespace KreaV6Provider.Krea
                 // The membrane variant applies only with MEL method CM0 and when the deferred-butt
                 // method already succeeded, which requires the MEL synthesis to have been loaded
                 // first.
-                membranemel = mel != null && mel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.CM0 && melEtat.VerifDefButMEL.MethodeDReussie;
+                membranemel = mel != null && mel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD && melEtat.VerifDefButMEL.MethodeDReussie;
             }
             K0Tools.ChargeBinaryResultatsELUPhase(zip1, numPhase, numEcran, resultats, phase.EcranConsole, membranemel, isDouble, phase.IsMelWithSsimResult());
         }
@@ -484,7 +484,7 @@ namespace KreaV6Provider.Krea
                                 einssY = (ResultatsELUMISS)lstResult[indexPhaseComb];
                                 if (einssY.VerifBilanKranz.LignesVerifBilanKranz == null)
                                     einssY.VerifBilanKranz.LignesVerifBilanKranz = new List<LigneVerifBilanKranz>();
-                                einssY.VerifBilanKranz.CoteMassif = cote == 1 ? EnumCoteParoi.GAUCHE : EnumCoteParoi.DROITE;
+                                einssY.VerifBilanKranz.CoteMassif = cote == 1 ? EnumCoteParoi.Gauche : EnumCoteParoi.Droite;
                                 for (int i = 0; i < nbLignesKrZ; i++)
                                 {
                                     // Each line repeats phase, wall and side as three Int16 before
@@ -524,7 +524,7 @@ namespace KreaV6Provider.Krea
                             if (einssY.VerifBilanKranz.LignesVerifBilanKranz == null)
                                 einssY.VerifBilanKranz.LignesVerifBilanKranz = new List<LigneVerifBilanKranz>();
 
-                            einssY.VerifBilanKranz.CoteMassif = tab[2] == 1 ? EnumCoteParoi.GAUCHE : EnumCoteParoi.DROITE;
+                            einssY.VerifBilanKranz.CoteMassif = tab[2] == 1 ? EnumCoteParoi.Gauche : EnumCoteParoi.Droite;
                             LigneVerifBilanKranz ligne = new LigneVerifBilanKranz();
                             K0Tools.ChargeResultatsELUKRZ(ligne, tab);
                             einssY.VerifBilanKranz.LignesVerifBilanKranz.Add(ligne);

@@ -564,11 +564,11 @@ namespace KreaV6Provider.Krea
                         // the MEL row, using columns 4 to 10. Wall 1 actions come first, then wall
                         // 2, and this order must match the file.
                         List<KReaBusinessLibraryV6.Actions.KReaAction> listModifcouche =
-                            ActionHelper.GetAllActionsOfType(_project.DonneesProjet1.Phasage, EnumActions.ModifCouchesTerrain, false);
+                            ActionHelper.GetAllActionsOfType(_project.DonneesProjet1.Phasage, EnumActions.RedefinitionCouchesSols, false);
 
                         if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
-                            listModifcouche.AddRange(ActionHelper.GetAllActionsOfType(_project.DonneesProjet2.Phasage, EnumActions.ModifCouchesTerrain, false));
+                            listModifcouche.AddRange(ActionHelper.GetAllActionsOfType(_project.DonneesProjet2.Phasage, EnumActions.RedefinitionCouchesSols, false));
                         }
 
                         ChargeResultatsActionsSol(sr, listModifcouche);
@@ -594,11 +594,11 @@ namespace KreaV6Provider.Krea
                     using (StreamReader sr = new StreamReader(ms, System.Text.Encoding.GetEncoding("Windows-1252")))
                     {
                         List<KReaBusinessLibraryV6.Actions.KReaAction> listModifcouche =
-                            ActionHelper.GetAllActionsOfType(_project.DonneesProjet1.Phasage, EnumActions.ModificationSol, false);
+                            ActionHelper.GetAllActionsOfType(_project.DonneesProjet1.Phasage, EnumActions.Remblaiement, false);
 
                         if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
-                            listModifcouche.AddRange(ActionHelper.GetAllActionsOfType(_project.DonneesProjet2.Phasage, EnumActions.ModificationSol, false));
+                            listModifcouche.AddRange(ActionHelper.GetAllActionsOfType(_project.DonneesProjet2.Phasage, EnumActions.Remblaiement, false));
                         }
 
                         ChargeResultatsActionsSol(sr, listModifcouche);
@@ -1635,7 +1635,7 @@ namespace KreaV6Provider.Krea
 
             // The ok071 block is read only for console phases. It is skipped for phases using
             // Algo_du_comit whose method D succeeded, since ok081 covers those.
-            bool isAlgoB = actionMel != null && actionMel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.Algo_du_comit;
+            bool isAlgoB = actionMel != null && actionMel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD;
 
             if (isAlgoB && res is ResultatsELUMEL)
             {
@@ -1672,7 +1672,7 @@ namespace KreaV6Provider.Krea
 
             ActionCoefficientMEL actionMel = ActionHelper.GetActionMEL(iPhase);
 
-            bool isAlgoA = actionMel != null && actionMel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.Algo_du_comit;
+            bool isAlgoA = actionMel != null && actionMel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD;
 
             // Attention codes renvoyés par KARE
             // Cas des phases Fin MOLLES non calculées
@@ -1727,7 +1727,7 @@ namespace KreaV6Provider.Krea
                 var mel = (ResultatsELUMEL)newResultatULS;
                 // isAlgoB depends on MethodeDReussie, which the ok081 read earlier in
                 // ChargeResultatsSyntheseELU sets.
-                isAlgoB = actionMel != null && actionMel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.Algo_du_comit && mel.VerifDefButMEL.MethodeDReussie;
+                isAlgoB = actionMel != null && actionMel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD && mel.VerifDefButMEL.MethodeDReussie;
             }
 
             K0Tools.ChargeBinaryResultatsELUPhase(zip1, numPhase, numEcran, newResultatULS, phase.EcranConsole, isAlgoB, isDoubleWall, ActionHelper.IsMelWithSsimResult(phase));

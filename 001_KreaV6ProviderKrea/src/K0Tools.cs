@@ -142,7 +142,7 @@ namespace KreaV6Provider.Krea
             {
                 ActionCoefficientMEL mel = ActionHelper.GetActionMEL(iPhase);
                 ResultatsELUMEL r = (ResultatsELUMEL)resultatsDest;
-                if (mel != null && mel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.EquilibreEtMobilisationButee)
+                if (mel != null && mel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD)
                 {
                     if (r.VerifDefButMEL.MethodeDReussie)
                     {
@@ -197,7 +197,7 @@ namespace KreaV6Provider.Krea
             {
                 ActionCoefficientMEL mel = ActionHelper.GetActionMEL(iPhase);
                 ResultatsELUMEL r = (ResultatsELUMEL)resultatsDest;
-                if (mel != null && mel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.EquilibreEtMobilisationButee)
+                if (mel != null && mel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD)
                 {
                     int extraLignes = 1;
                     if (iPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjet == KReaBusinessLibraryV6.DonneesInitiales.EnumTypeProjet.MultiP)
@@ -268,7 +268,7 @@ namespace KreaV6Provider.Krea
                 double butResultanteButeMobilisableDroit = b.ReadDouble();
                 // The file stores both sides, and only the side on the passive-pressure side given
                 // by cotebutee is kept.
-                if (r.CoteButee == EnumCoteParoi.Mezt)
+                if (r.CoteButee == EnumCoteParoi.Gauche)
                 {
                     r.VerifDefButMISS.ValeurCalculResultanteButeeMobilisee.Value = butResultanteButeMobMezt;
                     r.VerifDefButMISS.ValeurCalculResultanteButeeMobilisable.Value = butResultanteButeMobilisableMezt;
@@ -819,7 +819,7 @@ namespace KreaV6Provider.Krea
         /// </summary>
         internal static void Setok061LineToResultat(double[] ligne1, double[] ligne2, ResultatsELUMISS resultats)
         {
-            if (resultats.CoteButee == EnumCoteParoi.Mezt)
+            if (resultats.CoteButee == EnumCoteParoi.Gauche)
             {
                 resultats.VerifDefButMISS.ValeurCalculResultanteButeeMobilisee.Value = ligne1[2];
                 resultats.VerifDefButMISS.ValeurCalculResultanteButeeMobilisable.Value = ligne1[4];

@@ -32,9 +32,12 @@ namespace KreaV6Provider.Krea
 
             ProtectionHelper.Protection = ProtectionHelper.InitProtectKRea();
 
-            // The bool result is ignored; on a missing file or a failed load this returns whatever
-            // Project.ActiveProject already held, possibly null.
-            ProjectHelper.LoadProject(fileName);
+            // A missing file or a failed load gives no project, whatever an earlier load left in
+            // Project.ActiveProject.
+            if (!ProjectHelper.LoadProject(fileName))
+            {
+                return null;
+            }
 
             return Project.ActiveProject;
         }

@@ -247,7 +247,7 @@ namespace KReaBusinessLibraryV6
         /// <param name="onlyActivation">booléen faisant ne conserver que les actions à désactiver (</param>
         /// <param name="numeroEcran">Gestion des actions spécifiques à un écran donné</param>
         /// <returns>liste de toutes les actions, de l'action initiale, à iterateur de phase</returns>
-        public static List<KReaAction> GetActionsFromInitialPhaseToPhase(EnumActions typeAction, Phase atPhase, bool atPhaseIncluse, bool withHasError, bool onlyActionsActives = true, KReaAction atCurrentAction = null, bool onlyActivation = false, int numeroEcran = 0)
+        public static List<KReaAction> GetActionsFromInitialPhaseToPhase(EnumActions typeAction, Phase atPhase, bool atPhaseIncluse = true, bool withHasError = false, bool onlyActionsActives = true, KReaAction atCurrentAction = null, bool onlyActivation = false, int numeroEcran = 0)
         {
             ActionDesactivable action;
             List<KReaAction> result = new();
@@ -510,6 +510,14 @@ namespace KReaBusinessLibraryV6
         public static List<WallStructure> GetStructureWalls(KReaAction action)
         {
             return Structure3DHelper.GetStructureWalls(GetStructure3D(action));
+        }
+
+        /// <summary>
+        /// Retourne les parois de la structure 3D.
+        /// </summary>
+        public static List<WallStructure> GetStructureWalls(this Structure3D structure3D)
+        {
+            return Structure3DHelper.GetStructureWalls(structure3D);
         }
         #endregion Methods
 

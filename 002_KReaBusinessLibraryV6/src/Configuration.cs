@@ -421,7 +421,12 @@ namespace KReaBusinessLibraryV6
         public enum EnumProgram
         {
             KRea,
-            AMRetain
+            AMRetain,
+            Soldyn,
+            Fondations,
+            // Other names used for K-RÉA.
+            Krea = KRea,
+            KReaV5 = KRea
         }
 
         public enum EnumFileType

@@ -6,7 +6,7 @@ namespace KReaBusinessLibraryV6
     {
         public static IExceptionManager Manager { get; set; }
 
-        public static void ManageException(Exception e, LogLevel level)
+        public static void ManageException(Exception e, LogLevel level = LogLevel.Error)
         {
             Manager?.ManageException(e, level);
         }

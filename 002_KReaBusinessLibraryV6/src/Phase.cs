@@ -1,5 +1,4 @@
 using KReaBusinessLibraryV6.Actions;
-using KReaBusinessLibraryV6.Actions.InverseActions;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.DonneesInitiales.CoefPartiels;
@@ -7,7 +6,6 @@ using KReaBusinessLibraryV6.Helpers;
 using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.Resultats;
 using KReaBusinessLibraryV6.Resultats.Resultats3D;
-using KReaBusinessLibraryV6.V6Action;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -506,7 +504,7 @@ namespace KReaBusinessLibraryV6
 			}
 		}
 
-		public bool HasResults(bool eLU)
+		public bool HasResults(bool eLU = false)
 		{
 			if (eLU && ParentPhasage.ParentDonneesProjet.ParentProject.HasEluResults)
 			{
@@ -910,7 +908,7 @@ namespace KReaBusinessLibraryV6
 			}
 		}
 
-		public List<Phase> GetAllParentPhases(bool includeThisPhase)
+		public List<Phase> GetAllParentPhases(bool includeThisPhase = true)
 		{
 			List<Phase> parents = new List<Phase>();
 			// Parents of a second-wall phase come from the first wall's chain, mapped onto the

@@ -1,20 +1,13 @@
-using KReaBusinessLibraryV6.ActivationModules;
 using KReaBusinessLibraryV6.Actions;
-using KReaBusinessLibraryV6.Assistants.Fiche;
 using KReaBusinessLibraryV6.Assistants.Tassement;
 using KReaBusinessLibraryV6.CasDeCharges;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.DonneesInitiales.CoefPartiels;
-using KReaBusinessLibraryV6.DonneesInitiales.ModeleELU.EC7.European;
 using KReaBusinessLibraryV6.DrawingSettings;
-using KReaBusinessLibraryV6.InteractionHost;
 using KReaBusinessLibraryV6.Localization;
-using KReaBusinessLibraryV6.Localization.ModuleInformation;
 using KReaBusinessLibraryV6.Printing.Configuration;
 using KReaBusinessLibraryV6.Resultats;
-using KReaBusinessLibraryV6.Resultats.AMC;
-using KReaBusinessLibraryV6.Resultats.ELU;
 using KReaBusinessLibraryV6.Resultats.Services;
 using KReaBusinessLibraryV6.Serialization;
 using KReaBusinessLibraryV6.Snapshots;
@@ -23,9 +16,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
-using KReaBusinessLibraryV6.Resultats.Convergence.AMC;
-using KReaBusinessLibraryV6.Compilation;
-using KReaBusinessLibraryV6.Resultats.ELU.GEO5;
 
 namespace KReaBusinessLibraryV6
 {
@@ -1158,7 +1148,7 @@ namespace KReaBusinessLibraryV6
                         return string.IsNullOrEmpty(errorMessage);
                 }
             }
-            else if (action is ActionDesactivable && ((ActionDesactivable)action).TypeActivation == EnumTypeActivation.Desactivation)
+            else if (action is ActionDesactivable && ((ActionDesactivable)action).TypeActivation == EnumActiverDesactiver.Desactiver)
             {
 
                 //action is a deletion of an desactivation :
@@ -1428,7 +1418,7 @@ namespace KReaBusinessLibraryV6
             return new Tuple<Actions.KReaAction, string>(action, errorMessageResult);
         }
 
-        public string GetUnitLabel(EnumDataType dataType, bool isPerLinearUnit)
+        public string GetUnitLabel(EnumDataType dataType, bool isPerLinearUnit = false)
         {
             return ProgramDataTypes.Instance.GetUnitLabel(dataType, ProjectOptions.UnitSystem, isPerLinearUnit);
         }

@@ -7,7 +7,6 @@ using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.Actions;
 using KReaBusinessLibraryV6.Actions.Actions3D;
 using KReaBusinessLibraryV6.Helpers;
-using KReaBusinessLibraryV6.Result;
 
 namespace KReaBusinessLibraryV6
 {
@@ -45,7 +44,7 @@ namespace KReaBusinessLibraryV6
             proprietesEcran.CopyFrom(phase.ParentPhasage.ParentDonneesProjet.ProprietesEcran);
             ProprietesEcranHelper.AppliqueEffetsActionPhasage(proprietesEcran, phase, excludeCurrentAction);
 
-            return proprietesEcran.Sections.ToList();
+            return proprietesEcran.Sections.ToList<ISectionEcran>();
         }
 
 

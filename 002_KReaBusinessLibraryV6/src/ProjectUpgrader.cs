@@ -3,6 +3,7 @@ using KReaBusinessLibraryV6.Actions.Obsoletes;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.DonneesInitiales.CoefPartiels;
+using EnumModeGradient = KReaBusinessLibraryV6.Actions.Obsoletes.ActionGradientHydraulique.EnumModeGradient;
 
 namespace KReaBusinessLibraryV6
 {

@@ -103,7 +103,7 @@ namespace KreaV6Provider
             //Get the results from Krea
             if (phase.CombinaisonNumber != -1) //Case of combinations phase
             {
-                ResultatsCombinaisons resultatsCombinaisons = K0CombinaisonsDecoder.GetNewInstance(_kreaProject).GetResultatsCombinaisonsForPhase(donneesProjet.Phasage.Phases[phase.Number]);
+                ResultatsCombinaisons resultatsCombinaisons = K0CombinaisonsDecoder.GetNewInstance(_kreaProject).GetResultatsCombinaisonsForPhase(phases[phase.Number]);
                 ResultatsCombinaisonsEcran resultat = (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || !IsDoubleWall) ? resultatsCombinaisons.ResultatEcran1 : resultatsCombinaisons.ResultatEcran2;
 
                 //Get the right combination results
@@ -153,25 +153,25 @@ namespace KreaV6Provider
 
                 // For an envelope phase, the phase's own ULS and SLS results are used directly,
                 // with no combination index.
-                if (donneesProjet.Phasage.Phases[phase.Number].ResultatsELU == null)
+                if (phases[phase.Number].ResultatsELU == null)
                 {
                     kreaResultsUls = new List<LigneResultatsELU>();
                     limitState = EnumLimitState.Serviceability;
                 }
                 else
                 {
-                    kreaResultsUls = KreaProjectProvider.GetFilteredUlsResults(donneesProjet.Phasage.Phases[phase.Number].ResultatsELU);
+                    kreaResultsUls = KreaProjectProvider.GetFilteredUlsResults(phases[phase.Number].ResultatsELU);
                     limitState = EnumLimitState.Ultimate;
                 }
 
-                if (donneesProjet.Phasage.Phases[phase.Number].ResultatsELS == null || phase.InitialUlsSituation == EnumUlsSituation.Accidental || phase.InitialUlsSituation == EnumUlsSituation.Seismic)
+                if (phases[phase.Number].ResultatsELS == null || phase.InitialUlsSituation == EnumUlsSituation.Accidental || phase.InitialUlsSituation == EnumUlsSituation.Seismic)
                 {
                     kreaResultsSls = new List<LigneResultatsELS>();
                     limitState = (limitState == EnumLimitState.Serviceability) ? EnumLimitState.Undefined : EnumLimitState.Ultimate;
                 }
                 else
                 {
-                    kreaResultsSls = KreaProjectProvider.GetFilteredSlsResults(donneesProjet.Phasage.Phases[phase.Number].ResultatsELS);
+                    kreaResultsSls = KreaProjectProvider.GetFilteredSlsResults(phases[phase.Number].ResultatsELS);
                     limitState = (limitState == EnumLimitState.Ultimate) ? EnumLimitState.Both : EnumLimitState.Serviceability;
                 }
             }
@@ -179,7 +179,7 @@ namespace KreaV6Provider
             // The passive (front) side of the wall is always read from the phase's SLS results.
             // This happens even when SLS values were dropped above for an accidental or seismic
             // situation.
-            phase.FrontSide = donneesProjet.Phasage.Phases[phase.Number].ResultatsELS.CoteButee == EnumCoteParoi.Gauche ? EnumSide.Left : EnumSide.Right;
+            phase.FrontSide = phases[phase.Number].ResultatsELS.CoteButee == EnumCoteParoi.Gauche ? EnumSide.Left : EnumSide.Right;
 
             bool isFinished = false;
             int currentSlsRes = 0;
@@ -625,7 +625,7 @@ namespace KreaV6Provider
                     // For the second wall, the label is taken from wall 1's phase at the same
                     // index, so that both walls show matching names. This happens only when that
                     // index is not beyond wall 1's phase count.
-                    if (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || phasageScage.Number > _kreaProject.DonneesProjet1.Phasage.Phases.Count)
+                    if (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || phasageScage.Number >= _kreaProject.DonneesProjet1.Phasage.Phases.Count)
                         phasageScage.Name = parentPhase.NomPhasePourOnglet + " " + parentPhase.NomPhase;
                     else
                         phasageScage.Name = _kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[phasageScage.Number].NomPhasePourOnglet + " " + _kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[phasageScage.Number].NomPhase;
@@ -647,16 +647,16 @@ namespace KreaV6Provider
                         missPhasageScage.PhaseSourceId = $"KR{PhaseSource.Number}";
                         missPhasageScage.Number = phasageScage.Number;
 
-                        if (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || missPhasageScage.Number > _kreaProject.DonneesProjet1.Phasage.Phases.Count)
+                        if (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || missPhasageScage.Number >= _kreaProject.DonneesProjet1.Phasage.Phases.Count)
                             missPhasageScage.Name = parentPhase.NomPhasePourOnglet + " " + parentPhase.NomPhase;
                         else
                             missPhasageScage.Name = _kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[missPhasageScage.Number].NomPhasePourOnglet + " " + _kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[phasageScage.Number].NomPhase;
                             
                         //Set the ULS situation
                         if (parentPhase.IsAccidental)
-                            phasageScage.InitialUlsSituation = EnumUlsSituation.Accidental;
+                            missPhasageScage.InitialUlsSituation = EnumUlsSituation.Accidental;
                         else if (parentPhase.EstDynamique)
-                            phasageScage.InitialUlsSituation = EnumUlsSituation.Seismic;
+                            missPhasageScage.InitialUlsSituation = EnumUlsSituation.Seismic;
 
                         missPhasageScage.Name += " MISS";
                         missPhasageScage.IsUlsMiss = true;
@@ -667,8 +667,8 @@ namespace KreaV6Provider
                     }
 
                     //Add combinaison(s)
-                    var combinaisons = Project.ActiveProject.ProjectOptions.CombinaisonsDeCharges.IsEnabled ?
-                        Project.ActiveProject.ProjectOptions.CombinaisonsDeCharges.GetCombinaisonsDemandeesForPhase(parentPhase.IndexInOrderedPhaseList)
+                    var combinaisons = _kreaProject.ProjectOptions.CombinaisonsDeCharges.IsEnabled ?
+                        _kreaProject.ProjectOptions.CombinaisonsDeCharges.GetCombinaisonsDemandeesForPhase(parentPhase.IndexInOrderedPhaseList)
                         : new List<KReaBusinessLibraryV6.CasDeCharges.Combinaison>(); //Do not add combination if not  triggered on Krea Project
 
                     foreach (var combinaison in combinaisons)
@@ -678,10 +678,7 @@ namespace KreaV6Provider
                         phasageScageCombinaison.RefEnvelope = envelope;
                         phasageScageCombinaison.Name = parentPhase.NomPhase + " - " + combinaison.Nom;
                         phasageScageCombinaison.CombinaisonNumber = combinaison.Numero;
-                        // Here Number is set to i, the position within this parent chain. It is
-                        // not the position in the ordered phase list, which is what the phases
-                        // above use.
-                        phasageScageCombinaison.Number = i;
+                        phasageScageCombinaison.Number = phasageScage.Number;
 
                         //Set the ULS situation
                         if (parentPhase.IsAccidental)
@@ -756,7 +753,7 @@ namespace KreaV6Provider
                     var missPhasageScage = ServiceLocator.Current.GetInstance<IPhase>();
                     missPhasageScage.PhaseSourceId = $"KR{PhaseSource.Number}";
                     missPhasageScage.Number = phase.IndexInOrderedPhaseList;
-                    if (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || missPhasageScage.Number > _kreaProject.DonneesProjet1.Phasage.Phases.Count)
+                    if (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || missPhasageScage.Number >= _kreaProject.DonneesProjet1.Phasage.Phases.Count)
                         missPhasageScage.Name = phase.NomPhasePourOnglet + " " + phase.NomPhase;
                     else
                         missPhasageScage.Name =_kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[missPhasageScage.Number].NomPhasePourOnglet;
@@ -766,9 +763,9 @@ namespace KreaV6Provider
                     missPhasageScage.Name = phase.NomPhasePourOnglet + " " + phase.NomPhase;
                     //Set the ULS situation
                     if (_kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[missPhasageScage.Number].IsAccidental)
-                        phasageScage.InitialUlsSituation = EnumUlsSituation.Accidental;
+                        missPhasageScage.InitialUlsSituation = EnumUlsSituation.Accidental;
                     else if (_kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[missPhasageScage.Number].EstDynamique)
-                        phasageScage.InitialUlsSituation = EnumUlsSituation.Seismic;
+                        missPhasageScage.InitialUlsSituation = EnumUlsSituation.Seismic;
 
                     missPhasageScage.Name += " MISS";
                     missPhasageScage.IsUlsMiss = true;
@@ -779,8 +776,8 @@ namespace KreaV6Provider
                 }
 
                 //Add combinaison(s)
-                var combinaisons = Project.ActiveProject.ProjectOptions.CombinaisonsDeCharges.IsEnabled ?
-                    Project.ActiveProject.ProjectOptions.CombinaisonsDeCharges.GetCombinaisonsDemandeesForPhase(phase.IndexInOrderedPhaseList)
+                var combinaisons = _kreaProject.ProjectOptions.CombinaisonsDeCharges.IsEnabled ?
+                    _kreaProject.ProjectOptions.CombinaisonsDeCharges.GetCombinaisonsDemandeesForPhase(phase.IndexInOrderedPhaseList)
                     : new List<KReaBusinessLibraryV6.CasDeCharges.Combinaison>(); //Do not add combination if not  triggered on Krea Project
 
                 foreach (var combinaison in combinaisons)

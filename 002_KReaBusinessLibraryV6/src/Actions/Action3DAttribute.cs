@@ -1,5 +1,4 @@
 using System;
-using KReaBusinessLibraryV6.Enums;
 
 namespace KReaBusinessLibraryV6.Actions
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using KReaBusinessLibraryV6.ConvertibleData;
-using KReaBusinessLibraryV6.Donnees;
+using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.Localization;
-using KReaBusinessLibraryV6.Print;
+using KReaBusinessLibraryV6.Printing;
 using MessagePack;
 using System.Windows;
 using KReaBusinessLibraryV6.Assistants;

@@ -3,14 +3,11 @@ using System;
 using System.Collections.Generic;
 
 using KReaBusinessLibraryV6.ConvertibleData;
-using KReaBusinessLibraryV6.Enums.ActionByPhase;
 using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.Helpers;
 using KReaBusinessLibraryV6.CasDeCharges;
 using MessagePack;
-using KReaBusinessLibrary.V6.FromKReaV6;
 
-using static KReaBusinessLibraryV6.Enums.GeometryEnums;
 namespace KReaBusinessLibraryV6.Actions
 {
     public class ActionChargeTrapezoidale : ActionDesactivableCombinable
@@ -51,7 +48,7 @@ namespace KReaBusinessLibraryV6.Actions
         public ActionChargeTrapezoidale(Phase parentPhase) : base()
         {
             ParentPhase = parentPhase;
-            TypeAction = Enums.ActionByPhase.EnumActions.ChargesTrapezoidales;
+            TypeAction = EnumActions.ChargesTrapezoidales;
             NatureChargePermanenteVariable = EnumNatureChargePermanenteVariable.Permanente;
             NatureChargeFavorableDefavorable = EnumNatureChargeFavorableDefavorable.Defavorable;
             TypeActivation = EnumActiverDesactiver.Activer;

@@ -1,4 +1,3 @@
-using KReaBusinessLibraryV6.DocxGenerator;
 using KReaBusinessLibraryV6.DonneesInitiales.CoefPartiels;
 using KReaBusinessLibraryV6.Localization;
 using MessagePack;

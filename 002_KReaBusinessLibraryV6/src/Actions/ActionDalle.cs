@@ -249,22 +249,48 @@ namespace KReaBusinessLibraryV6.Actions
             switch (TypeActivation)
             {
                 case EnumActiverDesactiver.Activer:
-                    retour.Add(String.Format("{0} n°{1}", this.Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.{1}", this.GetType().Name.ToString(), TypeActivation), LocalizedGroup.Controls], this.NumeroAction));
-                    retour.Add(String.Format("\t{0} {1}", this.Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.NiveauSuperieur", this.GetType().Name.ToString()), LocalizedGroup.Controls], this.NiveauSuperieur.DisplayUnitAndValue));
-                    retour.Add(String.Format("\t{0} {1}", this.Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.NiveauInferieur", this.GetType().Name.ToString()), LocalizedGroup.Controls], this.NiveauBaseDalle.DisplayUnitAndValue));
-                    retour.Add(String.Format("\t{0} {1}", this.Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.RaideurSurfacique", this.GetType().Name.ToString()), LocalizedGroup.Controls], this.RaideurSurfacique.DisplayUnitAndValue));
+                    retour.Add(String.Format("{0} n°{1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.{1}", this.GetType().Name.ToString(), TypeActivation), LocalizedGroup.Controls], this.NumeroAction));
+                    retour.Add(String.Format("\t{0} {1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.NiveauSuperieur", this.GetType().Name.ToString()), LocalizedGroup.Controls], this.NiveauSuperieur.DisplayUnitAndValue));
+                    retour.Add(String.Format("\t{0} {1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.NiveauInferieur", this.GetType().Name.ToString()), LocalizedGroup.Controls], this.NiveauBaseDalle.DisplayUnitAndValue));
+                    retour.Add(String.Format("\t{0} {1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.RaideurSurfacique", this.GetType().Name.ToString()), LocalizedGroup.Controls], this.RaideurSurfacique.DisplayUnitAndValue));
                     break;
                 case EnumActiverDesactiver.Desactiver:
-                    retour.Add(String.Format("{0} n°{1}", this.Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.{1}", this.GetType().Name.ToString(), TypeActivation), LocalizedGroup.Controls], this.NumeroAction));
+                    retour.Add(String.Format("{0} n°{1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.{1}", this.GetType().Name.ToString(), TypeActivation), LocalizedGroup.Controls], this.NumeroAction));
                     break;
                 case EnumActiverDesactiver.Modifier:
-                    retour.Add(String.Format("{0} n°{1}", this.Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.{1}", this.GetType().Name.ToString(), TypeActivation), LocalizedGroup.Controls], this.NumeroAction));
-                    retour.Add(String.Format("\t{0} {1}", this.Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.RaideurSurfacique", this.GetType().Name.ToString()), LocalizedGroup.Controls], this.RaideurSurfacique.DisplayUnitAndValue));
+                    retour.Add(String.Format("{0} n°{1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.{1}", this.GetType().Name.ToString(), TypeActivation), LocalizedGroup.Controls], this.NumeroAction));
+                    retour.Add(String.Format("\t{0} {1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.RaideurSurfacique", this.GetType().Name.ToString()), LocalizedGroup.Controls], this.RaideurSurfacique.DisplayUnitAndValue));
 
                     break;
             }
 
             return retour;
+        }
+
+        /// <summary>
+        /// Reads a legacy slab line: index 2 is the base level, 3 the thickness and 4 the surface
+        /// stiffness. If index 5 is "UNI" the slab works one way (compression only), otherwise
+        /// both ways.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+            InitDataMembers();
+            TypeActivation = EnumActiverDesactiver.Activer;
+            NiveauBaseDalle.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
+            Epaisseur.Value = oLine.ParametreValueConverted(3, EnumDataType.DistanceCote);
+            RaideurSurfacique.Value = oLine.ParametreValueConverted(4, EnumDataType.Rigidite);
+            if (oLine.Parametres(5) == "UNI")
+            {
+                ModeTravailUnilateral = EnumModeTravail.Unilateral;
+                TravailEnTraction = false;
+                TravailEnCompression = true;
+            }
+            else
+            {
+                ModeTravailUnilateral = EnumModeTravail.Bilateral;
+                TravailEnTraction = true;
+                TravailEnCompression = true;
+            }
         }
 
         public override string GetLocalizedActionName()

@@ -504,5 +504,12 @@ namespace KReaBusinessLibraryV6.Actions
         {
             return TypeAction.LocalizedString();
         }
+
+        /// <summary>
+        /// Les actions 3D ne sont pas créées depuis une ligne de données : rien à lire.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+        }
     }
 }

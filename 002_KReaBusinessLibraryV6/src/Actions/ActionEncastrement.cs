@@ -222,7 +222,7 @@ namespace KReaBusinessLibraryV6.Actions
             // target is dropped and reported as no selection.
             if (TypeActivation != EnumActiverDesactiver.Activer)
             {
-                List<KReaAction> actionList = ActionHelper.GetActionsActivesAtPhase(EnumActions.Encastrement, ParentPhase, onlyInConstruction: true, mainAction: this);
+                List<KReaAction> actionList = ActionHelper.GetActionsActivesAtPhase(EnumActions.Encastrement, ParentPhase, phaseIncluse: true, atCurrentAction: this);
                 if (ActionCible != null && !KReaAction.SearchActionInListDesactivableByGuid(actionList, ActionCible.Identifiant))
                     ActionCible = null;
                 if (ActionCible == null)

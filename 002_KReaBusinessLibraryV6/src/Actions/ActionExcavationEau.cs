@@ -102,7 +102,7 @@ namespace KReaBusinessLibraryV6.Actions
             }
             // Only one earthwork action (backfill or underwater excavation) is allowed per side in
             // a phase.
-            if (ActionHelper.ExisteAction(this.ParentPhase, EnumActions.Remblaiement, CoteApplication, mainAction: this) || ActionHelper.ExisteAction(this.ParentPhase, EnumActions.ExcavationEau, CoteApplication, mainAction: this))
+            if (ActionHelper.ExisteAction(this.ParentPhase, EnumActions.Remblaiement, CoteApplication, exceptAction: this) || ActionHelper.ExisteAction(this.ParentPhase, EnumActions.ExcavationEau, CoteApplication, exceptAction: this))
                 AddError(null, "CommonErrors.CoteApplicationNonDisponible");
             // Recreated here because the slope or berm option may be missing after
             // deserialisation.
@@ -157,7 +157,7 @@ namespace KReaBusinessLibraryV6.Actions
                     ParentPhase,
                     true,
                     true,
-                    withCouchesPonctuelles: true
+                    forceNiveauHautTalus: true
                 )
                 .Where(soil => 
                     SoilHelper.Point1EstAuDessusDePoint2(soil.NiveauToitCouche, OptionTalusRisberme.ZBase, ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjetCotesProfondeurs) 

@@ -297,7 +297,7 @@ namespace KReaBusinessLibraryV6.Actions
                 // Slab and raft 3D actions are removed only for a free-form excavation whose
                 // outline is known to be open; a null structure or outline makes the comparison
                 // false and keeps them.
-                if (Project.ActiveProject.Structure3D?.FormeFouille == EnumFormeFouille.FormeQuelconque
+                if (Project.ActiveProject.Structure3D?.FormeFouille == Structure3D.EnumFormeFouille.FormeQuelconque
                     && Project.ActiveProject.Structure3D?.QuelconqueStructure?.IsClosed == false) {
                     NotAllowedWhenOpenExcavation.ForEach(x => result.Remove(x));
                 }

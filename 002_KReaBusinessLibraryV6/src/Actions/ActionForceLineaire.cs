@@ -151,7 +151,7 @@ namespace KReaBusinessLibraryV6.Actions
                     {
                         NiveauApplication.CopyFrom(validationData);
                         //Vérifie que la force linéaire est sur l'écran
-                        if (!ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(validationData, ParentPhase.IndexInOrderedPhaseList, reverseRangeLimits: true))
+                        if (!ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(validationData, ParentPhase.IndexInOrderedPhaseList, includingTopCote: true))
                         {
                             this.AddError(NiveauApplication, "ForceLineairePanel.ZHorsEcran");
                         }
@@ -196,7 +196,7 @@ namespace KReaBusinessLibraryV6.Actions
                 // Deactivations and modifications must target a force still active at this phase;
                 // a target that no longer is gets dropped, which then raises the missing-selection
                 // error.
-                List<KReaAction> listeActuelle = ActionHelper.GetActionsActivesAtPhase(EnumActions.ForceLineaire, ParentPhase, modeElu: true, actionACommencerParIci: this);
+                List<KReaAction> listeActuelle = ActionHelper.GetActionsActivesAtPhase(EnumActions.ForceLineaire, ParentPhase, phaseIncluse: true, atCurrentAction: this);
 
                 if (ActionCible != null && !KReaAction.SearchActionInListDesactivableByGuid(listeActuelle, ActionCible.Identifiant))
                     ActionCible = null;

@@ -321,7 +321,7 @@ namespace KReaBusinessLibraryV6.Actions
                 {
                     // The print mode shows either the hydraulic potential or the pressure for each
                     // point, depending on the project option.
-                    if (ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.ModeDeDefinitionGradient == EnumModeDeDefinitionGradient.PotentielGradient)
+                    if (ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.ModeDeDefinitionGradient == Obsoletes.ActionGradientHydraulique.EnumModeGradient.Potentiels)
                     {
                         oListSynthese.Add(string.Format("\t{0} {1}\t{2} {3}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.GradientZpt", GetType().Name.ToString()), LocalizedGroup.Controls],
                             pt.Niveau.DisplayUnitAndValue,
@@ -339,6 +339,14 @@ namespace KReaBusinessLibraryV6.Actions
             }
 
             return oListSynthese;
+        }
+
+        /// <summary>
+        /// This action replaced the legacy hydraulic gradient (ActionGradientHydraulique, which reads its own line) and has no line in the legacy data files, so there is nothing to read.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+            throw new NotSupportedException("Pas d'implémentation nécessaire");
         }
 
         /// <summary>

@@ -119,6 +119,14 @@ namespace KReaBusinessLibraryV6.Actions
         }
 
         /// <summary>
+        /// This AMRetain action has no line in the legacy data files, so there is nothing to read.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+            throw new NotSupportedException("Pas d'implémentation nécessaire");
+        }
+
+        /// <summary>
         /// Fonction retournant le nom de l'action par la localisation.
         /// </summary>
         /// <returns>

@@ -173,6 +173,14 @@ namespace KReaBusinessLibraryV6.Actions
 
         }
 
+        /// <summary>
+        /// This action (imposed pressure diagrams, imported through ImportDiagramFromString) has no line in the legacy data files, so there is nothing to read.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+            throw new NotSupportedException("Pas d'implémentation nécessaire");
+        }
+
         public override string GetLocalizedActionName()
         {
             return TypeAction.LocalizedString();

@@ -35,7 +35,7 @@ namespace KReaBusinessLibraryV6.Actions
                     {
                         return _solAModifie;
                     }
-                    List<Soil> listeSolsActifs = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSolsActifs(CoteApplication, ParentPhase, forELU: true);
+                    List<Soil> listeSolsActifs = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSolsActifs(CoteApplication, ParentPhase, inclureSolsInitiaux: true);
                     foreach (Soil item in listeSolsActifs)
                     {
                         if (item.Identifiant == _guidSolAModifier)
@@ -110,7 +110,7 @@ namespace KReaBusinessLibraryV6.Actions
             {
                 // This list includes random soils, unlike the lookup in SolAModifier, so the two
                 // lists can differ.
-                List<Soil> listeSolsActifs = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSolsActifs(CoteApplication, ParentPhase, forELU: true, includeRandom: true);
+                List<Soil> listeSolsActifs = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSolsActifs(CoteApplication, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true);
                 if (!Soil.IsSolInListSols(SolAModifier, listeSolsActifs))
                 {
                     // The layer is dropped when it is no longer active on this side and phase, for
@@ -165,7 +165,7 @@ namespace KReaBusinessLibraryV6.Actions
         {
             if (ParentPhase != null)
             {
-                List<Soil> geometrieSol = ParentPhase.ParentPhasage.ParentDonneesProjet.GetGeometrieSol(coteApplication, ParentPhase, considereExcavation: true, considereRemblais: true);
+                List<Soil> geometrieSol = ParentPhase.ParentPhasage.ParentDonneesProjet.GetGeometrieSol(coteApplication, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true);
                 foreach (Soil item in geometrieSol)
                 {
                     if (item.Identifiant == SolAModifier.Identifiant)
@@ -181,7 +181,7 @@ namespace KReaBusinessLibraryV6.Actions
         {
             if (ParentPhase != null)
             {
-                List<Soil> geometrieSol = ParentPhase.ParentPhasage.ParentDonneesProjet.GetGeometrieSol(coteApplication, ParentPhase, considereExcavation: true, considereRemblais: true);
+                List<Soil> geometrieSol = ParentPhase.ParentPhasage.ParentDonneesProjet.GetGeometrieSol(coteApplication, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true);
                 // The loop stops before the last layer because a layer's base is the top of the
                 // next one. The deepest layer, or one not found, gets the wall bottom at this
                 // phase instead.
@@ -259,7 +259,7 @@ namespace KReaBusinessLibraryV6.Actions
                         }
                         double num2 = oLine.ParametreValueConverted(num, EnumDataType.DistanceCote);
                         SolApresModifications = new Soil();
-                        List<Soil> geometrieSol = ParentPhase.ParentPhasage.ParentDonneesProjet.GetGeometrieSol(CoteApplication, ParentPhase, considereExcavation: true, considereRemblais: true);
+                        List<Soil> geometrieSol = ParentPhase.ParentPhasage.ParentDonneesProjet.GetGeometrieSol(CoteApplication, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true);
                         // The layer is matched on exact equality of its top level. If no layer
                         // matches, the soil gets only the values from this line and keeps whatever
                         // SolAModifier held before.

@@ -318,8 +318,8 @@ namespace KReaBusinessLibraryV6.Actions
         /// </summary>
         private Dictionary<Soil, EnumCoteParoi> GetNewListFromBothside()
         {
-            List<Soil> listSols = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSols(EnumCoteParoi.Gauche, ParentPhase, useTopOfWallLevel: true, useFoundationLevel: true, useWaterLevel: true, null, 0);
-            List<Soil> listSols2 = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSols(EnumCoteParoi.Droite, ParentPhase, useTopOfWallLevel: true, useFoundationLevel: true, useWaterLevel: true, null, 0);
+            List<Soil> listSols = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSols(EnumCoteParoi.Gauche, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true, inclureRedefinitions: true, null, 0);
+            List<Soil> listSols2 = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSols(EnumCoteParoi.Droite, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true, inclureRedefinitions: true, null, 0);
             Dictionary<Soil, EnumCoteParoi> dictionary = [];
             foreach (Soil item in listSols)
             {

@@ -172,7 +172,7 @@ namespace KReaBusinessLibraryV6.Actions
 			}
 			if (TypeActivation != EnumActiverDesactiver.Activer)
 			{
-				List<KReaAction> actionsActivesAtPhase = ActionHelper.GetActionsActivesAtPhase(TypeAction, ParentPhase, activesOrNow: true, this);
+				List<KReaAction> actionsActivesAtPhase = ActionHelper.GetActionsActivesAtPhase(TypeAction, ParentPhase, phaseIncluse: true, this);
 				// A target that is no longer active at this phase is dropped. That drop then
 				// raises the "no selection" error below.
 				if (ActionCible != null && !SearchActionInListDesactivableByGuid(actionsActivesAtPhase, ActionCible.Identifiant))

@@ -168,7 +168,7 @@ namespace KReaBusinessLibraryV6.Actions
 			}
 			if (TypeActivation != EnumActiverDesactiver.Activer)
 			{
-				List<KReaAction> actionsActivesAtPhase = ActionHelper.GetActionsActivesAtPhase(TypeAction, ParentPhase, activesOrNow: true, this);
+				List<KReaAction> actionsActivesAtPhase = ActionHelper.GetActionsActivesAtPhase(TypeAction, ParentPhase, phaseIncluse: true, this);
 				if (ActionCible != null && !SearchActionInListDesactivableByGuid(actionsActivesAtPhase, ActionCible.Identifiant))
 				{
 					ActionCible = null;

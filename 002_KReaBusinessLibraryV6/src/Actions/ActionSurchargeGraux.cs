@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using KReaBusinessLibraryV6.CasDeCharges;
 using KReaBusinessLibraryV6.ConvertibleData;
-using KReaBusinessLibraryV6.DataForRPM;
 using KReaBusinessLibraryV6.Helpers;
-using KReaBusinessLibraryV6.IO.KREA;
 using KReaBusinessLibraryV6.Localization;
 using MessagePack;
 

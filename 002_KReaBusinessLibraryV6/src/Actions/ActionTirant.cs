@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using KReaBusinessLibraryV6;
 using KReaBusinessLibraryV6.DonneesInitiales;
-using KReaBusinessLibraryV6.Updater;
 using KReaBusinessLibraryV6.Helpers;
 using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.ConvertibleData;

@@ -326,7 +326,7 @@ namespace KReaBusinessLibraryV6.Actions
         #endregion Events
 
         // Linear search by Guid; returns false for an empty list.
-        internal static Boolean SearchActionInListDesactivableByGuid(List<KReaAction> tempList, Guid actionGuid)
+        internal static Boolean SearchActionInListDesactivableByGuid(IList<KReaAction> tempList, Guid actionGuid)
         {
             Boolean result = false;
 

@@ -2,6 +2,7 @@ using System;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.Helpers;
+using EnumModeGradient = KReaBusinessLibraryV6.Actions.Obsoletes.ActionGradientHydraulique.EnumModeGradient;
 
 namespace KReaBusinessLibraryV6.Actions
 {
@@ -78,7 +79,7 @@ namespace KReaBusinessLibraryV6.Actions
             PressionHydraulique?.ErrorMessages.Clear();
             Data localNiveau = DataHelper.CheckDataFormat(Niveau);
 
-            if (parentAction.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.ModeDeDefinitionGradient == DonneesInitiales.EnumModeGradient.Potentiels)
+            if (parentAction.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.ModeDeDefinitionGradient == EnumModeGradient.Potentiels)
             {
                 // In potential mode the pressure is not an input, so it is emptied here and the
                 // stored pressure is never trusted. GetPressionFromProjectOption recomputes it.
@@ -150,7 +151,7 @@ namespace KReaBusinessLibraryV6.Actions
                     parentAction.AddError(Niveau, key);
                     retour = false;
                 }
-                else if(!parentAction.ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(localNiveau, parentAction.ParentPhase.IndexInOrderedPhaseList, ignoreSansBoss:true))
+                else if(!parentAction.ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(localNiveau, parentAction.ParentPhase.IndexInOrderedPhaseList, includingTopCote: true))
                 {
                     parentAction.AddError(Niveau, "HydrauliquePanel.XHorsEcran");
                     retour = false;

@@ -91,7 +91,7 @@ namespace KReaBusinessLibraryV6.Actions
                     parentAction.AddError(Niveau, key);
                     retour = false;
                 }
-                else if (!parentAction.ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(localNiveau, parentAction.ParentPhase.IndexInOrderedPhaseList, ignoreSansBoss:true))
+                else if (!parentAction.ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(localNiveau, parentAction.ParentPhase.IndexInOrderedPhaseList, includingTopCote: true))
                 {
                     parentAction.AddError(Niveau, "PousseeButeeImposeePanel.zHorsEcran");
                     retour = false;

@@ -207,7 +207,7 @@ namespace KReaBusinessLibraryV6.Assistants
                     lineToPrintWizardKA.Valeur = new ConvertibleData.Data(typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? KaNew(reader) : KpNew(reader));
                     // The Ky label is used for the Kérisel & Absi, Coulomb and Rankine lines
                     // alike.
-                    lineToPrintWizardKA.Coefficient = this.Project.Localizer[typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? "KReaPrintAssistantsTab.KaY" : "KReaPrintAssistantsTab.KpY", LocalizedGroup.Controls];
+                    lineToPrintWizardKA.Coefficient = Project.Localizer[typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? "KReaPrintAssistantsTab.KaY" : "KReaPrintAssistantsTab.KpY", LocalizedGroup.Controls];
                     result = lineToPrintWizardKA;
                     break;
                 case AssistantKayKpy.EnumAssistantKayKpy.Coulomb:
@@ -222,7 +222,7 @@ namespace KReaBusinessLibraryV6.Assistants
                     }
                     Printing.LineToPrintWizards.LineToPrintWizardCoulomb lineToPrintWizardCoulomb = coulomb.GetLineToPrintWizard();
                     lineToPrintWizardCoulomb.Valeur = new ConvertibleData.Data(typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? KaNew(reader) : KpNew(reader));
-                    lineToPrintWizardCoulomb.Coefficient = this.Project.Localizer[typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? "KReaPrintAssistantsTab.KaY" : "KReaPrintAssistantsTab.KpY", LocalizedGroup.Controls];
+                    lineToPrintWizardCoulomb.Coefficient = Project.Localizer[typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? "KReaPrintAssistantsTab.KaY" : "KReaPrintAssistantsTab.KpY", LocalizedGroup.Controls];
                     result = lineToPrintWizardCoulomb;
                     break;
                 case AssistantKayKpy.EnumAssistantKayKpy.Rankine:
@@ -230,7 +230,7 @@ namespace KReaBusinessLibraryV6.Assistants
                     // printed for Ka and Kp. Only Valeur and Coefficient differ.
                     Printing.LineToPrintWizards.LineToPrintWizardRankine lineToPrintWizardRankine = this.AssistantRankine.GetLineToPrintWizard();
                     lineToPrintWizardRankine.Valeur = new ConvertibleData.Data(typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? KaNew(reader) : KpNew(reader));
-                    lineToPrintWizardRankine.Coefficient = this.Project.Localizer[typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? "KReaPrintAssistantsTab.KaY" : "KReaPrintAssistantsTab.KpY", LocalizedGroup.Controls];
+                    lineToPrintWizardRankine.Coefficient = Project.Localizer[typePousseeButee == AssistantCoulomb.EnumAssistantCoulombType.Poussee ? "KReaPrintAssistantsTab.KaY" : "KReaPrintAssistantsTab.KpY", LocalizedGroup.Controls];
                     result = lineToPrintWizardRankine;
                     break;
                 case AssistantKayKpy.EnumAssistantKayKpy.Aucun:

@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using KReaBusinessLibraryV6.Localization;
+using EnumProgramName = KReaBusinessLibraryV6.Configuration.EnumProgram;
 
 namespace KReaBusinessLibraryV6.ConvertibleData
 {
@@ -24,11 +25,12 @@ namespace KReaBusinessLibraryV6.ConvertibleData
             _editionSuffix = string.Empty;
         }
 
-        public Data(string name, EnumDataType dataTypeName, bool isPerLinearUnit = false) : this()
+        public Data(string name, EnumDataType dataTypeName, bool isPerLinearUnit = false, bool isVoid = true) : this()
         {
             Name = name;
             DataTypeName = dataTypeName;
             IsPerLinearUnitData = isPerLinearUnit;
+            IsVoid = isVoid;
         }
 
         public Data(string name, double value, EnumDataType dataTypeName, bool isPerLinearUnit = false) : this(name, dataTypeName, isPerLinearUnit)
@@ -325,7 +327,7 @@ namespace KReaBusinessLibraryV6.ConvertibleData
 
     public static class DataHelper
     {
-        public static double ScientificRound(double figure, int precision = 0)
+        public static double ScientificRound(this double figure, int precision = 0)
         {
             // Midpoints round away from zero, so 2.5 gives 3 and -2.5 gives -3. The next line
             // turns -0 into +0 so that "-0" is never displayed.
@@ -334,13 +336,14 @@ namespace KReaBusinessLibraryV6.ConvertibleData
         }
 
         /// <summary>
-        /// Reuses an existing instance and keeps its value, or creates a void one. Either way it
-        /// returns the same object it was given when that object is not null.
+        /// Reuses an existing instance and keeps its value, or creates one, void unless isVoid is
+        /// false (then 0). Either way it returns the same object it was given when that object is
+        /// not null. The type defaults to a level (DistanceCote).
         /// </summary>
-        public static Data GetInitializedData(Data data, string symbol, EnumDataType type, bool isPerUnit)
+        public static Data GetInitializedData(this Data data, string symbol, EnumDataType type = EnumDataType.DistanceCote, bool isPerUnit = false, bool isVoid = true)
         {
             Data d;
-            if (data == null) d = new Data(symbol, type, isPerUnit);
+            if (data == null) d = new Data(symbol, type, isPerUnit, isVoid);
             else
             {
                 d = data;
@@ -351,7 +354,7 @@ namespace KReaBusinessLibraryV6.ConvertibleData
             return d;
         }
 
-        public static Data GetInitializedData(Data data, string symbol, double value, EnumDataType type, bool isPerUnit)
+        public static Data GetInitializedData(this Data data, string symbol, double value, EnumDataType type, bool isPerUnit = false)
         {
             var d = GetInitializedData(data, symbol, type, isPerUnit);
             d.Value = value;
@@ -398,7 +401,7 @@ namespace KReaBusinessLibraryV6.ConvertibleData
             return Math.Abs(data2.Value) < Math.Abs(data1.Value) ? data2 : data1;
         }
 
-        public static bool IsNullOrVoid(Data data)
+        public static bool IsNullOrVoid(this Data data)
         {
             return data == null || data.IsVoid;
         }
@@ -406,7 +409,7 @@ namespace KReaBusinessLibraryV6.ConvertibleData
         /// <summary>
         /// Méthode pour vérifier le format des entés et si vide
         /// </summary>
-        public static Data CheckDataFormat(Data data, ErrorMessages errorMessages, string param = "")
+        public static Data CheckDataFormat(this Data data, ErrorMessages errorMessages = null, string param = "")
         {
             return CheckDataFormatBase(data, errorMessages, param);
         }
@@ -488,7 +491,7 @@ namespace KReaBusinessLibraryV6.ConvertibleData
         /// error is added even when the actual cause was a format error, so both messages can
         /// appear.
         /// </summary>
-        public static bool DataBasicCheckIntegrity(Data data)
+        public static bool DataBasicCheckIntegrity(this Data data)
         {
             var newData = CheckDataFormat(data, null);
             if (!IsNullOrVoid(newData))

@@ -1360,7 +1360,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
             return result;
         }
 
-        public bool IsCoteOnEcran(Data coteZ, int numeroPhase, bool includingTopCote, bool includingBottomCote,
+        public bool IsCoteOnEcran(Data coteZ, int numeroPhase, bool includingTopCote = true, bool includingBottomCote = true,
                                   KReaAction excludeCurrentAction = null)
         {
             ActionRehausseEcran actionOutputRehausse = null;

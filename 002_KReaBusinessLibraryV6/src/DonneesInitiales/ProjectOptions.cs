@@ -7,6 +7,7 @@ using KReaBusinessLibraryV6.DonneesInitiales.CoefPartiels;
 using KReaBusinessLibraryV6.Validation;
 using KReaBusinessLibraryV6.Helpers;
 using KReaBusinessLibraryV6.Localization;
+using EnumModeGradient = KReaBusinessLibraryV6.Actions.Obsoletes.ActionGradientHydraulique.EnumModeGradient;
 
 namespace KReaBusinessLibraryV6.DonneesInitiales
 {

@@ -83,15 +83,15 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
         {
             BaseSection = BaseSection.GetInitializedData("zBase", EnumDataType.DistanceCote);
             EA = EA.GetInitializedData("ProduitEA", EnumDataType.Raideur);
-            EI = EI.GetInitializedData("ProduitEI", EnumDataType.ProduitInertie, isCote: true);
+            EI = EI.GetInitializedData("ProduitEI", EnumDataType.ProduitInertie, isPerUnit: true);
             CoeffPoisson = CoeffPoisson.GetInitializedData(nameof(CoeffPoisson), 0.2, EnumDataType.SansUnite);
             CoefficientDilatationThermiqueLineiqueIsotrope = CoefficientDilatationThermiqueLineiqueIsotrope.GetInitializedData(nameof(CoefficientDilatationThermiqueLineiqueIsotrope), 1e-05, EnumDataType.ParVariationTemperature);
             EAv = EAv.GetInitializedData(nameof(EAv), EnumDataType.Raideur);
             EAh = EAh.GetInitializedData(nameof(EAh), EnumDataType.Raideur);
-            EIv = EIv.GetInitializedData(nameof(EIv), EnumDataType.ProduitInertie, isCote: true);
-            EIh = EIh.GetInitializedData(nameof(EIh), EnumDataType.ProduitInertie, isCote: true);
+            EIv = EIv.GetInitializedData(nameof(EIv), EnumDataType.ProduitInertie, isPerUnit: true);
+            EIh = EIh.GetInitializedData(nameof(EIh), EnumDataType.ProduitInertie, isPerUnit: true);
             GAvh = GAvh.GetInitializedData(nameof(GAvh), EnumDataType.Raideur);
-            GIvh = GIvh.GetInitializedData(nameof(GIvh), EnumDataType.ProduitInertie, isCote: true);
+            GIvh = GIvh.GetInitializedData(nameof(GIvh), EnumDataType.ProduitInertie, isPerUnit: true);
             Vvh = Vvh.GetInitializedData("vvh", 0.2, EnumDataType.SansUnite);
             CoefficientDilatationThermiqueHorizontal = CoefficientDilatationThermiqueHorizontal.GetInitializedData(nameof(CoefficientDilatationThermiqueHorizontal), 1e-05, EnumDataType.ParVariationTemperature);
             CoefficientDilatationThermiqueVertical = CoefficientDilatationThermiqueVertical.GetInitializedData(nameof(CoefficientDilatationThermiqueVertical), 1e-05, EnumDataType.ParVariationTemperature);

@@ -2,8 +2,6 @@ using KReaBusinessLibraryV6.Assistants.Paroi;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.Helpers;
 using System.Xml.Serialization;
-using KReaBusinessLibraryV6.UnsafeDrawing;
-using KReaBusinessLibraryV6.Parametres;
 
 namespace KReaBusinessLibraryV6.DonneesInitiales
 {

@@ -99,6 +99,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
         [XmlElement("paramAvances")]
         public bool ParamAvances { get; set; }
         public bool DecollementPiedInterdit { get; set; }
+        [XmlIgnore]
         public SoilDesignValues DesignValues { get; set; }
         /// <summary>
         /// Returns an empty list when there are no design values, so callers never get null.

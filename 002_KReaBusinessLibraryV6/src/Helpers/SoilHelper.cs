@@ -11,7 +11,7 @@ public static class SoilHelper
     /// <summary>
     /// Vérifie si le point1 est en dessous du point2 en fonction du sens défini dans le projet.
     /// </summary>
-    public static bool Point1EstEnDessousDePoint2(Data point1, Data point2, EnumTypeProjetCotesProfondeurs sensDefinitionProjet)
+    public static bool Point1EstEnDessousDePoint2(this Data point1, Data point2, EnumTypeProjetCotesProfondeurs sensDefinitionProjet)
     {
         // In depth mode larger values are lower, so the comparison is reversed compared with
         // elevation mode.
@@ -28,7 +28,7 @@ public static class SoilHelper
     /// <summary>
     /// Vérifie si le point1 est au dessus du point2 en fonction du sens défini dans le projet.
     /// </summary>
-    public static bool Point1EstAuDessusDePoint2(Data point1, Data point2, EnumTypeProjetCotesProfondeurs sensDefinitionProjet)
+    public static bool Point1EstAuDessusDePoint2(this Data point1, Data point2, EnumTypeProjetCotesProfondeurs sensDefinitionProjet)
     {
         if (sensDefinitionProjet == EnumTypeProjetCotesProfondeurs.Profondeurs)
         {
@@ -43,7 +43,7 @@ public static class SoilHelper
     /// <summary>
     /// Vérifie si le point1 est en dessous ou au même niveau que le point2 en fonction du sens défini dans le projet.
     /// </summary>
-    public static bool Point1EstEnDessousOuMemeNiveauQuePoint2(Data point1, Data point2, EnumTypeProjetCotesProfondeurs sensDefinitionProjet)
+    public static bool Point1EstEnDessousOuMemeNiveauQuePoint2(this Data point1, Data point2, EnumTypeProjetCotesProfondeurs sensDefinitionProjet)
     {
         // Values within 1e-6 count as the same level, before any directional test is made.
         if (Math.Abs(point1.Value - point2.Value) < 0.000001)
@@ -56,7 +56,7 @@ public static class SoilHelper
     /// <summary>
     /// Vérifie si le point1 est au dessus ou au même niveau que le point2 en fonction du sens défini dans le projet.
     /// </summary>
-    public static bool Point1EstAuDessusOuMemeNiveauQuePoint2(Data point1, Data point2, EnumTypeProjetCotesProfondeurs sensDefinitionProjet)
+    public static bool Point1EstAuDessusOuMemeNiveauQuePoint2(this Data point1, Data point2, EnumTypeProjetCotesProfondeurs sensDefinitionProjet)
     {
         if (Math.Abs(point1.Value - point2.Value) < 0.000001)
         {

@@ -14,7 +14,7 @@ public static class Structure3DHelper
     /// </summary>
     /// <param name="structure"></param>
     /// <returns></returns>
-    public static List<WallStructure> GetStructureWalls(Structure3D structure)
+    public static List<WallStructure> GetStructureWalls(this Structure3D structure)
     {
         List<WallStructure> walls = new List<WallStructure>();
         // Integrity is checked before the nodes are read, so the node list is consistent when
@@ -52,7 +52,7 @@ public static class Structure3DHelper
     /// </summary>
     /// <param name="points">Liste des points du polygone dans l'ordre</param>
     /// <returns>True si le cycle est dans le sens des aiguilles d'une montre, False sinon</returns>
-    public static bool IsClockwise(List<NodeStructure> points)
+    public static bool IsClockwise(this List<NodeStructure> points)
     {
         // Fewer than 3 points throws rather than returning false.
         if (points.Count < 3)

@@ -1,12 +1,7 @@
 using KReaBusinessLibraryV6.Actions;
 using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.ConvertibleData;
-using KReaBusinessLibraryV6.Measures;
-using KReaBusinessLibraryV6.Results6.Interfaces;
 using KReaBusinessLibraryV6.Actions.Enums;
-using KReaBusinessLibraryV6.Numerical;
-using static KReaBusinessLibraryV6.Geometry2DConverter;
-using KReaBusinessLibraryV6.GeometryHelpers;
 
 
 

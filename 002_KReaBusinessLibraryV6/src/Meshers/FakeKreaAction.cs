@@ -1,13 +1,8 @@
 using KReaBusinessLibraryV6.Actions;
 using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.ConvertibleData;
-using KReaBusinessLibraryV6.Measures;
-using KReaBusinessLibraryV6.Results6.Interfaces;
 using System.Collections.Generic;
 using KReaBusinessLibraryV6.Actions.Enums;
-using KReaBusinessLibraryV6.Numerical;
-using static KReaBusinessLibraryV6.Geometry2DConverter;
-using KReaBusinessLibraryV6.GeometryHelpers;
 
 
 

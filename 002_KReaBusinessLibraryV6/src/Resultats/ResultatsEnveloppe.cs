@@ -209,7 +209,7 @@ namespace KReaBusinessLibraryV6.Resultats
 		/// <param name="typeResultat"></param>
 		/// <param name="indexCombination">valeurs entieres negatives si aucune combinaison ne doit etre choisie</param>
 		/// <param name="selectedWall"></param>
-		public void InitFromResultats(Project project, EnumTypeVerification typeResultat, int indexCombination, ICombinaisonsDecoder decoder, Project.EnumEcran selectedWall = Project.EnumEcran.Ecran1)
+		public void InitFromResultats(Project project, EnumTypeVerification typeResultat, int indexCombination, ICombinaisonsDecoder decoder = null, Project.EnumEcran selectedWall = Project.EnumEcran.Ecran1)
 		{
 
 			// Short-circuit that only fires for ELS, Ecran1 and indexCombination equal to -999,

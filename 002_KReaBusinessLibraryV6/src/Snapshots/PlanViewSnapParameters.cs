@@ -24,6 +24,7 @@ namespace KReaBusinessLibraryV6.Snapshots
             return new PlanViewSnapParameters()
             {
                 Z = this.Z,
+                TypeGrandeur = this.TypeGrandeur,
                 FacteurEchelle = this.FacteurEchelle,
                 LierneAction = this.LierneAction
 

@@ -1,6 +1,6 @@
 using KReaBusinessLibraryV6.Actions;
 using KReaBusinessLibraryV6.Resultats;
-using KReaBusinessLibraryV6.Resultats.LigneResultatsELS;
+using static KReaBusinessLibraryV6.Resultats.LigneResultatsELS;
 
 namespace KReaBusinessLibraryV6.Snapshots
 {

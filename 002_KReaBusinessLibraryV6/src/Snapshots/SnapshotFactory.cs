@@ -2,9 +2,8 @@ using System.Linq;
 using KReaBusinessLibraryV6.Actions;
 using KReaBusinessLibraryV6.Actions.Enums;
 using KReaBusinessLibraryV6.ConvertibleData;
-using KReaBusinessLibraryV6.Helpers.CalculateClasses;
 using KReaBusinessLibraryV6.Resultats;
-using KReaBusinessLibraryV6.Resultats.LigneResultatsELS;
+using static KReaBusinessLibraryV6.Resultats.LigneResultatsELS;
 using KReaBusinessLibraryV6.Resultats.Services;
 
 namespace KReaBusinessLibraryV6.Snapshots

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using KReaBusinessLibraryV6.Localization;
-using KReaBusinessLibraryV6.DonneesAvancees;
-using KReaBusinessLibraryV6.Geometry;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using System;
 using MessagePack;
-using KReaBusinessLibraryV6.Actions.Actions3D.Serializable;
 using System.Diagnostics.CodeAnalysis;
 
 namespace KReaBusinessLibraryV6.Actions.Actions3D
@@ -425,6 +422,13 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
         public override string GetLocalizedActionName()
         {
             return TypeAction.LocalizedString();
+        }
+
+        /// <summary>
+        /// Les actions 3D ne sont pas créées depuis une ligne de données : rien à lire.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
         }
 
         /// <summary>

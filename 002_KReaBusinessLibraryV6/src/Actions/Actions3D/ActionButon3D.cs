@@ -123,9 +123,9 @@ public sealed class ActionButon3D : ActionDesactivable, IDoubleCoordinateAction
 
         if (TypeActivation == EnumActiverDesactiver.Activer)
         {
-            // Fake activations are included so struts recreated from "Modifier" actions also count
-            // for duplicates; this action itself is skipped so it does not match itself.
-            var autresButons = ActionHelper.GetActionsActivesAtPhase(EnumActions.ActionButon3D, ParentPhase, useFakeActivations: true, actionToSkip: this).Cast<ActionButon3D>().ToList();
+            // Struts of this phase before this action and "Modifier" actions also count for
+            // duplicates; the search stops at this action so it does not match itself.
+            var autresButons = ActionHelper.GetActionsActivesAtPhase(EnumActions.ActionButon3D, ParentPhase, phaseIncluse: true, atCurrentAction: this).Cast<ActionButon3D>().ToList();
             if (autresButons != null && autresButons.Count > 0)
             {
                 bool estUnique = true;
@@ -196,7 +196,7 @@ public sealed class ActionButon3D : ActionDesactivable, IDoubleCoordinateAction
     {
         // The target must still be active at this phase; otherwise the reference is dropped and
         // the user must pick again.
-        var actListeCible = ActionHelper.GetActionsActivesAtPhase(EnumActions.ActionButon3D, ParentPhase, useFakeActivations: true, actionToSkip: this).OfType<KReaAction>().ToList();
+        var actListeCible = ActionHelper.GetActionsActivesAtPhase(EnumActions.ActionButon3D, ParentPhase, phaseIncluse: true, atCurrentAction: this).OfType<KReaAction>().ToList();
 
         if (ActionCible == null || !KReaAction.SearchActionInListDesactivableByGuid(actListeCible, ActionCible.Identifiant))
         {

@@ -63,7 +63,7 @@ public class ActionExcavation3D : ActionExcavationEau, IChoiceMultipleScreen
             this.NiveauExcavation.CopyFrom(zh);
 
             // Récupération du niveau de sol
-            Data levelTop = this.ParentPhase.ParentPhasage.ParentDonneesProjet.GetNiveauSolToit(this.CoteApplication, this.ParentPhase.PreviousPhase, in_withNonLineairise: true, true, false, numeroEcran);
+            Data levelTop = this.ParentPhase.ParentPhasage.ParentDonneesProjet.GetNiveauSolToit(this.CoteApplication, this.ParentPhase.PreviousPhase, inclureSolsInitiaux: true, true, false, numeroEcran);
             if (!DataHelper.IsNullOrVoid(levelTop))
             {
                 if (!SoilHelper.Point1EstEnDessousOuMemeNiveauQuePoint2(zh, levelTop,
@@ -125,14 +125,14 @@ public class ActionExcavation3D : ActionExcavationEau, IChoiceMultipleScreen
         return new List<string>
             {
                 String.Format("{0} {1}",
-                this.Project.Localizer[String.Format("KreaPrintSynthPhas.{0}", GetType().Name.ToString()),
+                Project.Localizer[String.Format("KreaPrintSynthPhas.{0}", GetType().Name.ToString()),
                     LocalizedGroup.Controls],
-                this.Project.Localizer[
+                Project.Localizer[
                     String.Format("KreaPrintSynthPhas.ActionExcavationEau." + this.CoteApplication.ToString()),
                     LocalizedGroup.Controls]),
 
                 String.Format("\t{0} {1}",
-                    this.Project.Localizer[String.Format("KreaPrintSynthPhas.{0}.NiveauExcavation", GetType().Name.ToString()), LocalizedGroup.Controls],
+                    Project.Localizer[String.Format("KreaPrintSynthPhas.{0}.NiveauExcavation", GetType().Name.ToString()), LocalizedGroup.Controls],
                     this.NiveauExcavation.DisplayUnitAndValue),
             };
     }

@@ -17,7 +17,7 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
 
 		public ConvertibleData.Data ValeurForceZ { get; set; }
 
-		public ScreenPointCoordinates Noeud { get; set; } = new Helpers.ScreenPointCoordinates();
+		public ScreenPointCoordinates Noeud { get; set; } = new ScreenPointCoordinates();
 
 		/// <summary>
 		/// Constructeur par défaut
@@ -140,6 +140,13 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
 		public override string GetLocalizedActionName()
 		{
 			return TypeAction.LocalizedString();
+		}
+
+		/// <summary>
+		/// Les actions 3D ne sont pas créées depuis une ligne de données : rien à lire.
+		/// </summary>
+		public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+		{
 		}
 
 		public override void Transpose(double refValue)

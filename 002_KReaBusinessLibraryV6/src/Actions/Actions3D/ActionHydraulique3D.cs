@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KReaBusinessLibraryV6.Basic_classes.ExcavationFondouillage;
 
 namespace KReaBusinessLibraryV6.Actions.Actions3D
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using KReaBusinessLibraryV6.Actions;
-using KReaBusinessLibraryV6.Calculs;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.Helpers;
@@ -164,6 +163,13 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
         public override string GetLocalizedActionName()
         {
             return TypeAction.LocalizedString();
+        }
+
+        /// <summary>
+        /// Les actions 3D ne sont pas créées depuis une ligne de données : rien à lire.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
         }
 
         /// <summary>

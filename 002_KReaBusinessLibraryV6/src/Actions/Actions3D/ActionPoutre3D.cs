@@ -405,6 +405,13 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
         }
 
         /// <summary>
+        /// Les actions 3D ne sont pas créées depuis une ligne de données : rien à lire.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+        }
+
+        /// <summary>
         /// Récupère la description du type d'action (tel que définit dans 'Krea.lang.en').
         /// </summary>
         /// <param name="forElu">Permet de récupérer la description pour la bibliothèque Elu.</param>

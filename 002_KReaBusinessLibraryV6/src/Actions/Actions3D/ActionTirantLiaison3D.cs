@@ -278,6 +278,13 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
             return TypeAction.LocalizedString();
         }
 
+        /// <summary>
+        /// Les actions 3D ne sont pas créées depuis une ligne de données : rien à lire.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+        }
+
         /// <inheritdoc />
         public override bool HasCurrentDoubleActivation { get => ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.MethodeAncrageTirantLiaison == EnumMethodeAncrage.EnDeuxTemps && ModifierPrecontrainte; }
 

@@ -41,7 +41,7 @@ namespace KReaBusinessLibraryV6.Actions.Obsoletes
             Niveau = new Data("z", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.DistanceCote);
             Deplacement = new Data("d", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.PetiteDistance);
             IdDeplacement = new Data("id", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.Entier);
-            TypeAction = KReaAction.EnumActions.Deplacement;
+            TypeAction = EnumActions.Deplacement;
         }
 
 
@@ -63,6 +63,30 @@ namespace KReaBusinessLibraryV6.Actions.Obsoletes
         public override List<string> GetStringToPrint(bool forElu)
         {
             return new List<string>();
+        }
+
+        /// <summary>
+        /// Reads a legacy displacement line: index 1 is the displacement number, 2 the level of the
+        /// ground point and 3 its horizontal displacement.
+        /// </summary>
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+            IdDeplacement.Value = oLine.ParametreValueConverted(1, EnumDataType.Entier);
+            Niveau.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
+            Deplacement.Value = oLine.ParametreValueConverted(3, EnumDataType.PetiteDistance);
+        }
+
+        /// <summary>
+        /// Only the level is an elevation; the displacement and its number do not move.
+        /// </summary>
+        public override void Transpose(double refValue)
+        {
+            Niveau?.Transpose(refValue);
+        }
+
+        public override string GetLocalizedActionName()
+        {
+            return TypeAction.LocalizedString();
         }
     }
 }

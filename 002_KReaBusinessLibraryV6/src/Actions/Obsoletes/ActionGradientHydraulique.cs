@@ -127,7 +127,7 @@ namespace KReaBusinessLibraryV6.Actions.Obsoletes
             if (!DataHelper.IsNullOrVoid(rNewNiveauPointRaccordPhaseActuelle))
             {
                 NiveauPointRaccordPhaseActuelle.CopyFrom(rNewNiveauPointRaccordPhaseActuelle);
-                if (!ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(rNewNiveauPointRaccordPhaseActuelle, ParentPhase.IndexInOrderedPhaseList, checkIfCoteIsHigher: true, checkIfCoteIsLower: true))
+                if (!ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(rNewNiveauPointRaccordPhaseActuelle, ParentPhase.IndexInOrderedPhaseList, includingTopCote: true, includingBottomCote: true))
                 {
                     AddError(NiveauPointRaccordPhaseActuelle, "GradientHydrauliquePanel.XHorsEcran");
                 }
@@ -136,7 +136,7 @@ namespace KReaBusinessLibraryV6.Actions.Obsoletes
             if (!DataHelper.IsNullOrVoid(rNewNiveauPointRaccordPhasePrecedente))
             {
                 NiveauPointRaccordPhasePrecedente.CopyFrom(rNewNiveauPointRaccordPhasePrecedente);
-                if (!ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(rNewNiveauPointRaccordPhasePrecedente, ParentPhase.IndexInOrderedPhaseList, checkIfCoteIsHigher: true, checkIfCoteIsLower: true))
+                if (!ParentPhase.ParentPhasage.ParentDonneesProjet.IsCoteOnEcran(rNewNiveauPointRaccordPhasePrecedente, ParentPhase.IndexInOrderedPhaseList, includingTopCote: true, includingBottomCote: true))
                 {
                     AddError(NiveauPointRaccordPhasePrecedente, "GradientHydrauliquePanel.XHorsEcran");
                 }
@@ -171,6 +171,20 @@ namespace KReaBusinessLibraryV6.Actions.Obsoletes
         {
             NiveauPointRaccordPhasePrecedente.Value = oLine.ParametreValueConverted(2, EnumDataType.ProduitInertie);
             NiveauPointRaccordPhaseActuelle.Value = oLine.ParametreValueConverted(3, EnumDataType.ProduitInertie);
+        }
+
+        /// <summary>
+        /// Both connection levels are elevations and follow the reference change.
+        /// </summary>
+        public override void Transpose(double refValue)
+        {
+            NiveauPointRaccordPhasePrecedente?.Transpose(refValue);
+            NiveauPointRaccordPhaseActuelle?.Transpose(refValue);
+        }
+
+        public override string GetLocalizedActionName()
+        {
+            return TypeAction.LocalizedString();
         }
     }
 }

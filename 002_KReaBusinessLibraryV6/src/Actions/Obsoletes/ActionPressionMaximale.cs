@@ -67,6 +67,13 @@ namespace KReaBusinessLibraryV6.Actions.Obsoletes
             return TypeAction.LocalizedString();
         }
 
+        /// <summary>
+        /// A pressure does not depend on the reference level: nothing to move.
+        /// </summary>
+        public override void Transpose(double refValue)
+        {
+        }
+
         private void IniData()
         {
             PressionMax = new Data("Pmax", EnumDataType.Pression, true);

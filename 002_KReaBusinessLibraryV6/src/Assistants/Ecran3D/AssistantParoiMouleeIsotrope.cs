@@ -5,13 +5,7 @@ using System.Xml.Serialization;
 using KReaBusinessLibraryV6.Assistants.Paroi;
 using MessagePack.Resolvers;
 using KReaBusinessLibraryV6.DonneesInitiales;
-using KReaBusinessLibraryV6.Phases;
-using KReaBusinessLibraryV6.Batir;
 using System.Xml.Schema;
-using KReaBusinessLibraryV6.DonneesHydrauliques;
-using KReaBusinessLibraryV6.Calcul;
-using KReaBusinessLibraryV6.RemoveOverlapHelpers;
-using KReaBusinessLibraryV6.GeomTheurieux;
 
 namespace KReaBusinessLibraryV6.Assistants.Ecran3D
 {

@@ -266,7 +266,7 @@ namespace KReaBusinessLibraryV6.Assistants.Paroi
 
         #region CheckIntegrityProfileMetallique
         /// <summary>
-        /// Modulus and spacing are always checked; rectangular profiles are then checked on their
+        /// Modulus and spacing are always checked; hollow circular profiles are then checked on their
         /// dimensions, and every other profile on its given inertia, because only those fields feed
         /// its EI.
         /// </summary>
@@ -282,7 +282,7 @@ namespace KReaBusinessLibraryV6.Assistants.Paroi
             {
                 this.AssistantParoiCompoProfileMetallique.EspacementPieux.CopyFrom(espPieux);
             }
-            if (this.AssistantParoiCompoProfileMetallique.MainTypeProfile == AssistantParoiCompoProfileMetallique.EnumParoiProfile.Rectangulaire)
+            if (this.AssistantParoiCompoProfileMetallique.MainTypeProfile == AssistantParoiCompoProfileMetallique.EnumMainTypeProfile.ProfileCirculaireEtCreux)
             {
                 var dataDiametrePieux = DataHelper.CheckDataFormat(this.AssistantParoiCompoProfileMetallique.DiametrePieux, this.ErrorMessages);
                 var dataEp = DataHelper.CheckDataFormat(this.AssistantParoiCompoProfileMetallique.Epaisseur, this.ErrorMessages);

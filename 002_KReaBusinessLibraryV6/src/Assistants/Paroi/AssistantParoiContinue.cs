@@ -5,7 +5,6 @@ using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.Printing;
 using KReaBusinessLibraryV6.Printing.LineToPrintWizards;
-using KReaBusinessLibraryV6.ResultatsCalcul;
 
 using System.Xml;
 using System.Xml.Schema;

@@ -1,4 +1,4 @@
-using KReaBusinessLibraryV6.Configuration;
+using static KReaBusinessLibraryV6.Configuration;
 using KReaBusinessLibraryV6.ConvertibleData;
 using System;
 using System.Linq;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using KReaBusinessLibraryV6.ConvertibleData;
+using EnumProgramName = KReaBusinessLibraryV6.Configuration.EnumProgram;
 
 namespace KReaBusinessLibraryV6.DonneesInitiales.CoefPartiels
 {
@@ -166,25 +167,25 @@ namespace KReaBusinessLibraryV6.DonneesInitiales.CoefPartiels
         {
             CoefficientsPartielsDefaultValues = new Dictionary<EnumCoefficientsPartiels, CoefficientsPartielsDefaultValues>();
             // NF94_282_Eurocode7
-            var valueNf94_282_Eurocode7 = new ConvertibleData.CoefficientsPartielsDefaultValues(EnumCoefficientsPartiels.NF94_282_Eurocode7);
+            var valueNf94_282_Eurocode7 = new CoefficientsPartielsDefaultValues(EnumCoefficientsPartiels.NF94_282_Eurocode7);
             SetValueFromArray(valueNf94_282_Eurocode7.KReaCoefficientsPartiels.Coefficients, _approche2MISS);
             SetValueFromArray(valueNf94_282_Eurocode7.KReaCoefficientsPartiels.CoefficientsMEL, _approche2MEL);
             valueNf94_282_Eurocode7.AMRetainCoefficientsPartiels.CopyFrom(valueNf94_282_Eurocode7.KReaCoefficientsPartiels);
             CoefficientsPartielsDefaultValues.Add(EnumCoefficientsPartiels.NF94_282_Eurocode7, valueNf94_282_Eurocode7);
             // Approche_1_1
-            var valueApproche_1_1 = new ConvertibleData.CoefficientsPartielsDefaultValues(EnumCoefficientsPartiels.Approche_1_1);
+            var valueApproche_1_1 = new CoefficientsPartielsDefaultValues(EnumCoefficientsPartiels.Approche_1_1);
             SetValueFromArray(valueApproche_1_1.KReaCoefficientsPartiels.Coefficients, _approche11MISS);
             SetValueFromArray(valueApproche_1_1.KReaCoefficientsPartiels.CoefficientsMEL, _approche11MEL);
             valueApproche_1_1.AMRetainCoefficientsPartiels.CopyFrom(valueApproche_1_1.KReaCoefficientsPartiels);
             CoefficientsPartielsDefaultValues.Add(EnumCoefficientsPartiels.Approche_1_1, valueApproche_1_1);
             // Approche_1_2
-            var valueApproche_1_2 = new ConvertibleData.CoefficientsPartielsDefaultValues(EnumCoefficientsPartiels.Approche_1_2);
+            var valueApproche_1_2 = new CoefficientsPartielsDefaultValues(EnumCoefficientsPartiels.Approche_1_2);
             SetValueFromArray(valueApproche_1_2.KReaCoefficientsPartiels.Coefficients, _approche12MISS);
             SetValueFromArray(valueApproche_1_2.KReaCoefficientsPartiels.CoefficientsMEL, _approche12MEL);
             valueApproche_1_2.AMRetainCoefficientsPartiels.CopyFrom(valueApproche_1_2.KReaCoefficientsPartiels);
             CoefficientsPartielsDefaultValues.Add(EnumCoefficientsPartiels.Approche_1_2, valueApproche_1_2);
             // Approche_3
-            var valueApproche_3 = new ConvertibleData.CoefficientsPartielsDefaultValues(EnumCoefficientsPartiels.Approche_3);
+            var valueApproche_3 = new CoefficientsPartielsDefaultValues(EnumCoefficientsPartiels.Approche_3);
             SetValueFromArray(valueApproche_3.KReaCoefficientsPartiels.Coefficients, _approche3MISS);
             SetValueFromArray(valueApproche_3.KReaCoefficientsPartiels.CoefficientsMEL, _approche3MEL);
             valueApproche_3.AMRetainCoefficientsPartiels.CopyFrom(valueApproche_3.KReaCoefficientsPartiels);
