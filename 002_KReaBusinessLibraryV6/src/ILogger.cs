@@ -1,3 +1,5 @@
+using System;
+
 namespace KReaBusinessLibraryV6
 {
     /// <summary>
@@ -9,5 +11,10 @@ namespace KReaBusinessLibraryV6
         /// Logs a message at the given level.
         /// </summary>
         void Log(LogLevel iMyLogLevel, string iStrMessage);
+
+        /// <summary>
+        /// Logs a message with the exception that caused it.
+        /// </summary>
+        void Log(LogLevel iMyLogLevel, string iStrMessage, Exception iEException);
     }
 }

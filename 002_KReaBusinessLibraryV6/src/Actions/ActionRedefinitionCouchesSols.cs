@@ -4,6 +4,7 @@ using KReaBusinessLibraryV6.Helpers;
 using KReaBusinessLibraryV6.Localization;
 using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 namespace KReaBusinessLibraryV6.Actions
 {
@@ -17,6 +18,7 @@ namespace KReaBusinessLibraryV6.Actions
         private Guid _guidSolAModifier = Guid.Empty;
         private Soil _solAModifie;
 
+        [XmlIgnore]
         public SoilDesignValues DesignValues { get; set; }
 
         /// <summary>

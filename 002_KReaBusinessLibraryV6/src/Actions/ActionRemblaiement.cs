@@ -78,6 +78,7 @@ namespace KReaBusinessLibraryV6.Actions
 
         #region PROPRIETES
 
+        [XmlIgnore]
         public SoilDesignValues DesignValues { get; set; }
 
         public DonneesInitiales.Soil SolRemblai { get; set; }
