@@ -10,6 +10,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using static KreaV6Provider.Krea.KreaProjectProvider;
 
 namespace KreaV6Provider.Krea
 {

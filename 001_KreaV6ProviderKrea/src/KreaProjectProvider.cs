@@ -42,7 +42,7 @@ namespace KreaV6Provider.Krea
             return Project.ActiveProject;
         }
 
-        private class NoELUResultException : Exception
+        internal class NoELUResultException : Exception
         {
             public NoELUResultException() : base() { }
         }

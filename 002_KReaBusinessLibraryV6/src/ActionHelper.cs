@@ -511,14 +511,6 @@ namespace KReaBusinessLibraryV6
         {
             return Structure3DHelper.GetStructureWalls(GetStructure3D(action));
         }
-
-        /// <summary>
-        /// Retourne les parois de la structure 3D.
-        /// </summary>
-        public static List<WallStructure> GetStructureWalls(this Structure3D structure3D)
-        {
-            return Structure3DHelper.GetStructureWalls(structure3D);
-        }
         #endregion Methods
 
         //UTILITE

@@ -375,10 +375,10 @@ namespace KReaBusinessLibraryV6.ConvertibleData
                         .Replace('.', inputSep);
                 }
                 if (double.TryParse(input, out testValue)) return input;
-                // Plain numbers come back in the current culture, while formula results come back
-                // in invariant culture. Any exception returns the input unchanged, and the
+                // Formula results come back in the current culture, like plain numbers, since the
+                // caller parses them with it. Any exception returns the input unchanged, and the
                 // caller's TryParse then decides.
-                return StringToFormula.EvalWithException(input).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                return StringToFormula.EvalWithException(input).ToString(System.Globalization.CultureInfo.CurrentCulture);
             }
             catch (Exception)
             {
