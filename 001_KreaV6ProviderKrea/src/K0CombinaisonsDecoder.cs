@@ -261,16 +261,12 @@ namespace KreaV6Provider.Krea
                             if (!listePhasesCombinaisons.Contains(nNumPhaseComb)) continue;
                             List<ResultatsELU> lstResult = ec == 1 ? result.ResultatEcran1.ResultatsELU : result.ResultatEcran2.ResultatsELU;
 
-                            // Same rule as the service text reader: a new entry per phase change
-                            // and when wall 2 starts within a phase.
+                            // The rows fill the entry created for their combination phase, on
+                            // a phase change and when wall 2 starts within a phase.
                             if (nNumPhaseComb != nNumPhasePrec || ecran != ec && ec == 2)
                             {
                                 nNumPhasePrec = nNumPhaseComb;
-                                if (phaseMere.EcranConsole)
-                                    lstResult.Add(new ResultatsELUMEL());
-                                else
-                                    lstResult.Add(new ResultatsELUMISS());
-                                indexPhaseComb = lstResult.Count - 1;
+                                indexPhaseComb = listePhasesCombinaisons.IndexOf(nNumPhaseComb);
                                 ecran = ec;
                             }
 
@@ -510,8 +506,8 @@ namespace KreaV6Provider.Krea
                         while (!srTableau.EndOfStream)
                         {
                             double[] tab = K0Tools.GetNextArrayFromStreamReader(srTableau);
-                            // Text lines shorter than 22 values are not Kranz lines.
-                            if (tab.Count() < 22) continue;
+                            // Text lines shorter than 23 values are not Kranz lines.
+                            if (tab.Count() < 23) continue;
                             int numPhase = (int)tab[0];
                             if (!listePhasesCombinaisons.Contains(numPhase)) continue;
 
@@ -664,7 +660,9 @@ namespace KreaV6Provider.Krea
                                 indexPhaseComb++;
                                 nNumPhasePrec = numPhase;
                             }
-                            K0Tools.Setok061LineToResultat(tab, tabFond, (ResultatsELUMISS)lstResult[indexPhaseComb]);
+                            // As in the binary readers, a wall of the other kind skips the block.
+                            if (lstResult[indexPhaseComb] is ResultatsELUMISS miss)
+                                K0Tools.Setok061LineToResultat(tab, tabFond, miss);
                         }
                     }
                 }
@@ -723,7 +721,8 @@ namespace KreaV6Provider.Krea
                                 indexPhaseComb++;
                                 nNumPhasePrec = numPhase;
                             }
-                            K0Tools.Setok081LineToResultat(tab, tabMob1, tabMob2, tabMob3, (ResultatsELUMEL)lstResult[indexPhaseComb]);
+                            if (lstResult[indexPhaseComb] is ResultatsELUMEL mel)
+                                K0Tools.Setok081LineToResultat(tab, tabMob1, tabMob2, tabMob3, mel);
                         }
                     }
                 }
@@ -780,7 +779,8 @@ namespace KreaV6Provider.Krea
                                 indexPhaseComb++;
                                 nNumPhasePrec = numPhase;
                             }
-                            K0Tools.Setok071LineToResultat(tabMob2, tabMob3, tabMob4, (ResultatsELUMEL)lstResult[indexPhaseComb]);
+                            if (lstResult[indexPhaseComb] is ResultatsELUMEL mel)
+                                K0Tools.Setok071LineToResultat(tabMob2, tabMob3, tabMob4, mel);
                         }
                     }
                 }
@@ -914,7 +914,7 @@ namespace KreaV6Provider.Krea
             {
                 ze1.Extract(memoryStreamTableau);
                 memoryStreamTableau.Position = 0;
-                using (BinaryReader binTab = new BinaryReader(memoryStreamTableau))
+                using (BinaryReader binTab = new BinaryReader(memoryStreamTableau, Encoding.UTF8, true))
                 {
                     bool isDouble = _project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleParoi;
                     binTab.BaseStream.Seek(0, SeekOrigin.Begin);

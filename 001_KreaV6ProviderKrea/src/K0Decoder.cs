@@ -838,7 +838,7 @@ namespace KreaV6Provider.Krea
                 ze.Extract(ms);
                 ms.Position = 0;
 
-                using (var verif = new BinaryReader(ms))
+                using (var verif = new BinaryReader(ms, System.Text.Encoding.UTF8, true))
                 {
                     // The binary header skips 4 bytes, or 8 for a double wall. Two Int16 values
                     // then follow, and both equal to 1 mark the binary format. The stream is
@@ -1268,9 +1268,8 @@ namespace KreaV6Provider.Krea
                             {
                                 var entry = K0Tools.GetResultatAncrageFromok015Line(valeurs, projectAnchorData);
 
-                                // In text mode only line type 4 is shared between both walls here.
-                                // This differs from ok015, which also shares type 7.
-                                if (iLine == 4)
+                                // Links (type 4) and slabs (type 7) go to both walls, as in ok015.
+                                if (iLine == 4 || iLine == 7)
                                 {
                                     _firstWallPhases[iPhase].ResultatsELU.ResultatsEffortsAncrages.Add(entry.Item1, entry.Item2);
                                     _secondWallPhases[iPhase].ResultatsELU.ResultatsEffortsAncrages.Add(entry.Item1, entry.Item2);
@@ -1549,9 +1548,9 @@ namespace KreaV6Provider.Krea
 
                     List<Phase> phases = numEcran == 1 ? _firstWallPhases : _secondWallPhases;
                     Phase sphase = iPhase < phases.Count ? phases[iPhase] : null;
-                    // Text rows with fewer than 22 values are ignored, as are rows for console
+                    // Text rows with fewer than 23 values are ignored, as are rows for console
                     // phases or out-of-range phases.
-                    if (values.Length >= 22 && sphase != null && !sphase.EcranConsole)
+                    if (values.Length >= 23 && sphase != null && !sphase.EcranConsole)
                     {
                         if (sphase.ResultatsELU is ResultatsELUMISS resultatKranz)
                         {

@@ -1038,6 +1038,12 @@ namespace KReaBusinessLibraryV6
                 DonneesProjet1 = DonneesProjet2;
                 DonneesProjet2 = tempData;
 
+                // Shared anchors and slabs keep their parent phase on wall 1, as MoveAction does,
+                // so that the next inversion swaps their levels again.
+                foreach (Phase phase in DonneesProjet1.Phasage.Phases)
+                    foreach (Actions.KReaAction action in phase.Actions.Where(a => a.TypeAction == EnumActions.AncrageLiaison || a.TypeAction == EnumActions.Dalle))
+                        action.ParentPhase = phase;
+
                 DonneesProjet2.InverseActions();
             }
             // Actions are inverted on wall 1 for every project type. In double-wall projects the
@@ -1148,10 +1154,10 @@ namespace KReaBusinessLibraryV6
                         return string.IsNullOrEmpty(errorMessage);
                 }
             }
-            else if (action is ActionDesactivable && ((ActionDesactivable)action).TypeActivation == EnumActiverDesactiver.Desactiver)
+            else if (action is ActionDesactivable && ((ActionDesactivable)action).TypeActivation != EnumActiverDesactiver.Desactiver)
             {
 
-                //action is a deletion of an desactivation :
+                //action is a deletion of an activation or modification that later actions may target :
                 if (ActionHelper.CheckIfActionIsDesactiveOrModify(action.ParentPhase.ParentPhasage, action))
                 {
                     // These are all actions in the phasing whose target matches this action's type
@@ -1166,7 +1172,7 @@ namespace KReaBusinessLibraryV6
                                                     phasesNums);
 
                     // If the user confirms, the targeting actions are removed in cascade and the
-                    // method returns true. If the user declines, the method returns false and the
+                    // removal goes on below. If the user declines, the method returns false and the
                     // caller must abort.
                     if (confirmCascadeActionDesactivable(message))
                     {
@@ -1175,7 +1181,6 @@ namespace KReaBusinessLibraryV6
                         {
                             actionDesactivable.ParentPhase.Actions.Remove(actionDesactivable);
                         }
-                        return true;
                     }
                     else
                     {

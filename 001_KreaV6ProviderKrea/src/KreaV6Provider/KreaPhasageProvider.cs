@@ -105,6 +105,8 @@ namespace KreaV6Provider
             {
                 ResultatsCombinaisons resultatsCombinaisons = K0CombinaisonsDecoder.GetNewInstance(_kreaProject).GetResultatsCombinaisonsForPhase(phases[phase.Number]);
                 ResultatsCombinaisonsEcran resultat = (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || !IsDoubleWall) ? resultatsCombinaisons.ResultatEcran1 : resultatsCombinaisons.ResultatEcran2;
+                // The decoder lists a phase's results in the order of the combinations it requested.
+                int indexCombinaison = _kreaProject.ProjectOptions.CombinaisonsDeCharges.GetCombinaisonsDemandeesForPhase(phase.Number).FindIndex(c => c.Numero == phase.CombinaisonNumber);
 
                 //Get the right combination results
                 if (resultat.ResultatsELU == null || resultat.ResultatsELU.Count == 0)
@@ -112,11 +114,9 @@ namespace KreaV6Provider
                     kreaResultsUls = new List<LigneResultatsELU>();
                     limitState = EnumLimitState.Serviceability;
                 }
-                else if (phase.CombinaisonNumber <= resultat.ResultatsELU.Count)
+                else if (indexCombinaison >= 0 && indexCombinaison < resultat.ResultatsELU.Count)
                 {
-                    // Combination numbers are 1-based, so combination 3 reads element 2. The <=
-                    // Count test above keeps this index in range.
-                    kreaResultsUls = KreaProjectProvider.GetFilteredUlsResults(resultat.ResultatsELU[phase.CombinaisonNumber - 1]);
+                    kreaResultsUls = KreaProjectProvider.GetFilteredUlsResults(resultat.ResultatsELU[indexCombinaison]);
                     limitState = EnumLimitState.Ultimate;
                 }
                 else
@@ -134,9 +134,9 @@ namespace KreaV6Provider
                     kreaResultsSls = new List<LigneResultatsELS>();
                     limitState = (limitState == EnumLimitState.Serviceability) ? EnumLimitState.Undefined : EnumLimitState.Ultimate;
                 }
-                else if (phase.CombinaisonNumber <= resultat.ResultatsELS.Count)
+                else if (indexCombinaison >= 0 && indexCombinaison < resultat.ResultatsELS.Count)
                 {
-                    kreaResultsSls = KreaProjectProvider.GetFilteredSlsResults(resultat.ResultatsELS[phase.CombinaisonNumber - 1]);
+                    kreaResultsSls = KreaProjectProvider.GetFilteredSlsResults(resultat.ResultatsELS[indexCombinaison]);
                     // When ULS was already found, adding SLS gives Both. Otherwise the state is
                     // Serviceability alone.
                     limitState = (limitState == EnumLimitState.Ultimate) ? EnumLimitState.Both : EnumLimitState.Serviceability;
@@ -315,6 +315,8 @@ namespace KreaV6Provider
                 ResultatsCombinaisonsEcran resultat = (PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || !IsDoubleWall)
                     ? resultatsCombinaisons.ResultatEcran1
                     : resultatsCombinaisons.ResultatEcran2;
+                // The decoder lists a phase's results in the order of the combinations it requested.
+                int indexCombinaison = _kreaProject.ProjectOptions.CombinaisonsDeCharges.GetCombinaisonsDemandeesForPhase(phase.Number).FindIndex(c => c.Numero == phase.CombinaisonNumber);
 
                 //Get the right combination results
                 if (resultat.ResultatsELU == null || resultat.ResultatsELU.Count == 0)
@@ -322,9 +324,9 @@ namespace KreaV6Provider
                     kreaResultsUls = new List<LigneResultatsELU>();
                     limitState = EnumLimitState.Serviceability;
                 }
-                else if(phase.CombinaisonNumber <= resultat.ResultatsELU.Count)
+                else if (indexCombinaison >= 0 && indexCombinaison < resultat.ResultatsELU.Count)
                 {
-                    kreaResultsUls = KreaProjectProvider.GetFilteredUlsResults(resultat.ResultatsELU[phase.CombinaisonNumber - 1]);
+                    kreaResultsUls = KreaProjectProvider.GetFilteredUlsResults(resultat.ResultatsELU[indexCombinaison]);
                     limitState = EnumLimitState.Ultimate;
                 }
                 else
@@ -339,9 +341,9 @@ namespace KreaV6Provider
                     kreaResultsSls = new List<LigneResultatsELS>();
                     limitState = (limitState == EnumLimitState.Serviceability)? EnumLimitState.Undefined : EnumLimitState.Ultimate;
                 }
-                else if (phase.CombinaisonNumber <= resultat.ResultatsELS.Count)
+                else if (indexCombinaison >= 0 && indexCombinaison < resultat.ResultatsELS.Count)
                 {
-                    kreaResultsSls = KreaProjectProvider.GetFilteredSlsResults(resultat.ResultatsELS[phase.CombinaisonNumber - 1]);
+                    kreaResultsSls = KreaProjectProvider.GetFilteredSlsResults(resultat.ResultatsELS[indexCombinaison]);
                     limitState = (limitState == EnumLimitState.Ultimate) ? EnumLimitState.Both : EnumLimitState.Serviceability;
                 }
                 else

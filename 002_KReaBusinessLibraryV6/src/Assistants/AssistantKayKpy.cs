@@ -147,6 +147,9 @@ namespace KReaBusinessLibraryV6.Assistants
             this.AssistantRankine = new AssistantRankine();
             this.AssistantRankine.CopyFrom(source.AssistantRankine);
 
+            this.LastCalculatedKa = source.LastCalculatedKa == null ? null : new ConvertibleData.Data(source.LastCalculatedKa);
+            this.LastCalculatedKp = source.LastCalculatedKp == null ? null : new ConvertibleData.Data(source.LastCalculatedKp);
+
             this.ErrorMessages.CopyFrom(source.ErrorMessages);
         }
 
