@@ -1696,18 +1696,13 @@ namespace KreaV6Provider.Krea
 
         private bool ChargeResultatsElu(ZipFile zip1)
         {
-            // In text mode the per-phase ELU tables are not read here. The method still returns
-            // true, so loading continues.
-            if (_estBinaire)
+            // Recuperation des resultats des phases
+            for (int iPhase = 1; iPhase < _firstWallPhases.Count; iPhase++)
             {
-                // Recuperation des resultats des phases
-                for (int iPhase = 1; iPhase < _firstWallPhases.Count; iPhase++)
+                ChargeResultatsEluPhase(zip1, iPhase, 1, _isDoubleWall);
+                if (_isDoubleWall)
                 {
-                    ChargeResultatsEluPhase(zip1, iPhase, 1, _isDoubleWall);
-                    if (_isDoubleWall)
-                    {
-                        ChargeResultatsEluPhase(zip1, iPhase, 2, true);
-                    }
+                    ChargeResultatsEluPhase(zip1, iPhase, 2, true);
                 }
             }
 
@@ -1730,7 +1725,33 @@ namespace KreaV6Provider.Krea
                 isAlgoB = actionMel != null && actionMel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD && mel.VerifDefButMEL.MethodeDReussie;
             }
 
-            K0Tools.ChargeBinaryResultatsELUPhase(zip1, numPhase, numEcran, newResultatULS, phase.EcranConsole, isAlgoB, isDoubleWall, ActionHelper.IsMelWithSsimResult(phase));
+            if (_estBinaire)
+            {
+                K0Tools.ChargeBinaryResultatsELUPhase(zip1, numPhase, numEcran, newResultatULS, phase.EcranConsole, isAlgoB, isDoubleWall, ActionHelper.IsMelWithSsimResult(phase));
+                return;
+            }
+
+            // In text form the rows of this phase and wall come from the file the binary path
+            // reads. The MISS values of SSIM results are not merged, as in the combination decoder.
+            string fileName = K0Tools.GetELUFilename(phase.EcranConsole, isAlgoB);
+            ZipEntry ze = zip1.FindFirst(item => item.FileName == fileName);
+            using (var ms = new MemoryStream())
+            {
+                ze.Extract(ms);
+                ms.Position = 0;
+                using (StreamReader sr = new StreamReader(ms, System.Text.Encoding.GetEncoding("Windows-1252"))) // Use windows-1252 encoding
+                {
+                    while (!sr.EndOfStream)
+                    {
+                        double[] tab = K0Tools.GetNextArrayFromStreamReader(sr);
+                        // Lines with two values or fewer carry no result row and are skipped.
+                        if (tab.Length > 2 && Convert.ToInt32(tab[0]) == numPhase && Convert.ToInt32(tab[1]) == numEcran)
+                        {
+                            newResultatULS.LignesResultats.Add(phase.EcranConsole ? K0Tools.Getok0782LineToResultat(tab) : K0Tools.Getok062LineToResultat(tab));
+                        }
+                    }
+                }
+            }
         }
 
         private static void ChargeResultatsEluCalculMinMax(DonneesProjet donneesProjet)

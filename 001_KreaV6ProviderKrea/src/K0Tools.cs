@@ -490,7 +490,7 @@ namespace KreaV6Provider.Krea
             }
         }
 
-        private static string GetELUFilename(bool enConsole, bool methodeDOK)
+        internal static string GetELUFilename(bool enConsole, bool methodeDOK)
         {
             string fileName;
             if (enConsole)

@@ -33,8 +33,8 @@ namespace KreaV6Provider.Tests.Helpers
     /// wall number: an anchor goes to the wall owning it (types 4 and 7 to both).</item>
     /// <item><c>file.ok062</c> (MISS), <c>file.ok072</c> (MEL method F), <c>file.ok082</c> (MEL method D)
     /// ULS lines: header and offsets as ok011, 296-byte records p, w, k, j, z, Md, Vd, 11 characteristic
-    /// pressures, vault, pv push side, pv passive side, Nd, 144 unread bytes. Text (read by the combination
-    /// decoder only): 22 columns. A MEL phase with SSIM result takes its MISS columns from ok062 by level.</item>
+    /// pressures, vault, pv push side, pv passive side, Nd, 144 unread bytes. Text: 22 columns. A MEL
+    /// phase with SSIM result takes its MISS columns from ok062 by level (binary only).</item>
     /// <item><c>file.ok021</c> characteristic values of the ULS lines: Int16 header as ok011, then records
     /// p, w, k, j and the 316 bytes of an ok011 line (z must equal the ULS line's level; line index =
     /// (k-1)*2 + j-1). Text: 27 columns as ok011.</item>

@@ -128,25 +128,6 @@ namespace KreaV6Provider.Tests.Helpers
             return archive;
         }
 
-        /// <summary>
-        /// Leaves out the ULS lines of the project's phases 1..<paramref name="phases"/> (ok062, ok072,
-        /// ok082 and ok021 rows): in text form the main decoder reads none, only the combination decoder
-        /// reads those tables.
-        /// </summary>
-        public static K6RArchive WithoutMainUlsLines(K6RArchive archive, int phases, int walls)
-        {
-            for (int p = 1; p <= phases; p++)
-            {
-                for (int w = 1; w <= walls; w++)
-                {
-                    archive.At(p, w).Uls.Clear();
-                    archive.At(p, w).Miss = null;
-                }
-            }
-
-            return archive;
-        }
-
         /// <summary>Turns combinations C1, C2 on; row i lists the combinations phase i + 1 requests.</summary>
         public static void Combine(Project project, params int[][] requested)
         {

@@ -99,7 +99,7 @@ namespace KreaV6Provider.Tests.Provider
         [Fact]
         public void GetResults_CombinationPhase_FromATextArchive()
         {
-            K6RArchive archive = WithoutMainUlsLines(FullArchive(), 5, 2);
+            K6RArchive archive = FullArchive();
             // A Kranz row of phase 9 one value short of a situation.
             archive.RawText["file.okz01"] = new[] { "9 1 1 " + string.Join(" ", Enumerable.Range(1, 19)) };
             string path = SaveFull(archive, false);

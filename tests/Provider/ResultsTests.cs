@@ -78,7 +78,7 @@ namespace KreaV6Provider.Tests.Provider
         [Fact]
         public void Decoder_LoadsATextArchive_AndSkipsRowsTooShortForAKranzSituation()
         {
-            K6RArchive archive = WithoutMainUlsLines(FullArchive(), 5, 2);
+            K6RArchive archive = FullArchive();
             archive.At(1).MelD[3] = 4.5;
             archive.At(2).MissSynthesis[0] = 80;
             // A Kranz situation of P2 (23 values), then a row one value short of one.
@@ -89,6 +89,9 @@ namespace KreaV6Provider.Tests.Provider
             Assert.True(p.HasEluResults);
             Assert.Equal(Levels.Select((z, i) => (z, SlsM(4, 2, i))), w2[4].ResultatsELS.LignesResultats.Select(l => (l.Niveau.Value, l.ValeurCaracteristiqueMomentFlechissant.Value)));
             Assert.Equal(4.5, ((ResultatsELUMEL)w1[1].ResultatsELU).VerifDefButMEL.FicheMinimale.Value);
+            // ULS lines: P1 (MEL, method D succeeded) from ok082, not ok062's MISS rows; P2 (MISS) from ok062, characteristic values from ok021.
+            Assert.Equal(Levels.Select((z, i) => (z, UlsM(1, 1, i))), w1[1].ResultatsELU.LignesResultats.Select(l => (l.Niveau.Value, l.ValeurCalculMomentFlechissant.Value)));
+            Assert.Equal(Levels.Select((z, i) => (UlsM(2, 2, i), SlsM(2, 2, i))), w2[2].ResultatsELU.LignesResultats.Select(l => (l.ValeurCalculMomentFlechissant.Value, l.ValeurCaracteristiqueMomentFlechissant.Value)));
             var miss = (ResultatsELUMISS)w1[2].ResultatsELU;
             Assert.Equal(80, miss.VerifDefButMISS.ValeurCalculResultanteButeeMobilisee.Value);
             Assert.Equal((1, 20d), (miss.VerifBilanKranz.LignesVerifBilanKranz.Single().Situation, miss.VerifBilanKranz.LignesVerifBilanKranz.Single().ValeurCalculEffortAncrageReference.Value));
