@@ -37,7 +37,7 @@ namespace KreaV6Provider.Example
                 KreaWallChoice = args.Length > 1 ? (EnumWallChoice)Enum.Parse(typeof(EnumWallChoice), args[1], true) : EnumWallChoice.Wall1,
                 ImportEnvelopesFromKrea = args.Length > 2 && args[2].Equals("envelopes", StringComparison.OrdinalIgnoreCase)
             };
-            var provider = new KreaPhasageProvider(source);
+            IPhasagesInfosProvider provider = new KreaPhasageProvider(source);
             var phasage = new Phasage();
             IList<IPhase> phases = provider.ExtractPhases(phasage, out bool isDepth);
             Console.WriteLine($"{phases.Count} phase(s), {phasage.Envelopes.Count} envelope(s), double wall: {(phases.Count > 0 && provider.IsDoubleWall)}");

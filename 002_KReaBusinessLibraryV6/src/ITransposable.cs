@@ -5,9 +5,5 @@ namespace KReaBusinessLibraryV6
     /// </summary>
     public interface ITransposable
     {
-        /// <summary>
-        /// Shifts every level of the object by <paramref name="refValue"/>.
-        /// </summary>
-        void Transpose(double refValue);
     }
 }

@@ -7,9 +7,5 @@ namespace BaseForms
     /// </summary>
     public interface IHideIfELS
     {
-        /// <summary>
-        /// True if the row is to be hidden for ELS results.
-        /// </summary>
-        bool HideIfELS { get; }
     }
 }

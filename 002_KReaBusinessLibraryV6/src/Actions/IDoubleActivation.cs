@@ -5,9 +5,5 @@ namespace KReaBusinessLibraryV6.Actions
     /// </summary>
     public interface IDoubleActivation
     {
-        /// <summary>
-        /// Vrai si l'action en cours est une activation en deux temps.
-        /// </summary>
-        bool HasCurrentDoubleActivation { get; }
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace KReaBusinessLibraryV6.Actions
 {
     /// <summary>
@@ -7,9 +5,5 @@ namespace KReaBusinessLibraryV6.Actions
     /// </summary>
     public interface IPrintableAction
     {
-        /// <summary>
-        /// Lignes décrivant l'action dans la synthèse du phasage.
-        /// </summary>
-        List<string> GetStringToPrint(bool forElu);
     }
 }

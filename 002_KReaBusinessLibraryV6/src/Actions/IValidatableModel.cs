@@ -5,9 +5,5 @@ namespace KReaBusinessLibraryV6.Actions
     /// </summary>
     public interface IValidatableModel
     {
-        /// <summary>
-        /// Contrôle les données ; renvoie faux si une erreur est trouvée.
-        /// </summary>
-        bool CheckIntegrity();
     }
 }

@@ -14,7 +14,7 @@ namespace KReaBusinessLibraryV6.ConvertibleData
         /// <summary>
         /// Unit system used to display and type values.
         /// </summary>
-        public static EnumUnitSystem ActiveUnitSystem { get; set; } = EnumUnitSystem.MetricSystem1_KN;
+        public static EnumUnitSystem ActiveUnitSystem { get; } = EnumUnitSystem.MetricSystem1_KN;
 
         private UnitConverter()
         {

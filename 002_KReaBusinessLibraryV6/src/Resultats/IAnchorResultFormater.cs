@@ -1,5 +1,3 @@
-using KReaBusinessLibraryV6.Actions;
-
 namespace KReaBusinessLibraryV6.Resultats
 {
     /// <summary>
@@ -7,19 +5,5 @@ namespace KReaBusinessLibraryV6.Resultats
     /// </summary>
     public interface IAnchorResultFormater
     {
-        /// <summary>
-        /// Texte décrivant l'ancrage et ses efforts.
-        /// </summary>
-        string GetDisplayString(KReaAction action, ResultatsEffortsAncrage results);
-
-        /// <summary>
-        /// Indique si le moment est montré dans la synthèse.
-        /// </summary>
-        bool ShowMomentOnSynthesis { get; }
-
-        /// <summary>
-        /// Indique si l'effort est montré dans la synthèse.
-        /// </summary>
-        bool ShowForceOnSynthesis { get; }
     }
 }

@@ -1,5 +1,3 @@
-using KReaBusinessLibraryV6.ConvertibleData;
-
 namespace KReaBusinessLibraryV6.Resultats
 {
     /// <summary>
@@ -7,9 +5,5 @@ namespace KReaBusinessLibraryV6.Resultats
     /// </summary>
     public interface IChartable
     {
-        /// <summary>
-        /// Level where the chart starts (null when there is nothing to draw).
-        /// </summary>
-        Data StartValue { get; }
     }
 }

@@ -5,10 +5,5 @@ namespace KReaBusinessLibraryV6.Resultats
     /// </summary>
     public interface IResultDecoder
     {
-        /// <summary>
-        /// Charge dans les phases du projet les résultats de son dernier calcul. Renvoie false si
-        /// la lecture a échoué.
-        /// </summary>
-        bool ChargeResultatsProjet(Project projet);
     }
 }

@@ -14,25 +14,14 @@ namespace KReaBusinessLibraryV6.Resultats
         /// </summary>
         public enum EnumColonnesResultats
         {
-            Rotation,
             Deplacement,
             ValeurCaracteristiqueMomentFlechissant,
             ValeurCaracteristiqueEffortTranchant,
             ValeurCaracteristiqueEffortNormal,
-            ValeurCaracteristiqueEffortDeVoute,
             ValeurCaracteristiquePressionHorizontaleGauche,
-            ValeurCaracteristiquePressionHorizontaleDroite,
             ValeurCaracteristiquePressionEauGauche,
-            ValeurCaracteristiquePressionEauDroite,
             ValeurCaracteristiquePousseeMobilisableGauche,
-            ValeurCaracteristiquePousseeMobilisableDroite,
             ValeurCaracteristiqueButeeMobilisableGauche,
-            ValeurCaracteristiqueButeeMobilisableDroite,
-            ValeurCaracteristiquePressionVerticaleGauche,
-            ValeurCaracteristiquePressionVerticaleDroite,
-            ValeurCaracteristiquePressionDifferentielle,
-            PressionInitialeTerresGauche,
-            PressionInitialeTerresDroite,
             /// <summary>Butée mobilisable côté amont (gauche), signée comme tracée (négative).</summary>
             MaxAmont,
             /// <summary>Poussée mobilisable côté amont (gauche), signée comme tracée (négative).</summary>
@@ -267,8 +256,6 @@ namespace KReaBusinessLibraryV6.Resultats
         {
             switch (colonne)
             {
-                case EnumColonnesResultats.Rotation:
-                    return Rotation;
                 case EnumColonnesResultats.Deplacement:
                     return Deplacement;
                 case EnumColonnesResultats.ValeurCaracteristiqueMomentFlechissant:
@@ -277,34 +264,14 @@ namespace KReaBusinessLibraryV6.Resultats
                     return ValeurCaracteristiqueEffortTranchant;
                 case EnumColonnesResultats.ValeurCaracteristiqueEffortNormal:
                     return ValeurCaracteristiqueEffortNormal;
-                case EnumColonnesResultats.ValeurCaracteristiqueEffortDeVoute:
-                    return ValeurCaracteristiqueEffortDeVoute;
                 case EnumColonnesResultats.ValeurCaracteristiquePressionHorizontaleGauche:
                     return ValeurCaracteristiquePressionHorizontaleGauche;
-                case EnumColonnesResultats.ValeurCaracteristiquePressionHorizontaleDroite:
-                    return ValeurCaracteristiquePressionHorizontaleDroite;
                 case EnumColonnesResultats.ValeurCaracteristiquePressionEauGauche:
                     return ValeurCaracteristiquePressionEauGauche;
-                case EnumColonnesResultats.ValeurCaracteristiquePressionEauDroite:
-                    return ValeurCaracteristiquePressionEauDroite;
                 case EnumColonnesResultats.ValeurCaracteristiquePousseeMobilisableGauche:
                     return ValeurCaracteristiquePousseeMobilisableGauche;
-                case EnumColonnesResultats.ValeurCaracteristiquePousseeMobilisableDroite:
-                    return ValeurCaracteristiquePousseeMobilisableDroite;
                 case EnumColonnesResultats.ValeurCaracteristiqueButeeMobilisableGauche:
                     return ValeurCaracteristiqueButeeMobilisableGauche;
-                case EnumColonnesResultats.ValeurCaracteristiqueButeeMobilisableDroite:
-                    return ValeurCaracteristiqueButeeMobilisableDroite;
-                case EnumColonnesResultats.ValeurCaracteristiquePressionVerticaleGauche:
-                    return ValeurCaracteristiquePressionVerticaleGauche;
-                case EnumColonnesResultats.ValeurCaracteristiquePressionVerticaleDroite:
-                    return ValeurCaracteristiquePressionVerticaleDroite;
-                case EnumColonnesResultats.ValeurCaracteristiquePressionDifferentielle:
-                    return ValeurCaracteristiquePressionDifferentielle;
-                case EnumColonnesResultats.PressionInitialeTerresGauche:
-                    return PressionInitialeTerresGauche;
-                case EnumColonnesResultats.PressionInitialeTerresDroite:
-                    return PressionInitialeTerresDroite;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(colonne), colonne, null);
             }

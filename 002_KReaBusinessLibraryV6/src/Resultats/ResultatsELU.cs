@@ -21,8 +21,6 @@ namespace KReaBusinessLibraryV6.Resultats
         public Data ValeurCalculMomentFlechissantMax { get; set; }
         public Data ValeurCalculEffortTranchantMin { get; set; }
         public Data ValeurCalculEffortTranchantMax { get; set; }
-        public Data ValeurCalculEffortNormalMin { get; set; }
-        public Data ValeurCalculEffortNormalMax { get; set; }
 
         protected ResultatsELU()
         {
@@ -30,12 +28,10 @@ namespace KReaBusinessLibraryV6.Resultats
             ValeurCalculMomentFlechissantMax = DataHelper.GetInitializedData(ValeurCalculMomentFlechissantMax, "M,d", EnumDataType.Moment, true);
             ValeurCalculEffortTranchantMin = DataHelper.GetInitializedData(ValeurCalculEffortTranchantMin, "V,d", EnumDataType.Effort, true);
             ValeurCalculEffortTranchantMax = DataHelper.GetInitializedData(ValeurCalculEffortTranchantMax, "V,d", EnumDataType.Effort, true);
-            ValeurCalculEffortNormalMin = DataHelper.GetInitializedData(ValeurCalculEffortNormalMin, "N,d", EnumDataType.Effort, true);
-            ValeurCalculEffortNormalMax = DataHelper.GetInitializedData(ValeurCalculEffortNormalMax, "N,d", EnumDataType.Effort, true);
         }
 
         /// <summary>
-        /// Recalcule les extrema des valeurs de calcul (M, V, N) sur les lignes, comme CalculeMinMax
+        /// Recalcule les extrema des valeurs de calcul (M, V) sur les lignes, comme CalculeMinMax
         /// le fait pour les valeurs caractéristiques. Sans ligne, les extrema gardent leurs
         /// sentinelles (double.MinValue pour un max, double.MaxValue pour un min).
         /// </summary>
@@ -45,8 +41,6 @@ namespace KReaBusinessLibraryV6.Resultats
             ValeurCalculMomentFlechissantMin.Value = double.MaxValue;
             ValeurCalculEffortTranchantMax.Value = double.MinValue;
             ValeurCalculEffortTranchantMin.Value = double.MaxValue;
-            ValeurCalculEffortNormalMax.Value = double.MinValue;
-            ValeurCalculEffortNormalMin.Value = double.MaxValue;
 
             foreach (LigneResultatsELU ligne in LignesResultats)
             {
@@ -61,12 +55,6 @@ namespace KReaBusinessLibraryV6.Resultats
 
                 if (ligne.ValeurCalculEffortTranchant.Value < ValeurCalculEffortTranchantMin.Value)
                     ValeurCalculEffortTranchantMin.Value = ligne.ValeurCalculEffortTranchant.Value;
-
-                if (ligne.ValeurCalculEffortNormal.Value > ValeurCalculEffortNormalMax.Value)
-                    ValeurCalculEffortNormalMax.Value = ligne.ValeurCalculEffortNormal.Value;
-
-                if (ligne.ValeurCalculEffortNormal.Value < ValeurCalculEffortNormalMin.Value)
-                    ValeurCalculEffortNormalMin.Value = ligne.ValeurCalculEffortNormal.Value;
             }
         }
     }

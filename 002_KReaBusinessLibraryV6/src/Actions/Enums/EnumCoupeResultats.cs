@@ -5,9 +5,5 @@ namespace KReaBusinessLibraryV6.Actions.Enums
     /// </summary>
     public enum EnumCoupeResultats
     {
-        Deplacements,
-        Efforts,
-        Moments,
-        Pressions
     }
 }

@@ -5,7 +5,6 @@ namespace KReaBusinessLibraryV6.Actions.Enums
     /// </summary>
     public enum EnumScreenAction
     {
-        Screen,
-        Action
+        Screen
     }
 }
