@@ -475,34 +475,9 @@ namespace KReaBusinessLibraryV6.Actions
             return actionStringToPrint;
         }
 
-        /// <summary>
-        /// Reads a legacy line of a link between the two walls: index 2 is the level on wall 1, 3
-        /// the level on wall 2, 4 the stiffness and 5 the prestress. A line whose keyword is
-        /// "BUTON" gives a strut working both ways; any other keyword gives a tie working in
-        /// tension only.
-        /// </summary>
         public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
         {
-            InitDataMembers();
-            TypeActivation = EnumActiverDesactiver.Activer;
-            NiveauAncrageEcran1.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
-            NiveauAncrageEcran2.Value = oLine.ParametreValueConverted(3, EnumDataType.DistanceCote);
-            Raideur.Value = oLine.ParametreValueConverted(4, EnumDataType.Raideur);
-            Precontrainte.Value = oLine.ParametreValueConverted(5, EnumDataType.Effort);
-            if (oLine.MotCle == "BUTON")
-            {
-                TypeLiaison = EnumTypeAncrageLiaison.Buton;
-                ModeTravailUnilateral = EnumModeTravail.Bilateral;
-                TravailEnTraction = true;
-                TravailEnCompression = true;
-            }
-            else
-            {
-                TypeLiaison = EnumTypeAncrageLiaison.Tirant;
-                ModeTravailUnilateral = EnumModeTravail.Unilateral;
-                TravailEnTraction = true;
-                TravailEnCompression = false;
-            }
+            throw new NotSupportedException("Pas d'implémentation nécessaire");
         }
 
         public override string GetLocalizedActionName()

@@ -248,29 +248,9 @@ namespace KReaBusinessLibraryV6.Actions
             return lstResult;
         }
 
-        /// <summary>
-        /// Reads a legacy data line laid out like a strut line: index 2 is the upper level, 3 the
-        /// lower level and 4 the surface stiffness. If index 5 is "UNI", index 6 gives the side
-        /// (1 means Droite) and the support works one way; otherwise index 5 gives the side (-1
-        /// means Gauche) and the support works both ways.
-        /// </summary>
         public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
         {
-            InitInfos();
-            NiveauSuperieur.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
-            NiveauInferieur.Value = oLine.ParametreValueConverted(3, EnumDataType.DistanceCote);
-            RaideurSurfacique.Value = oLine.ParametreValueConverted(4, EnumDataType.Rigidite);
-            if (oLine.Parametres(5) == "UNI")
-            {
-                CoteApplication = Convert.ToInt32(oLine.Parametres(6)) == 1 ? EnumCoteParoi.Droite : EnumCoteParoi.Gauche;
-                ModeTravail = EnumModeTravail.Unilateral;
-                TravailEnTraction = false;
-            }
-            else
-            {
-                CoteApplication = Convert.ToInt32(oLine.Parametres(5)) == -1 ? EnumCoteParoi.Gauche : EnumCoteParoi.Droite;
-                ModeTravail = EnumModeTravail.Bilateral;
-            }
+            throw new NotSupportedException("Pas d'implémentation nécessaire");
         }
 
         public override string GetLocalizedActionName()

@@ -267,30 +267,9 @@ namespace KReaBusinessLibraryV6.Actions
             return retour;
         }
 
-        /// <summary>
-        /// Reads a legacy slab line: index 2 is the base level, 3 the thickness and 4 the surface
-        /// stiffness. If index 5 is "UNI" the slab works one way (compression only), otherwise
-        /// both ways.
-        /// </summary>
         public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
         {
-            InitDataMembers();
-            TypeActivation = EnumActiverDesactiver.Activer;
-            NiveauBaseDalle.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
-            Epaisseur.Value = oLine.ParametreValueConverted(3, EnumDataType.DistanceCote);
-            RaideurSurfacique.Value = oLine.ParametreValueConverted(4, EnumDataType.Rigidite);
-            if (oLine.Parametres(5) == "UNI")
-            {
-                ModeTravailUnilateral = EnumModeTravail.Unilateral;
-                TravailEnTraction = false;
-                TravailEnCompression = true;
-            }
-            else
-            {
-                ModeTravailUnilateral = EnumModeTravail.Bilateral;
-                TravailEnTraction = true;
-                TravailEnCompression = true;
-            }
+            throw new NotSupportedException("Pas d'implémentation nécessaire");
         }
 
         public override string GetLocalizedActionName()

@@ -356,32 +356,9 @@ namespace KReaBusinessLibraryV6.Actions
             NiveauApplication.Transpose(refValue);
         }
 
-        /// <summary>
-        /// Reads a legacy data line laid out like a strut line: index 2 is the level, 3 the
-        /// orthoradial stiffness ES and 4 the radius. If index 5 is "UNI", index 6 gives the side
-        /// (1 means Droite) and the waling works in compression only; otherwise index 5 gives the
-        /// side (-1 means Gauche) and the waling works both ways.
-        /// </summary>
         public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
         {
-            InitInfos();
-            NiveauApplication.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
-            RigiditeOrthoradiale.Value = oLine.ParametreValueConverted(3, EnumDataType.Effort);
-            Rayon.Value = oLine.ParametreValueConverted(4, EnumDataType.DistanceCote);
-            if (oLine.Parametres(5) == "UNI")
-            {
-                CoteApplication = Convert.ToInt32(oLine.Parametres(6)) == 1 ? EnumCoteParoi.Droite : EnumCoteParoi.Gauche;
-                ModeTravail = EnumModeTravail.Unilateral;
-                TravailEnTraction = false;
-                TravailEnCompression = true;
-            }
-            else
-            {
-                CoteApplication = Convert.ToInt32(oLine.Parametres(5)) == -1 ? EnumCoteParoi.Gauche : EnumCoteParoi.Droite;
-                ModeTravail = EnumModeTravail.Bilateral;
-                TravailEnTraction = true;
-                TravailEnCompression = true;
-            }
+            throw new NotSupportedException("Pas d'implémentation nécessaire");
         }
 
         public override string GetLocalizedActionName()

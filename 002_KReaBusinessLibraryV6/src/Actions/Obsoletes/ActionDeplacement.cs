@@ -65,15 +65,9 @@ namespace KReaBusinessLibraryV6.Actions.Obsoletes
             return new List<string>();
         }
 
-        /// <summary>
-        /// Reads a legacy displacement line: index 1 is the displacement number, 2 the level of the
-        /// ground point and 3 its horizontal displacement.
-        /// </summary>
         public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
         {
-            IdDeplacement.Value = oLine.ParametreValueConverted(1, EnumDataType.Entier);
-            Niveau.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
-            Deplacement.Value = oLine.ParametreValueConverted(3, EnumDataType.PetiteDistance);
+            throw new NotSupportedException("Pas d'implémentation nécessaire");
         }
 
         /// <summary>
