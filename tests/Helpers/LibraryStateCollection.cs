@@ -1,5 +1,9 @@
 using Xunit;
 
+// Under Mono the test host was seen to crash now and then when test classes started in
+// parallel; the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace KreaV6Provider.Tests.Helpers
 {
     /// <summary>
