@@ -424,7 +424,7 @@ namespace KReaBusinessLibraryV6
             AMRetain,
             Soldyn,
             Fondations,
-            // Other names used for K-RÉA.
+            // Other names of KRea.
             Krea = KRea,
             KReaV5 = KRea
         }

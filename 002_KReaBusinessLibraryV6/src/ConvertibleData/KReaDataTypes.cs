@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace KReaBusinessLibraryV6.ConvertibleData
 {
     /// <summary>
-    /// The data types of K-RÉA: unit labels and display precision of every
+    /// The program's data types: unit labels and display precision of every
     /// <see cref="EnumDataType"/> in each unit system.
     /// </summary>
     public static class KReaDataTypes
