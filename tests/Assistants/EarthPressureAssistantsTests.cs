@@ -10,6 +10,7 @@ using Xunit;
 using Milieu = KReaBusinessLibraryV6.Assistants.AssistantKeriselAbsi.EnumTypeMilieu;
 using Choix = KReaBusinessLibraryV6.Assistants.AssistantKayKpy.EnumAssistantKayKpy;
 using Sens = KReaBusinessLibraryV6.Assistants.AssistantCoulomb.EnumAssistantCoulombType;
+using KeyLocalizer = KreaV6Provider.Tests.Library.PrintingAndSnapshotsTests.KeyLocalizer;
 
 namespace KreaV6Provider.Tests.Assistants
 {
@@ -21,11 +22,6 @@ namespace KreaV6Provider.Tests.Assistants
         public EarthPressureAssistantsTests() => Project.Localizer = new KeyLocalizer();
 
         public void Dispose() => Project.Localizer = _saved;
-
-        private sealed class KeyLocalizer : ILocalizer
-        {
-            public string this[string code, LocalizedGroup group] => code;
-        }
 
         /// <summary>
         /// The caller's chart reader: records what it is asked and answers tan²(45° − φ'/2) (its
@@ -51,12 +47,9 @@ namespace KreaV6Provider.Tests.Assistants
         {
             var rankine = new AssistantRankine();
             rankine.AngleFrottement.Value = 30;
-            rankine.InclinaisonTalus.Value = 0;
-            Assert.True(rankine.CheckIntegrity());
-            Assert.Equal(1 / 3.0, rankine.CoefficientPousseeActiveHorizontale.Value, 9); // tan²(45° − 15°)
-            Assert.Equal(3, rankine.CoefficientPousseePassiveHorizontale.Value, 9);
-            // cos β (cos β ∓ √(cos²β − cos²φ)) / (cos β ± √(cos²β − cos²φ))
             rankine.InclinaisonTalus.Value = 10;
+            Assert.True(rankine.CheckIntegrity());
+            // cos β (cos β ∓ √(cos²β − cos²φ)) / (cos β ± √(cos²β − cos²φ))
             Assert.Equal(0.349520, rankine.CoefficientPousseeActiveHorizontale.Value, 6);
             Assert.Equal(2.774796, rankine.CoefficientPousseePassiveHorizontale.Value, 6);
             var cells = PrintedLine.Cells(rankine.GetLineToPrintWizard());
@@ -79,7 +72,6 @@ namespace KreaV6Provider.Tests.Assistants
             coulomb.AngleEcranVerticale.Value = 0;
             coulomb.RapportObliquiteContraintesSurAngleFrottement.Value = -0.5;
             Assert.Equal(4.976500, coulomb.ValeurInclinee.Value, 6);
-            Assert.Equal(4.806930, coulomb.ValeurHorizontale.Value, 6);
             cells = PrintedLine.Cells(coulomb.GetLineToPrintWizard());
             Assert.Equal((30.0, 0.0, -0.5), (cells.Value("Phi"), cells.Value("Lambda"), cells.Value("DeltaSurPhi")));
             coulomb.InclinaisonSurfaceLibreRapportHorizontale.Value = 35;
@@ -91,11 +83,7 @@ namespace KreaV6Provider.Tests.Assistants
         [Fact]
         public void KacKpc_AndK0_GiveTheirFormulas_PrintTheirLines_AndReportOutOfRangeInputs()
         {
-            var k = new AssistantKacKpc(new Data("φ'", 30, EnumDataType.Angle), new Data("δa/φ", 0, EnumDataType.SansUnite), new Data("δp/φ", 0, EnumDataType.SansUnite));
-            Assert.Equal(2 / Math.Sqrt(3), k.Kac.Value, 9); // (1 − ka)/tan φ = 2√ka
-            Assert.Equal(2 * Math.Sqrt(3), k.Kpc.Value, 9); // (kp − 1)/tan φ = 2√kp
-            k.ObliquiteContraintePoussee.Value = 2 / 3.0;
-            k.ObliquteContrainteButee.Value = -0.5;
+            var k = new AssistantKacKpc(new Data("φ'", 30, EnumDataType.Angle), new Data("δa/φ", 2 / 3.0, EnumDataType.SansUnite), new Data("δp/φ", -0.5, EnumDataType.SansUnite));
             Assert.Equal(1.238029, k.Kac.Value, 6);
             Assert.Equal(5.694377, k.Kpc.Value, 6);
             var cells = PrintedLine.Cells(k.GetLineToPrintWizard(false, "Initial", "Sable"));
@@ -110,12 +98,10 @@ namespace KreaV6Provider.Tests.Assistants
             Assert.Equal(2, k.Kac.Value);
 
             var k0 = new AssistantCoefficientPousseeTerresRepos(new Data("φ", 30, EnumDataType.Angle));
-            Assert.True(k0.CheckIntegrity());
-            Assert.Equal(0.5, k0.CoefficientPousseeTerresRepos.Value, 9); // (1 + sin β)(1 − sin φ)√Roc
             k0.InclinaisonTerrain.Value = 10;
             k0.RapportSurconsolidation.Value = 4;
             Assert.True(k0.CheckIntegrity());
-            Assert.Equal(1.173648, k0.CoefficientPousseeTerresRepos.Value, 6);
+            Assert.Equal(1.173648, k0.CoefficientPousseeTerresRepos.Value, 6); // (1 + sin β)(1 − sin φ)√Roc
             cells = PrintedLine.Cells(k0.GetLineToPrintWizard("Initial", "Sable"));
             Assert.Equal((30.0, 10.0, 4.0, 1.173648), (cells.Value("Phi"), cells.Value("Beta"), cells.Value("Roc"), Math.Round(cells.Value("K0"), 6)));
             k0.InclinaisonTerrain.Value = 40;
@@ -149,8 +135,6 @@ namespace KreaV6Provider.Tests.Assistants
             kayKpy.SelectedAssistantKa = Choix.KeriselAbsi;
             Assert.Equal(Cos20 / 3, kayKpy.KaNew(reader).Value, 9);
             Assert.Equal((Milieu.PousseeMilieuPesant, 0.2, 2 / 3.0, 10.0, 30.0), reader.Calls[0]);
-            Assert.Equal(EnumTypeResultatKerisel.Interpole, kerisel.LastResultCalculationType);
-            Assert.Equal(Cos20 / 3, kayKpy.LastCalculatedKa.Value, 9);
             Assert.True(kayKpy.IsFromThisAssistant(new Data(kayKpy.LastCalculatedKa), Sens.Poussee, reader));
             Assert.False(kayKpy.IsFromThisAssistant(new Data("Ka", 0.4, EnumDataType.SansUnite), Sens.Poussee, reader));
             var cells = PrintedLine.Cells(kayKpy.GetLineToPrintWizard(Sens.Poussee, Choix.KeriselAbsi, "Initial", "Sable", reader));

@@ -11,6 +11,7 @@ using KReaBusinessLibraryV6.Printing;
 using KReaBusinessLibraryV6.Printing.LineToPrintWizards;
 using KreaV6Provider.Tests.Helpers;
 using Xunit;
+using KeyLocalizer = KreaV6Provider.Tests.Library.PrintingAndSnapshotsTests.KeyLocalizer;
 
 namespace KreaV6Provider.Tests.Assistants
 {
@@ -22,11 +23,6 @@ namespace KreaV6Provider.Tests.Assistants
         public LineToPrintWizardsTests() => Project.Localizer = new KeyLocalizer();
 
         public void Dispose() => Project.Localizer = _saved;
-
-        private sealed class KeyLocalizer : ILocalizer
-        {
-            public string this[string code, LocalizedGroup group] => code;
-        }
 
         private sealed class NoChart : IKeriselAbsiReader
         {
@@ -63,7 +59,7 @@ namespace KreaV6Provider.Tests.Assistants
             continue_.ModuleYoung.Value = 3e7;
             continue_.EpaisseurEcran.Value = 0.6;
             data.ProprietesEcran.Sections[0].AssistantParoi.UpdateFromAssistant(continue_);
-            Phase phase = ProjectBuilder.AddPhase(project);
+            Phase phase = project.AddNewPhase();
             var ancrage = new AssistantAncrageLiaison();
             ancrage.ModuleYoung.Value = 2.1e8;
             ancrage.AireSection.Value = 0.01;

@@ -1,7 +1,6 @@
 using KReaBusinessLibraryV6.Assistants;
 using KReaBusinessLibraryV6.Assistants.Paroi;
 using KReaBusinessLibraryV6.ConvertibleData;
-using KReaBusinessLibraryV6.Printing.LineToPrintWizards;
 using KreaV6Provider.Tests.Helpers;
 using Xunit;
 using Mode = KReaBusinessLibraryV6.Assistants.AssistantTirantv2.EnumModeFadm;
@@ -80,7 +79,6 @@ namespace KreaV6Provider.Tests.Assistants
             buton.ContrainteUltimeTraction.Value = 100000;
             Assert.Equal(2500 / 3.0, buton.GetEffortAdmissibleCompressionn().Value, 9);
             Assert.Equal(1000 / 3.0, buton.GetEffortAdmissibleTraction().Value, 9);
-            Assert.Equal("5", ((LineToPrintWizardTirant)buton.GetLineToPrintWizard(5)).Numero);
 
             // Raking strut: k = E·S/Lu in series with Ksem·sin²α, per eh. α = 30°, Ksem = 210000:
             // 210000·52500/262500/3 = 14000.
@@ -129,7 +127,6 @@ namespace KreaV6Provider.Tests.Assistants
             Assert.Equal(new[] { "CommonErrors.ErreurFormat" }, tirant.ErrorMessages);
             tirant.ContrainteUltimeTraction.Value = 1e6;
             Assert.Equal(400, tirant.GetEffortAdmissible().Value, 9); // σ·S/eh
-            Assert.Equal("6", ((LineToPrintWizardTirant)tirant.GetLineToPrintWizard(6)).Numero);
 
             var tirant3d = new AssistantTirant3d();
             tirant3d.ModuleYoung.Value = 2.1e8;

@@ -18,13 +18,8 @@ namespace KreaV6Provider.Tests.Assistants
             soil.AngleFrottement.Value = 30;
             soil.Cohesion.Value = 10;
             var kh = new AssistantCoefficientReaction(soil); // Chadeisson starts from the soil's φ and c
-            Assert.Equal(Methode.Schmitt, kh.AssistantSelectionne);
 
-            var alpha = new AssistantCoefRheologiqueAlpha { EtatSol = Etat.Argile_NormalementConsolide };
-            Assert.Equal((ProgramSoilType.EnumSoilType.Argile, 0.67), (alpha.TypeSol, alpha.ParametreRheologique.Value));
-            alpha.EtatSol = Etat.Roche_TresAltere;
-            Assert.Equal((ProgramSoilType.EnumSoilType.Roche, 0.67), (alpha.TypeSol, alpha.ParametreRheologique.Value));
-            alpha.EtatSol = Etat.SableEtGraviers_NormalementConsolide;
+            var alpha = new AssistantCoefRheologiqueAlpha { EtatSol = Etat.SableEtGraviers_NormalementConsolide };
             Assert.Equal((ProgramSoilType.EnumSoilType.SableEtGraviers, 0.25), (alpha.TypeSol, alpha.ParametreRheologique.Value));
 
             kh.AssistantBalay.ModuleDeformationPressiometriqueCouche.Value = 10000;

@@ -49,7 +49,7 @@ namespace KreaV6Provider.Tests.Helpers
     {
         private readonly SortedDictionary<(int Phase, int Wall), Block> _blocks = new SortedDictionary<(int Phase, int Wall), Block>();
 
-        /// <summary>Text of <c>file.time</c>; null leaves the entry out.</summary>
+        /// <summary>Text of <c>file.time</c>.</summary>
         public string CalculationTime { get; set; }
 
         /// <summary>Rows of <c>file.info</c>: result type (1 = SLS, 2 = ULS), phase, iteration count.</summary>
@@ -63,9 +63,6 @@ namespace KreaV6Provider.Tests.Helpers
 
         /// <summary>Text entries written as given (e.g. <c>file.ok067</c>), replacing a built entry of the same name.</summary>
         public Dictionary<string, string[]> RawText { get; } = new Dictionary<string, string[]>();
-
-        /// <summary>Entry names left out of the archive.</summary>
-        public HashSet<string> Omitted { get; } = new HashSet<string>();
 
         /// <summary>Returns the block of a phase and wall, creating it on first use.</summary>
         public Block At(int phase, int wall = 1)
@@ -93,8 +90,8 @@ namespace KreaV6Provider.Tests.Helpers
             }
         }
 
-        /// <summary>Builds every entry's bytes, by entry name, leaving out the omitted ones.</summary>
-        public Dictionary<string, byte[]> Build(bool binary)
+        /// <summary>Builds every entry's bytes, by entry name.</summary>
+        private Dictionary<string, byte[]> Build(bool binary)
         {
             List<Block> blocks = _blocks.Values.ToList();
             int maxPhase = blocks.Count == 0 ? 0 : blocks.Max(b => b.Phase);
@@ -104,12 +101,7 @@ namespace KreaV6Provider.Tests.Helpers
                 throw new InvalidOperationException("Blocks must cover phases 1..max, and walls 1 and 2 of each for a double wall");
             }
 
-            var e = new Dictionary<string, byte[]>();
-            if (CalculationTime != null)
-            {
-                e["file.time"] = Encoding.ASCII.GetBytes(CalculationTime);
-            }
-
+            var e = new Dictionary<string, byte[]> { ["file.time"] = Encoding.ASCII.GetBytes(CalculationTime) };
             e["file.info"] = Text(Infos.Select(r => Row(r[0], r[1], r[2])));
             e["file.ok011"] = binary
                 ? Table(blocks, walls, b => b.Sls, true, (bw, l) => WriteLine316(bw, SlsValues(l, l.Level)))
@@ -125,7 +117,7 @@ namespace KreaV6Provider.Tests.Helpers
                 ? Table(blocks, walls, b => b.Uls, false, (bw, l) => WriteLine316(bw, SlsValues(l.Characteristic, l.Level)))
                 : Text(blocks.SelectMany(b => b.Uls.Select((l, i) => LineRow(b, i, SlsValues(l.Characteristic, l.Level)))));
             e["file.ok061"] = binary ? Bin(bw => blocks.ForEach(b => WriteMiss(bw, b))) : Text(blocks.SelectMany(MissRows));
-            e["file.ok071"] = binary ? Bin(bw => blocks.ForEach(b => WriteMel(bw, b, b.MelF, false))) : Text(blocks.SelectMany(b => MelRows(b, b.MelF, false)));
+            e["file.ok071"] = binary ? Bin(bw => blocks.ForEach(b => WriteMel(bw, b, new double[17], false))) : Text(blocks.SelectMany(b => MelRows(b, new double[17], false)));
             e["file.ok081"] = binary ? Bin(bw => blocks.ForEach(b => WriteMel(bw, b, b.MelD, true))) : Text(blocks.SelectMany(b => MelRows(b, b.MelD, true)));
             e["file.okz01"] = binary ? Bin(bw => blocks.ForEach(b => WriteKranz(bw, b))) : Text(blocks.SelectMany(KranzRows));
             foreach (var raw in RawText)
@@ -133,27 +125,23 @@ namespace KreaV6Provider.Tests.Helpers
                 e[raw.Key] = Text(raw.Value);
             }
 
-            foreach (string name in Omitted)
-            {
-                e.Remove(name);
-            }
-
             return e;
         }
 
-        /// <summary>The 21 values of a 316-byte line: z, rotation, displacement, M, V, soil states, 10 pressures, vault, p0 left/right, N.</summary>
+        /// <summary>The 21 values of a 316-byte line: z, rotation, displacement, M, V, soil states, 10 pressures, vault, p0 left/right, N (only z, M, V, N set).</summary>
         private static double[] SlsValues(SlsLine l, double z)
         {
-            l = l ?? new SlsLine(z, 0, 0, 0);
-            return new[] { z, l.Rotation, l.Displacement, l.Moment, l.Shear, l.SoilLeft, l.SoilRight }
-                .Concat(l.Pressures).Concat(new[] { l.Vault, l.P0Left, l.P0Right, l.Normal }).ToArray();
+            var v = new double[21];
+            (v[0], v[3], v[4], v[20]) = (z, l?.Moment ?? 0, l?.Shear ?? 0, l?.Normal ?? 0);
+            return v;
         }
 
-        /// <summary>The 18 values of a ULS line: z, Md, Vd, 11 pressures, vault, pv push side, pv passive side, Nd.</summary>
+        /// <summary>The 18 values of a ULS line: z, Md, Vd, 11 pressures, vault, pv push side, pv passive side, Nd (only z, Md, Vd, Nd set).</summary>
         private static double[] UlsValues(UlsLine l)
         {
-            return new[] { l.Level, l.Moment, l.Shear }.Concat(l.Pressures)
-                .Concat(new[] { l.Vault, l.PvPushSide, l.PvPassiveSide, l.Normal }).ToArray();
+            var v = new double[18];
+            (v[0], v[1], v[2], v[17]) = (l.Level, l.Moment, l.Shear, l.Normal);
+            return v;
         }
 
         private static void WriteLine316(BinaryWriter bw, double[] v)
@@ -309,7 +297,7 @@ namespace KreaV6Provider.Tests.Helpers
 
         private static void WriteKranz(BinaryWriter bw, Block b)
         {
-            short[] head = { (short)b.Phase, (short)b.Wall, (short)b.KranzSide };
+            short[] head = { (short)b.Phase, (short)b.Wall, 1 }; // side 1 = left
             Array.ForEach(head, bw.Write);
             bw.Write((short)b.Kranz.Count);
             foreach (double[] s in b.Kranz)
@@ -324,7 +312,7 @@ namespace KreaV6Provider.Tests.Helpers
 
         private static IEnumerable<string> KranzRows(Block b)
         {
-            return b.Kranz.Select(s => Row(new double[] { b.Phase, b.Wall, b.KranzSide }.Concat(s).ToArray()));
+            return b.Kranz.Select(s => Row(new double[] { b.Phase, b.Wall, 1 }.Concat(s).ToArray()));
         }
 
         private static void Write(BinaryWriter bw, double[] v, int start, int count)
@@ -386,15 +374,11 @@ namespace KreaV6Provider.Tests.Helpers
             /// ok081 (MEL method D), 17 values: 3 flags (all 0 = method D succeeded), minimal and available
             /// embedment, zero-pressure point, zero-moment point, transition point, counter-thrust,
             /// mobilisable thrust at Zn, mobilisation factor, then vertical balance: earth pressure,
-            /// tie-backs, line loads, wall weight, total, inclination factor.
+            /// tie-backs, line loads, wall weight, total, inclination factor. ok071 (method F) is written as zeros.
             /// </summary>
             public double[] MelD { get; set; } = new double[17];
-            /// <summary>ok071 (MEL method F), same 17-value layout as <see cref="MelD"/>; the flags and transition point are not written.</summary>
-            public double[] MelF { get; set; } = new double[17];
-            /// <summary>Kranz block side, 1 = left.</summary>
-            public int KranzSide { get; set; } = 1;
             /// <summary>
-            /// okz01 situations, 20 values each: situation, tie-back count, block count, spiral angle,
+            /// okz01 situations (left side), 20 values each: situation, tie-back count, block count, spiral angle,
             /// zero-shear level, wall-head distance, soil level, anchor level, anchor inclination, block
             /// weight, wall reaction H/V, thrust H/V, soil reaction H/V, destabilising and reference anchor
             /// force, their design values.
@@ -402,7 +386,7 @@ namespace KreaV6Provider.Tests.Helpers
             public List<double[]> Kranz { get; } = new List<double[]>();
         }
 
-        /// <summary>One SLS line, or the characteristic values of a ULS line.</summary>
+        /// <summary>One SLS line (level, bending moment, shear, normal force), or the characteristic values of a ULS line; the other columns are written as zeros.</summary>
         public sealed class SlsLine
         {
             /// <summary>Creates a line with level, bending moment, shear and normal force.</summary>
@@ -412,32 +396,16 @@ namespace KreaV6Provider.Tests.Helpers
             }
 
             /// <summary>Level (z).</summary>
-            public double Level { get; set; }
+            public double Level { get; }
             /// <summary>Bending moment.</summary>
-            public double Moment { get; set; }
+            public double Moment { get; }
             /// <summary>Shear force.</summary>
-            public double Shear { get; set; }
+            public double Shear { get; }
             /// <summary>Normal force.</summary>
-            public double Normal { get; set; }
-            /// <summary>Rotation.</summary>
-            public double Rotation { get; set; }
-            /// <summary>Displacement.</summary>
-            public double Displacement { get; set; }
-            /// <summary>Soil state code, left side.</summary>
-            public int SoilLeft { get; set; }
-            /// <summary>Soil state code, right side.</summary>
-            public int SoilRight { get; set; }
-            /// <summary>Earth, water, active, passive and vertical pressures, each left then right.</summary>
-            public double[] Pressures { get; set; } = new double[10];
-            /// <summary>Vault force.</summary>
-            public double Vault { get; set; }
-            /// <summary>Initial earth pressure, left.</summary>
-            public double P0Left { get; set; }
-            /// <summary>Initial earth pressure, right.</summary>
-            public double P0Right { get; set; }
+            public double Normal { get; }
         }
 
-        /// <summary>One ULS line (design values) with its characteristic values.</summary>
+        /// <summary>One ULS line (design level, moment, shear, normal force) with its characteristic values; the other columns are written as zeros.</summary>
         public sealed class UlsLine
         {
             /// <summary>Creates a line with level, design bending moment, shear and normal force.</summary>
@@ -447,21 +415,13 @@ namespace KreaV6Provider.Tests.Helpers
             }
 
             /// <summary>Level (z).</summary>
-            public double Level { get; set; }
+            public double Level { get; }
             /// <summary>Design bending moment.</summary>
-            public double Moment { get; set; }
+            public double Moment { get; }
             /// <summary>Design shear force.</summary>
-            public double Shear { get; set; }
+            public double Shear { get; }
             /// <summary>Design normal force.</summary>
-            public double Normal { get; set; }
-            /// <summary>Characteristic earth, water, active, passive pressures (left, right), design differential pressure, vertical pressures (left, right).</summary>
-            public double[] Pressures { get; set; } = new double[11];
-            /// <summary>Design vault force.</summary>
-            public double Vault { get; set; }
-            /// <summary>Vertical earth pressure, push side.</summary>
-            public double PvPushSide { get; set; }
-            /// <summary>Vertical earth pressure, passive side.</summary>
-            public double PvPassiveSide { get; set; }
+            public double Normal { get; }
             /// <summary>Characteristic values (ok021); its level is replaced by <see cref="Level"/>; null = zeros.</summary>
             public SlsLine Characteristic { get; set; }
         }

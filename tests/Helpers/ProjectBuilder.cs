@@ -41,12 +41,6 @@ namespace KreaV6Provider.Tests.Helpers
             return project;
         }
 
-        /// <summary>Adds a phase (on both walls of a double wall) after <paramref name="parent"/>, or after the last phase when null.</summary>
-        public static Phase AddPhase(Project project, Phase parent = null)
-        {
-            return project.AddNewPhase(parent);
-        }
-
         /// <summary>Creates an action through <see cref="ActionFactory"/> in <paramref name="phase"/>, lets <paramref name="set"/> fill it and adds it to the phase.</summary>
         public static T AddAction<T>(Phase phase, EnumActions type, Action<T> set = null) where T : KReaAction
         {
@@ -65,24 +59,24 @@ namespace KreaV6Provider.Tests.Helpers
         public static Project Sample(bool doubleWall = false, bool branches = false)
         {
             Project project = NewProject(doubleWall);
-            Phase p1 = AddPhase(project);
+            Phase p1 = project.AddNewPhase();
             AddAction<ActionExcavationEau>(p1, EnumActions.ExcavationEau, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauExcavation.Value = -3; });
             AddAction<ActionSurchargeCaquotPhasage>(p1, EnumActions.SurchargeCaquotPhasage, a => { a.CoteApplication = EnumCoteParoi.Droite; a.NiveauApplication.Value = 0; a.ValeurSurcharge.Value = 10; });
 
-            Phase p2 = AddPhase(project, p1);
+            Phase p2 = project.AddNewPhase(p1);
             AddAction<ActionButon>(p2, EnumActions.Buton, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauApplication.Value = -1; a.Raideur.Value = 50000; a.Angle.Value = 0; a.Precontrainte.Value = 0; });
             AddAction<ActionHydraulique>(p2, EnumActions.ActionHydraulique, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauNappe.Value = -6; });
             AddAction<ActionExcavationEau>(p2, EnumActions.ExcavationEau, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauExcavation.Value = -6; });
 
-            Phase p3 = AddPhase(project, p2);
+            Phase p3 = project.AddNewPhase(p2);
             AddAction<ActionTirant>(p3, EnumActions.Tirant, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauApplication.Value = -4; a.Precontrainte.Value = 150; a.Angle.Value = 20; a.Raideur.Value = 20000; });
             AddAction<ActionExcavationEau>(p3, EnumActions.ExcavationEau, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauExcavation.Value = -9; });
 
             if (branches)
             {
-                Phase p4 = AddPhase(project, p2);
+                Phase p4 = project.AddNewPhase(p2);
                 AddAction<ActionExcavationEau>(p4, EnumActions.ExcavationEau, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauExcavation.Value = -8; });
-                AddPhase(project, p3);
+                project.AddNewPhase(p3);
             }
 
             return project;

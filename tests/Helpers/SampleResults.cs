@@ -61,12 +61,6 @@ namespace KreaV6Provider.Tests.Helpers
             return archive;
         }
 
-        /// <summary>Gives block (p, w) MISS lines (written to ok062) for a MEL phase with SSIM results.</summary>
-        public static void AddMiss(K6RArchive archive, int p, int w)
-        {
-            archive.At(p, w).Miss = Levels.Select((z, i) => new K6RArchive.UlsLine(z, MissM(p, w, i), 50 * p + i, -(5 * p + i))).ToList();
-        }
-
         /// <summary>
         /// Makes a built project ready for a calculation as the program leaves it: ULS checks on and
         /// each phase's automatic actions updated (a MEL action for a cantilever phase, Kranz options
@@ -113,7 +107,7 @@ namespace KreaV6Provider.Tests.Helpers
         public static K6RArchive FullArchive()
         {
             K6RArchive archive = Archive(11, 2);
-            AddMiss(archive, 1, 1);
+            archive.At(1).Miss = Levels.Select((z, i) => new K6RArchive.UlsLine(z, MissM(1, 1, i), 50 + i, -(5 + i))).ToList(); // ok062 for P1, MEL with SSIM results
             // ProjectAnchorData order: type, 1-based index in that type's list (struts: wall 1's then wall 2's).
             (int Type, int Index)[] anchors = { (1, 1), (2, 1), (2, 2), (3, 1), (4, 1), (5, 1), (6, 1), (7, 1) };
             for (int p = 1; p <= 11; p++)

@@ -16,8 +16,12 @@ namespace KreaV6Provider.Tests.Library
         }
 
         [Fact]
-        public void Levels_SplitTheRangeIn21BandsPlusAClosingOne_AndZonesFollowTheCrossings()
+        public void Levels_SplitTheRangeIn21BandsPlusAClosingOne_ZonesFollowTheCrossings_AndEmptyFlatOrNaNInputs()
         {
+            Assert.Empty(Make(true).IsoLevels);
+            Assert.Equal(5, Assert.Single(Make(true, (0, 0, 5), (1, 0, 5), (0, 1, 5)).IsoLevels).Max);
+            Assert.Throws<InvalidOperationException>(() => Make(true, (0, 0, 1), (1, 0, double.NaN)));
+
             // Range 0..21: band i is [i, i+1] for i = 0..20, then the closing band [21, 21].
             var data = Make(true, (0, 0, 0), (21, 0, 21), (0, 21, 0));
             Assert.Equal(22, data.IsoLevels.Count);
@@ -55,18 +59,6 @@ namespace KreaV6Provider.Tests.Library
             Assert.Equal(3, TriangulationUtils.TriangulateDisplacements(Make(true, nine.Take(7).ToArray())).Count);
             var forces = TriangulationUtils.TriangulateForces(Make(false, nine.Take(4).ToArray()));
             Assert.Equal(new[] { 3.0, 0.0, 2.0 }, new[] { forces[1].P1.X, forces[1].P2.X, forces[1].P3.X });
-        }
-
-        [Fact]
-        public void CreateFromList_HandlesEmptyFlatAndNaNInputs()
-        {
-            Assert.Empty(Make(true).IsoLevels);
-
-            var flat = Make(true, (0, 0, 5), (1, 0, 5), (0, 1, 5));
-            Assert.Single(flat.IsoLevels);
-            Assert.Equal(5, flat.GetLevelForValue(5).Max);
-
-            Assert.Throws<InvalidOperationException>(() => Make(true, (0, 0, 1), (1, 0, double.NaN)));
         }
     }
 }

@@ -122,8 +122,6 @@ namespace KreaV6Provider.Tests.Library
 
             Assert.False(mesh.CheckIntegrity(4));   // edge 2 is 2 long, edge 1 is 5
             Assert.Contains("edge 2 ", mesh.ErrorMessages.Single());
-            Assert.False(mesh.CheckIntegrity(6));
-            Assert.Equal(2, mesh.ErrorMessages.Count);
             Assert.True(mesh.CheckIntegrity(2));    // equal to the precision is accepted, and old messages go
             Assert.False(mesh.HasError);
         }

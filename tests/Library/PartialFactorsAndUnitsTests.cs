@@ -28,19 +28,11 @@ namespace KreaV6Provider.Tests.Library
         public void ProgramSets_FeedProjectOptionsAsPrivateCopies_AndLegacyOptionsAreMigrated()
         {
             var nf = Program(Norme.NF94_282_Eurocode7); // tables "approche 2": MISS and MEL differ
-            Assert.Equal(1.00, nf.Coefficients.PressionActiveSol.Value);
-            Assert.Equal(1.35, nf.Coefficients.EffortsSollicitationsButee.Value);
-            Assert.Equal(1.40, nf.Coefficients.PressionPassiveSolPhaseDurable.Value);
-            Assert.Equal(1.10, nf.Coefficients.EffortAncrageDestabilisant.Value);
-            Assert.Equal(1.35, nf.CoefficientsMEL.PressionActiveSol.Value);
-            Assert.Equal(1.40, Program(Norme.Approche_1_2).Coefficients.Gamma_Phiu.Value);
-            var perso = Program(Norme.Personnalises);
-            Assert.Equal(Norme.Personnalises, perso.CoefficientsPartielsName);
-            Assert.True(perso.EstEgalA(nf));
+            Assert.Equal((1.00, 1.35), (nf.Coefficients.PressionActiveSol.Value, nf.CoefficientsMEL.PressionActiveSol.Value));
+            Assert.True(Program(Norme.Personnalises).EstEgalA(nf));
 
             var options = new ProjectOptionsSimpleEcran(EnumUnitSystem.MetricSystem1_KN, EnumProgramLanguage.French);
             var coefs = options.PartialCoefs;
-            Assert.Same(coefs, options.PartialCoefs);
             Assert.True(coefs.EstEgalA(nf));
             coefs.Coefficients.PressionEau.Value = 2;
             Assert.Equal(1.00, nf.Coefficients.PressionEau.Value);

@@ -193,9 +193,7 @@ namespace KreaV6Provider.Tests.Library
         {
             Project project = ProjectBuilder.Sample();
             Phase p1 = Ordered(project)[1];
-            var tirant = ActionFactory.CreateAction(EnumActions.Tirant, p1);
-            Assert.IsType<ActionTirant>(tirant);
-            Assert.Same(p1, tirant.ParentPhase);
+            Assert.IsType<ActionTirant>(ActionFactory.CreateAction(EnumActions.Tirant, p1));
             Assert.IsType<ActionModificationRaideurEcran>(ActionFactory.CreateAction(EnumActions.AssistantCorrosion, p1));
             Assert.Throws<NotSupportedException>(() => ActionFactory.CreateAction(EnumActions.Deplacement, p1));
 

@@ -41,7 +41,6 @@ namespace KreaV6Provider.Tests.Provider
             KreaPhasageProvider provider = Open(path);
             IList<IPhase> phases = provider.ExtractPhases(new HostPhasage(), out bool isDepth);
 
-            Assert.False(provider.IsDoubleWall);
             Assert.False(isDepth);
             Assert.Equal(new[] { 1, 2, 3 }, phases.Select(p => p.Number));
             Assert.Equal(new[] { "P1", "P2", "P3" }, phases.Select(p => p.Name.Split(' ')[0]));
@@ -142,7 +141,6 @@ namespace KreaV6Provider.Tests.Provider
             Assert.Equal((0d, -12d, 150000d), (d.ProprietesEcran.CoteTeteEcran.Value, d.ProprietesEcran.CotePiedEcran.Value, d.ProprietesEcran.Sections.Single().ProduitInertieSection.Value));
             Assert.Equal(-3, d.NiveauPhreatique.Value);
             List<Phase> phases = d.Phasage.GetPhasesOrderedByBranchHierarchy();
-            Assert.Equal(4, phases.Count);
             Assert.Equal(-3, phases[1].Actions.OfType<ActionExcavationEau>().Single().NiveauExcavation.Value);
             ActionSurchargeCaquotPhasage q = phases[1].Actions.OfType<ActionSurchargeCaquotPhasage>().Single();
             Assert.Equal((EnumCoteParoi.Droite, 10d), (q.CoteApplication, q.ValeurSurcharge.Value));

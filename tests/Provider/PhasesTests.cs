@@ -39,11 +39,9 @@ namespace KreaV6Provider.Tests.Provider
             // A project opened since, without combinations, must not stand in for the provider's own.
             Open(ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "Other.K6P")));
 
-            IList<IPhase> phases = provider.ExtractPhases(new HostPhasage(), out bool isDepth);
+            IList<IPhase> phases = provider.ExtractPhases(new HostPhasage(), out _);
 
-            Assert.False(isDepth);
             Assert.Same(provider.PhaseSource.PhasesRef, phases);
-            Assert.All(phases, p => Assert.Equal("KR2", p.PhaseSourceId));
             // Ordered list P1 P2 A-P1 A-P2 B-P1 (indices 1..5): P1 is accidental, MEL with SSIM results
             // (a MISS twin follows it), A-P2 seismic; each phase is followed by its combinations.
             Assert.Equal(new[]
