@@ -448,7 +448,7 @@ namespace KReaBusinessLibraryV6
             // phases are dropped.
             foreach (var snapshot in this.PrintSnapshots)
             {
-                var phase = ActionHelper.GetActionInPhasageByGUID(
+                var phase = ActionHelper.GetPhaseInPhasageByGUID(
                this.DonneesProjet1.Phasage, snapshot.PhaseId);
                 if (phase != null)
                     newSnapshots.Add(snapshot);
@@ -753,9 +753,7 @@ namespace KReaBusinessLibraryV6
         {
             DonneesProjet1.Phasage.ResultatsEnveloppesELS.Clear();
             DonneesProjet1.Phasage.ResultatsEnveloppesELU.Clear();
-            // The else branch covers all non-simple types, including 3D, where DonneesProjet2 may
-            // be null.
-            if (ProjectOptions.TypeProjet == EnumTypeProjet.SimpleEcran)
+            if (ProjectOptions.TypeProjet != EnumTypeProjet.DoubleEcran)
             {
                 DonneesProjet1.Phasage.UpdateResultatsEnveloppes(Resultats.EnumTypeVerification.ELS);
                 if (ProjectOptions.EffectuerVerificationsELU && HasEluResults)

@@ -189,6 +189,27 @@ namespace KreaV6Provider.Tests.Library
         }
 
         [Fact]
+        public void ActionFactory_ReadsTheSeismicFlagOfTheSelectedPhaseInBranchOrder()
+        {
+            Project project = ProjectBuilder.Sample(branches: true);
+            Phase p5 = project.DonneesProjet1.Phasage.Phases.Last(); // ordered before P4
+            p5.EstDynamique = true;
+            var all = new List<EnumActions> { EnumActions.Buton, EnumActions.RehausseEcran };
+            try
+            {
+                Project.ActiveProject = project;
+                project.SelectedPhaseIndex = Ordered(project).IndexOf(p5);
+                Assert.Equal("Buton", Names(ActionFactory.FilterFromContext(all)));
+                project.SelectedPhaseIndex++; // P4
+                Assert.Equal("Buton RehausseEcran", Names(ActionFactory.FilterFromContext(all)));
+            }
+            finally
+            {
+                Project.ActiveProject = null;
+            }
+        }
+
+        [Fact]
         public void ActionFactory_CreatesByType_AndFiltersByContext()
         {
             Project project = ProjectBuilder.Sample();

@@ -117,6 +117,22 @@ namespace KreaV6Provider.Tests.Library
         }
 
         [Fact]
+        public void Comparaison_CountsAValueThatLeftZeroAsAnInfiniteDeviation_WhateverItsSign()
+        {
+            Write(WithResults(d2: 0), "ref", "case_SYNTHESE.xml", SyntheseEncoder.EnumTypeSortie.Xml);
+            Write(WithResults(d2: -3), "new", "case_SYNTHESE.xml", SyntheseEncoder.EnumTypeSortie.Xml);
+            var validation = new ProjectValidation();
+
+            // P2: displacement 0 -> -3, moment 0 -> -30, shear 0 -> 3.
+            var comparaison = new SyntheseComparaison(new SyntheseContext(Path.Combine(_dir, "ref"), Path.Combine(_dir, "new"), "K6P"), "case", "case", validation);
+            var row = comparaison.Comparaison.syntheseELSEcran1.lignesSyntheseELS[1];
+            Assert.Equal(new[] { double.PositiveInfinity, double.PositiveInfinity, double.PositiveInfinity }, new[] { row.deplacementEnTete, row.momentMax, row.effortTranchantMax });
+            Assert.Equal(double.PositiveInfinity, comparaison.EcartsMax);
+            Assert.Equal(new[] { "Déplacement en tête", "Déplacement max", "Moment max", "Effort tranchant max" },
+                validation.Cases.Single().Values.Where(v => v.Status == EnumValid.Invalid).Select(v => v.Name));
+        }
+
+        [Fact]
         public void Comparaison_ReportsTheLargestRelativeDeviationAndEveryComparedValue()
         {
             Write(WithResults(), "ref", "case_SYNTHESE.xml", SyntheseEncoder.EnumTypeSortie.Xml);

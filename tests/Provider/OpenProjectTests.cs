@@ -113,6 +113,26 @@ namespace KreaV6Provider.Tests.Provider
         }
 
         [Fact]
+        public void Provider_OpensA3DProjectWithItsArchive_ListsItsPhases_AndRefusesItsSections()
+        {
+            Project project = SampleResults.Prepare(ProjectBuilder.Sample());
+            project.ProjectOptions.TypeProjet = EnumTypeProjet.Ecran3D;
+            K6RArchive archive = SampleResults.Archive(3, 1);
+            for (int p = 1; p <= 3; p++) // the tie-back and the strut, in every phase
+            {
+                archive.SlsAnchors.AddRange(new[] { new K6RArchive.Anchor(p, 1, 1, 0, 0), new K6RArchive.Anchor(p, 2, 1, 0, 0) });
+                archive.UlsAnchors.AddRange(new[] { new K6RArchive.Anchor(p, 1, 1, 0, 0), new K6RArchive.Anchor(p, 2, 1, 0, 0) });
+            }
+
+            KreaPhasageProvider provider = Open(SampleResults.Save(project, archive, Path.Combine(_dir, "Fouille3D.K6P")));
+
+            IList<IPhase> phases = provider.ExtractPhases(new HostPhasage(), out _);
+            Assert.Equal(new[] { 1, 2, 3 }, phases.Select(p => p.Number));
+            Assert.Empty(provider.GetResults(phases[0], Length.FromMeters(1), out string error, out _));
+            Assert.Equal("A 3D project can't be opened", error);
+        }
+
+        [Fact]
         public void Model_RoundTripsItsValuesAndEnumAliases()
         {
             string first = ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "First.K6P"));

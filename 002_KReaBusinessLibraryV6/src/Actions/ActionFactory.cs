@@ -275,13 +275,14 @@ namespace KReaBusinessLibraryV6.Actions
                 // The bounds check guards the lookup below, since the selected index can point
                 // past the first wall's phase list; when it does, the seismic filter is simply
                 // skipped.
-                if(Project.ActiveProject.SelectedPhaseIndex < Project.ActiveProject.DonneesProjet1.Phasage.Phases.Count)
+                var phases = Project.ActiveProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy();
+                if(Project.ActiveProject.SelectedPhaseIndex < phases.Count)
                 {
-                    bool canBeSeismic = Project.ActiveProject.DonneesProjet1.Phasage.Phases[Project.ActiveProject.SelectedPhaseIndex].CanSetDynamique;
+                    bool canBeSeismic = phases[Project.ActiveProject.SelectedPhaseIndex].CanSetDynamique;
                     // Seismic exclusions apply only when the phase is both flagged dynamic and
                     // allowed to be dynamic, so a stale dynamic flag on a phase that can no longer
                     // be seismic is ignored.
-                    if(Project.ActiveProject.DonneesProjet1.Phasage.Phases[Project.ActiveProject.SelectedPhaseIndex].EstDynamique && canBeSeismic)
+                    if(phases[Project.ActiveProject.SelectedPhaseIndex].EstDynamique && canBeSeismic)
                     {
                         NotAllowedInSeismicPhase.ForEach(x => result.Remove(x));
                     }
