@@ -112,6 +112,15 @@ namespace KreaV6Provider.Tests.Assistants
         }
 
         [Fact]
+        public void K0_FollowsTheFormulaUpToBetaEqualToPhi()
+        {
+            var k0 = new AssistantCoefficientPousseeTerresRepos(new Data("φ", 30, EnumDataType.Angle));
+            k0.InclinaisonTerrain.Value = 30;
+            Assert.True(k0.CheckIntegrity());
+            Assert.Equal(0.75, k0.CoefficientPousseeTerresRepos.Value, 9); // (1 + sin 30°)(1 − sin 30°)
+        }
+
+        [Fact]
         public void KayKpy_TakesTheChosenAssistant_AndKeriselAbsiAsksTheCallersReaderInItsOrder()
         {
             var reader = new Reader();

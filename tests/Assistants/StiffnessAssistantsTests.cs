@@ -60,8 +60,8 @@ namespace KreaV6Provider.Tests.Assistants
             Assert.Equal(new[] { "AssistantCalculRaideurForm.EhEgalZero" }, ancrage.ErrorMessages);
         }
 
-        [Fact]
-        public void Butonv2_Tirantv2_Tirant3d_GiveStiffnessPrestressAndAllowableForce()
+        /// <summary>E = 210 GPa, S = 0.01 m², Lu = 10 m, eh = 3 m, P = 300 kN.</summary>
+        private static AssistantButonv2 Butonv2()
         {
             var buton = new AssistantButonv2();
             buton.ModuleYoung.Value = 2.1e8;
@@ -69,6 +69,37 @@ namespace KreaV6Provider.Tests.Assistants
             buton.LongueurUtile.Value = 10;
             buton.EntreAxe.Value = 3;
             buton.Precontrainte.Value = 300;
+            return buton;
+        }
+
+        /// <summary>E = 210 GPa, S = 0.001 m², free length 10 m, bonded length 6 m, eh = 2.5 m, P = 300 kN.</summary>
+        private static AssistantTirantv2 Tirantv2()
+        {
+            var tirant = new AssistantTirantv2();
+            tirant.ModuleYoung.Value = 2.1e8;
+            tirant.AireSection.Value = 0.001;
+            tirant.LongueurLibre.Value = 10;
+            tirant.LongueurScellee.Value = 6;
+            tirant.EntreAxe.Value = 2.5;
+            tirant.Precontrainte.Value = 300;
+            return tirant;
+        }
+
+        /// <summary>E = 210 GPa, S = 0.001 m², free length 6 m, bonded length 8 m.</summary>
+        private static AssistantTirant3d Tirant3d()
+        {
+            var tirant3d = new AssistantTirant3d();
+            tirant3d.ModuleYoung.Value = 2.1e8;
+            tirant3d.AireSection.Value = 0.001;
+            tirant3d.LongueurLibre.Value = 6;
+            tirant3d.LongueurScellee.Value = 8;
+            return tirant3d;
+        }
+
+        [Fact]
+        public void Butonv2_Tirantv2_Tirant3d_GiveStiffnessPrestressAndAllowableForce()
+        {
+            var buton = Butonv2();
             buton.CalculerFadm = buton.EnCompression = buton.EnTraction = true;
             buton.EffortUltimeCompression.Value = 600;
             buton.EffortUltimeTraction.Value = 300;
@@ -107,13 +138,7 @@ namespace KreaV6Provider.Tests.Assistants
             buton.OptionBracon = false;
             Assert.Equal((2.1e6, EnumDataType.Effort), (buton.GetRaideur().Value, buton.GetRaideur().DataTypeName));
 
-            var tirant = new AssistantTirantv2();
-            tirant.ModuleYoung.Value = 2.1e8;
-            tirant.AireSection.Value = 0.001;
-            tirant.LongueurLibre.Value = 10;
-            tirant.LongueurScellee.Value = 6;
-            tirant.EntreAxe.Value = 2.5;
-            tirant.Precontrainte.Value = 300;
+            var tirant = Tirantv2();
             tirant.CalculerFadm = true;
             tirant.EffortUltimeTraction.Value = 500;
             tirant.CheckIntegrity();
@@ -128,11 +153,7 @@ namespace KreaV6Provider.Tests.Assistants
             tirant.ContrainteUltimeTraction.Value = 1e6;
             Assert.Equal(400, tirant.GetEffortAdmissible().Value, 9); // σ·S/eh
 
-            var tirant3d = new AssistantTirant3d();
-            tirant3d.ModuleYoung.Value = 2.1e8;
-            tirant3d.AireSection.Value = 0.001;
-            tirant3d.LongueurLibre.Value = 6;
-            tirant3d.LongueurScellee.Value = 8;
+            var tirant3d = Tirant3d();
             tirant3d.EffortUltimeTraction.Value = 500;
             tirant3d.CheckIntegrity();
             Assert.False(tirant3d.HasError);
@@ -141,6 +162,35 @@ namespace KreaV6Provider.Tests.Assistants
             tirant3d.ModeFadm = AssistantTirant3d.EnumModeFadm3d.Contrainte;
             tirant3d.ContrainteUltimeTraction.Value = 1e6;
             Assert.Equal(1000, tirant3d.GetEffortAdmissible().Value, 9);
+        }
+
+        [Fact]
+        public void Butonv2_Tirantv2_Tirant3d_CheckTrueWhenValid_AndForgetACorrectedMistake()
+        {
+            var buton = Butonv2();
+            var tirant = Tirantv2();
+            var tirant3d = Tirant3d();
+            foreach (var (assistant, young) in new (Assistant, Data)[] { (buton, buton.ModuleYoung), (tirant, tirant.ModuleYoung), (tirant3d, tirant3d.ModuleYoung) })
+            {
+                young.SaveInputValue("abc");
+                Assert.False(assistant.CheckIntegrity());
+                young.Value = 2.1e8;
+                Assert.True(assistant.CheckIntegrity());
+                Assert.Empty(assistant.ErrorMessages);
+            }
+        }
+
+        [Fact]
+        public void Butonv2_Tirantv2_Tirant3d_PrintTheirValues()
+        {
+            var cells = PrintedLine.Cells(Tirantv2().GetLineToPrintWizard(4));
+            Assert.Equal(("4", 2.1e8, 0.001, 13.0, 2.5, 6461.54, 300.0, 120.0), ((string)cells["Numero"], cells.Value("E"), cells.Value("S"), cells.Value("Lu"),
+                cells.Value("Eh"), System.Math.Round(cells.Value("K"), 2), cells.Value("PIn"), cells.Value("POut")));
+            cells = PrintedLine.Cells(Butonv2().GetLineToPrintWizard(2));
+            Assert.Equal(("2", 0.01, 10.0, 3.0, 70000.0, 300.0, 100.0), ((string)cells["Numero"], cells.Value("S"), cells.Value("Lu"),
+                cells.Value("Eh"), cells.Value("K"), cells.Value("PIn"), cells.Value("POut")));
+            cells = PrintedLine.Cells(Tirant3d().GetLineToPrintWizard(3));
+            Assert.Equal(("3", 2.1e8, 10.0, 21000.0), ((string)cells["Numero"], cells.Value("E"), cells.Value("Lu"), System.Math.Round(cells.Value("K"), 6)));
         }
 
         [Fact]

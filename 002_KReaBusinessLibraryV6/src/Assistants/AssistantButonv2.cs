@@ -331,8 +331,7 @@ namespace KReaBusinessLibraryV6.Assistants
         /// <returns>Vrai si l'assistant calcul raideur butons est valide, sinon faux.</returns>
         public override bool CheckIntegrity()
         {
-            // Unlike the other assistants, ErrorMessages is not cleared here, so errors from
-            // earlier calls are kept and still affect HasError.
+            ErrorMessages.Clear();
             InitDataMembers();
             CheckValue(ModuleYoung);
             CheckValue(AireSection);
@@ -432,10 +431,18 @@ namespace KReaBusinessLibraryV6.Assistants
         /// <returns>LineToPrintWizard qui contient le numéro à passer au templates pour l'impression.</returns>
         public LineToPrintWizard GetLineToPrintWizard(int numeroAction)
         {
-            // Only the number is filled in, and the print line is of the tie type.
+            // The print line is of the tie type; Lu and eh are copied before GetRaideur, which
+            // sets them to 1 in 3D.
             return new LineToPrintWizardTirant
             {
-                Numero = numeroAction.ToString()
+                Numero = numeroAction.ToString(),
+                E = new Data(ModuleYoung),
+                S = new Data(AireSection),
+                Lu = new Data(LongueurUtile),
+                Eh = new Data(EntreAxe),
+                K = GetRaideur(),
+                PIn = new Data(Precontrainte),
+                POut = GetPrecontrainte()
             };
         }
     }

@@ -32,7 +32,7 @@ namespace KReaBusinessLibraryV6.Assistants
                 // tested here.
                 if (!DataHelper.IsNullOrVoid(InclinaisonTerrain) && !DataHelper.IsNullOrVoid(AngleFrottement))
                 {
-                    if (AngleFrottement.Value > InclinaisonTerrain.Value)
+                    if (AngleFrottement.Value >= InclinaisonTerrain.Value)
                     {
                         var iTerrainInRadian = Tools.DegreesToRadians(InclinaisonTerrain.Value);
                         var angleFrottementInRadian = Tools.DegreesToRadians(AngleFrottement.Value);
@@ -45,8 +45,7 @@ namespace KReaBusinessLibraryV6.Assistants
                     }
                     else
                     {
-                        // When φ ≤ β the formula does not apply and k0 is fixed at 1.
-                        // CheckIntegrity reports β > φ as an error, but equality falls here too.
+                        // When φ < β the formula does not apply and k0 is fixed at 1.
                         k0.Value = 1;
                     }
                 }

@@ -127,6 +127,7 @@ namespace KReaBusinessLibraryV6.Assistants
         /// </summary>
         public override bool CheckIntegrity()
         {
+            ErrorMessages.Clear();
             InitDataMembers();
             CheckValue(ModuleYoung);
             CheckValue(AireSection);
@@ -145,7 +146,7 @@ namespace KReaBusinessLibraryV6.Assistants
                 }
             }
 
-            return HasError;
+            return !HasError;
         }
 
         /// <summary>
@@ -164,7 +165,11 @@ namespace KReaBusinessLibraryV6.Assistants
         {
             return new LineToPrintWizardTirant()
             {
-                Numero = numeroAction.ToString(), 
+                Numero = numeroAction.ToString(),
+                E = new Data(ModuleYoung),
+                S = new Data(AireSection),
+                Lu = GetLongueurUtile(),
+                K = GetRaideur()
             };
         }
     }

@@ -133,6 +133,7 @@ namespace KReaBusinessLibraryV6.Assistants
         /// </summary>
         public override bool CheckIntegrity()
         {
+            ErrorMessages.Clear();
             InitDataMembers();
             CheckValue(ModuleYoung);
             CheckValue(AireSection);
@@ -147,8 +148,7 @@ namespace KReaBusinessLibraryV6.Assistants
                 else CheckValue(ContrainteUltimeTraction);
             }
 
-            // Returns HasError itself, so true means errors were found.
-            return HasError;
+            return !HasError;
         }
 
         /// <summary>
@@ -163,7 +163,17 @@ namespace KReaBusinessLibraryV6.Assistants
         
         public LineToPrintWizard GetLineToPrintWizard(int numeroAction)
         {
-            return new LineToPrintWizardTirant { Numero = numeroAction.ToString() };
+            return new LineToPrintWizardTirant
+            {
+                Numero = numeroAction.ToString(),
+                E = new Data(ModuleYoung),
+                S = new Data(AireSection),
+                Lu = GetLongueurUtile(),
+                Eh = new Data(EntreAxe),
+                K = GetRaideur(),
+                PIn = new Data(Precontrainte),
+                POut = GetPrecontrainte()
+            };
         }
     }
 }
