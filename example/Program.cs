@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using CommonServiceLocator;
-using KreaV6Provider;
 using ScageBusinessLibrary.GenericProviders;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
@@ -26,7 +25,6 @@ namespace KreaV6Provider.Example
                 Console.Error.WriteLine("usage: KreaV6Provider.Example.exe <project.K6P> [Wall1|Wall2] [envelopes]");
                 return 2;
             }
-            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             ServiceLocator.SetLocatorProvider(() => new HostServiceLocator());
 
@@ -39,7 +37,7 @@ namespace KreaV6Provider.Example
             };
             IPhasagesInfosProvider provider = new KreaPhasageProvider(source);
             var phasage = new Phasage();
-            IList<IPhase> phases = provider.ExtractPhases(phasage, out bool isDepth);
+            IList<IPhase> phases = provider.ExtractPhases(phasage, out _);
             Console.WriteLine($"{phases.Count} phase(s), {phasage.Envelopes.Count} envelope(s), double wall: {(phases.Count > 0 && provider.IsDoubleWall)}");
 
             foreach (IPhase phase in phases)

@@ -288,7 +288,7 @@ namespace KreaV6Provider.Krea
             {
                 ActionCoefficientMEL mel = phase.GetActionMEL();
                 ResultatsELUMEL melEtat = (ResultatsELUMEL)resultats;
-                // The membrane variant applies only with MEL method CM0 and when the deferred-butt
+                // The membrane variant applies only with MEL method MethodeD and when the deferred-butt
                 // method already succeeded, which requires the MEL synthesis to have been loaded
                 // first.
                 membranemel = mel != null && mel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD && melEtat.VerifDefButMEL.MethodeDReussie;

@@ -1634,7 +1634,7 @@ namespace KreaV6Provider.Krea
             ResultatsELU res = GetOrInitULSResults(iPhase);
 
             // The ok071 block is read only for console phases. It is skipped for phases using
-            // Algo_du_comit whose method D succeeded, since ok081 covers those.
+            // MethodeD whose method D succeeded, since ok081 covers those.
             bool isAlgoB = actionMel != null && actionMel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD;
 
             if (isAlgoB && res is ResultatsELUMEL)

@@ -814,7 +814,7 @@ namespace KreaV6Provider.Krea
         }
 
         /// <summary>
-        /// ligne1 holds the passive pressure values for both sides (columns 2 and 4 for Mezt, 3 and
+        /// ligne1 holds the passive pressure values for both sides (columns 2 and 4 for Gauche, 3 and
         /// 5 for the other side). ligne2 holds the vertical balance.
         /// </summary>
         internal static void Setok061LineToResultat(double[] ligne1, double[] ligne2, ResultatsELUMISS resultats)

@@ -1,5 +1,3 @@
-using System;
-
 namespace KReaBusinessLibraryV6
 {
     /// <summary>
@@ -11,10 +9,5 @@ namespace KReaBusinessLibraryV6
         /// Logs a message at the given level.
         /// </summary>
         void Log(LogLevel iMyLogLevel, string iStrMessage);
-
-        /// <summary>
-        /// Logs a message with the exception that caused it.
-        /// </summary>
-        void Log(LogLevel iMyLogLevel, string iStrMessage, Exception iEException);
     }
 }

@@ -79,12 +79,11 @@ namespace ScageBusinessLibrary.Phasage
     }
 
     /// <summary>
-    /// The host's phasing: its envelopes, and the phases that point at them.
+    /// The host's phasing: its envelopes.
     /// </summary>
     public class Phasage : IPhasage
     {
         public IList<IEnvelope> Envelopes { get; } = new List<IEnvelope>();
-        public IList<IPhase> Phases { get; } = new List<IPhase>();
 
         public void AddEnvelope(IEnvelope envelope)
         {
@@ -92,22 +91,12 @@ namespace ScageBusinessLibrary.Phasage
         }
 
         /// <summary>
-        /// Removes the envelopes that no phase refers to.
+        /// Removes the envelopes that no phase of the host refers to: this host keeps no phases of
+        /// its own, so all of them.
         /// </summary>
         public void ClearEmptyEnvelopes()
         {
-            for (int i = Envelopes.Count - 1; i >= 0; i--)
-            {
-                bool used = false;
-                foreach (IPhase phase in Phases)
-                {
-                    used = used || phase.RefEnvelope == Envelopes[i];
-                }
-                if (!used)
-                {
-                    Envelopes.RemoveAt(i);
-                }
-            }
+            Envelopes.Clear();
         }
     }
 

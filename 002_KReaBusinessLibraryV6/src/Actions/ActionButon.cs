@@ -5,7 +5,6 @@ using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.Printing;
 using MessagePack;
-using System.Windows;
 using KReaBusinessLibraryV6.Assistants;
 using System.Xml.Serialization;
 

@@ -165,7 +165,7 @@ namespace KReaBusinessLibraryV6.Assistants
         {
             return new LineToPrintWizardTirant()
             {
-                Numero = numeroAction.ToString(),
+                Numero = numeroAction.ToString(), 
                 E = new Data(ModuleYoung),
                 S = new Data(AireSection),
                 Lu = GetLongueurUtile(),

@@ -24,7 +24,6 @@ namespace KReaBusinessLibraryV6.CasDeCharges
 
         public TableauCombinaisons()
         {
-            IsEnabled = false;
             Familles = new List<Famille>();
             Combinaisons = new List<Combinaison>();
             PhasageCombinaisons = new List<TableauPhasageRow>();

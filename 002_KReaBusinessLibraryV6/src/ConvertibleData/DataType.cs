@@ -26,10 +26,6 @@ namespace KReaBusinessLibraryV6.ConvertibleData
         public EnumUnitSystem UnitSystemName { get; set; }
         public string UnitLabel { get; set; }
         public int Precision { get; set; }
-        /// <summary>
-        /// Displayed value = stored value × Factor (1 when the stored unit is the displayed one).
-        /// </summary>
-        public double Factor { get; set; } = 1.0;
 
         public DataTypeUnitSystemDetail()
         {

@@ -1,8 +1,8 @@
 namespace KReaBusinessLibraryV6.ConvertibleData
 {
     /// <summary>
-    /// Converts a stored value to the active unit system and back, with the factor of the data
-    /// type's unit details in that system.
+    /// Converts a stored value to the active unit system and back. Values are stored in the units
+    /// of MetricSystem1_KN, the only unit system, so they convert as they are.
     /// </summary>
     public sealed class UnitConverter
     {
@@ -25,7 +25,7 @@ namespace KReaBusinessLibraryV6.ConvertibleData
         /// </summary>
         public double Convert(double value, EnumDataType dataType)
         {
-            return value * GetFactor(dataType);
+            return value;
         }
 
         /// <summary>
@@ -33,13 +33,7 @@ namespace KReaBusinessLibraryV6.ConvertibleData
         /// </summary>
         public double ConvertBack(double value, EnumDataType dataType)
         {
-            return value / GetFactor(dataType);
-        }
-
-        private static double GetFactor(EnumDataType dataType)
-        {
-            // A type with no details converts as it is.
-            return ProgramDataTypes.Instance.GetDataTypeUnitSystemDetail(dataType, ActiveUnitSystem)?.Factor ?? 1.0;
+            return value;
         }
     }
 }

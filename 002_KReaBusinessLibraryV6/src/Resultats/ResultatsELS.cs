@@ -5,8 +5,5 @@ namespace KReaBusinessLibraryV6.Resultats
     /// </summary>
     public class ResultatsELS : Resultats<LigneResultatsELS>
     {
-        public ResultatsELS()
-        {
-        }
     }
 }
