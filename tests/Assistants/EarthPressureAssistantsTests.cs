@@ -3,26 +3,17 @@ using System.Collections.Generic;
 using KReaBusinessLibraryV6;
 using KReaBusinessLibraryV6.Assistants;
 using KReaBusinessLibraryV6.ConvertibleData;
-using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.Printing.LineToPrintWizards;
 using KreaV6Provider.Tests.Helpers;
 using Xunit;
 using Milieu = KReaBusinessLibraryV6.Assistants.AssistantKeriselAbsi.EnumTypeMilieu;
 using Choix = KReaBusinessLibraryV6.Assistants.AssistantKayKpy.EnumAssistantKayKpy;
 using Sens = KReaBusinessLibraryV6.Assistants.AssistantCoulomb.EnumAssistantCoulombType;
-using KeyLocalizer = KreaV6Provider.Tests.Library.PrintingAndSnapshotsTests.KeyLocalizer;
 
 namespace KreaV6Provider.Tests.Assistants
 {
-    [Collection("Library state")]
-    public class EarthPressureAssistantsTests : IDisposable
+    public class EarthPressureAssistantsTests : KeyLocalizedTests
     {
-        private readonly ILocalizer _saved = Project.Localizer;
-
-        public EarthPressureAssistantsTests() => Project.Localizer = new KeyLocalizer();
-
-        public void Dispose() => Project.Localizer = _saved;
-
         /// <summary>
         /// The caller's chart reader: records what it is asked and answers tan²(45° − φ'/2) (its
         /// inverse in passive), φ' being data4 for heavy soils and data1 for weightless soil.

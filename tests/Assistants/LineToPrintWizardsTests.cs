@@ -6,24 +6,15 @@ using KReaBusinessLibraryV6.Assistants;
 using KReaBusinessLibraryV6.Assistants.Paroi;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
-using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.Printing;
 using KReaBusinessLibraryV6.Printing.LineToPrintWizards;
 using KreaV6Provider.Tests.Helpers;
 using Xunit;
-using KeyLocalizer = KreaV6Provider.Tests.Library.PrintingAndSnapshotsTests.KeyLocalizer;
 
 namespace KreaV6Provider.Tests.Assistants
 {
-    [Collection("Library state")]
-    public class LineToPrintWizardsTests : IDisposable
+    public class LineToPrintWizardsTests : KeyLocalizedTests
     {
-        private readonly ILocalizer _saved = Project.Localizer;
-
-        public LineToPrintWizardsTests() => Project.Localizer = new KeyLocalizer();
-
-        public void Dispose() => Project.Localizer = _saved;
-
         private sealed class NoChart : IKeriselAbsiReader
         {
             public EnumTypeResultatKerisel GetData(AssistantKeriselAbsi.EnumTypeMilieu m, double a, double b, double c, double d, out Data result) => throw new InvalidOperationException();

@@ -7,7 +7,6 @@ using Mode = KReaBusinessLibraryV6.Assistants.AssistantTirantv2.EnumModeFadm;
 
 namespace KreaV6Provider.Tests.Assistants
 {
-    [Collection("Library state")]
     public class StiffnessAssistantsTests
     {
         /// <summary>E = 210 GPa, S = 0.01 m², Lu = 10 m, eh = 3 m, P = 300 kN: K = E·S/(Lu·eh) = 70000.</summary>

@@ -8,7 +8,6 @@ using Etat = KReaBusinessLibraryV6.Assistants.ProgramSoilType.EnumSoilTypeState;
 
 namespace KreaV6Provider.Tests.Assistants
 {
-    [Collection("Library state")]
     public class SubgradeReactionAssistantsTests
     {
         [Fact]

@@ -11,7 +11,6 @@ using Profil = KReaBusinessLibraryV6.Assistants.Paroi.AssistantParoiCompoProfile
 
 namespace KreaV6Provider.Tests.Assistants
 {
-    [Collection("Library state")]
     public class WallSectionAssistantsTests
     {
         private static void Near(double[] expected, params Data[] actual) =>

@@ -7,12 +7,13 @@ using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.Localization;
 using KreaV6Provider.Krea;
+using Xunit;
 
 namespace KreaV6Provider.Tests.Helpers
 {
     /// <summary>
     /// Builds retaining-wall projects in code through the library's own API, as the program does,
-    /// and saves them as <c>.K6P</c> through <see cref="XmlProjectCodec"/>. Levels are elevations in
+    /// with <see cref="XmlProjectCodec"/> as their codec. Levels are elevations in
     /// metres: wall head 0, foot -12; soils "Remblai" from 0 and "Argile" from -5; water table -3.
     /// </summary>
     public static class ProjectBuilder
@@ -82,11 +83,11 @@ namespace KreaV6Provider.Tests.Helpers
             return project;
         }
 
-        /// <summary>Saves the project to <paramref name="path"/> (which becomes its ProjectFilePath) as plain XML, and returns the path.</summary>
+        /// <summary>Saves the project to <paramref name="path"/>, which becomes its ProjectFilePath, and returns the path.</summary>
         public static string Save(Project project, string path)
         {
             project.ProjectFilePath = path;
-            new XmlProjectCodec().Save(project, path);
+            Assert.True(project.Save());
             return path;
         }
 

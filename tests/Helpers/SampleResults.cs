@@ -15,7 +15,7 @@ namespace KreaV6Provider.Tests.Helpers
     public static class SampleResults
     {
         /// <summary>Calculation time written to file.time and to the project's LastCalculation.</summary>
-        public const string Time = "2024-05-14 10:00:00";
+        private const string Time = "2024-05-14 10:00:00";
 
         /// <summary>Levels of the lines of every block.</summary>
         public static readonly double[] Levels = { 0, -3, -6, -9, -12 };
@@ -123,13 +123,16 @@ namespace KreaV6Provider.Tests.Helpers
         }
 
         /// <summary>Turns combinations C1, C2 on; row i lists the combinations phase i + 1 requests.</summary>
-        public static void Combine(Project project, params int[][] requested)
+        private static void Combine(Project project, params int[][] requested)
         {
             TableauCombinaisons table = project.ProjectOptions.CombinaisonsDeCharges;
             table.IsEnabled = true;
             table.Combinaisons = new List<Combinaison> { new Combinaison { Numero = 1, Nom = "C1" }, new Combinaison { Numero = 2, Nom = "C2" } };
             table.PhasageCombinaisons = requested.Select((r, i) => new TableauPhasageRow { NumPhase = i + 1, CombinaisonsDemandees = table.Combinaisons.Where(c => r.Contains(c.Numero)).ToList() }).ToList();
         }
+
+        /// <summary>Saves <see cref="Full"/> as Full.K6P in <paramref name="dir"/>, with <paramref name="archive"/> (<see cref="FullArchive"/> when none is given) beside it.</summary>
+        public static string SaveFull(string dir, K6RArchive archive = null, bool binary = true) => Save(Full(), archive ?? FullArchive(), Path.Combine(dir, "Full.K6P"), binary);
 
         /// <summary>Saves the project as <paramref name="path"/> with its LastCalculation set to <see cref="Time"/>, and the archive beside it.</summary>
         public static string Save(Project project, K6RArchive archive, string path, bool binary = true)

@@ -10,16 +10,8 @@ using Xunit;
 
 namespace KreaV6Provider.Tests.Library
 {
-    [Collection("Library state")]
-    public class ProjectEditingTests : IDisposable
+    public class ProjectEditingTests : KeyLocalizedTests
     {
-        private readonly KReaBusinessLibraryV6.Localization.ILocalizer _savedLocalizer = Project.Localizer;
-
-        // Messages are checked by their keys, whatever localizer an earlier test left.
-        public ProjectEditingTests() => Project.Localizer = new PrintingAndSnapshotsTests.KeyLocalizer();
-
-        public void Dispose() => Project.Localizer = _savedLocalizer;
-
         private static List<Phase> Ordered(Project project) => project.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy();
 
         private static string Tabs(Project project) => string.Join(" ", Ordered(project).Select(p => p.NomPhasePourOnglet));

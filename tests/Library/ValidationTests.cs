@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -8,7 +7,6 @@ using KReaBusinessLibraryV6;
 using KReaBusinessLibraryV6.Actions;
 using KReaBusinessLibraryV6.ConvertibleData;
 using KReaBusinessLibraryV6.DonneesInitiales;
-using KReaBusinessLibraryV6.Localization;
 using KReaBusinessLibraryV6.Resultats;
 using KReaBusinessLibraryV6.Resultats.Resultats3D;
 using KReaBusinessLibraryV6.Resultats.Services;
@@ -21,23 +19,17 @@ using static KreaV6Provider.Tests.Library.PrintingAndSnapshotsTests;
 
 namespace KreaV6Provider.Tests.Library
 {
-    [Collection("Library state")]
-    public class ValidationTests : IDisposable
+    public class ValidationTests : KeyLocalizedTests
     {
         private readonly CultureInfo _savedCulture = Thread.CurrentThread.CurrentCulture;
-        private readonly ILocalizer _savedLocalizer = Project.Localizer;
         private readonly string _dir = ProjectBuilder.TempFolder();
 
-        public ValidationTests()
-        {
-            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            Project.Localizer = new KeyLocalizer();
-        }
+        public ValidationTests() => Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 
-        public void Dispose()
+        public override void Dispose()
         {
             Thread.CurrentThread.CurrentCulture = _savedCulture;
-            Project.Localizer = _savedLocalizer;
+            base.Dispose();
             Directory.Delete(_dir, true);
         }
 

@@ -1,11 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using CommonServiceLocator;
 using KReaBusinessLibraryV6;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KreaV6Provider.Tests.Helpers;
-using ScageBusinessLibrary.GenericProviders;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
 using ScageBusinessLibrary.Shared;
@@ -21,19 +20,17 @@ namespace KreaV6Provider.Tests.Provider
     /// Load sections of <see cref="SampleResults.Full"/> over 1.5 m of wall: every per-metre value of the
     /// archive times 1.5. Ordered phases P1 P2 A-P1 A-P2 B-P1 are numbered 1..5, their combinations 6..11.
     /// </summary>
-    [Collection("Library state")]
-    public class LoadSectionsTests
+    public class LoadSectionsTests : IDisposable
     {
         private const double M = 1.5;
         private static readonly Length Width = Length.FromMeters(M);
         private readonly string _dir = ProjectBuilder.TempFolder();
 
-        private string SaveFull(K6RArchive archive, bool binary = true) => Save(Full(), archive, Path.Combine(_dir, "Full.K6P"), binary);
+        public void Dispose() => Directory.Delete(_dir, true);
 
         private static (KreaPhasageProvider, IList<IPhase>) Open(string path, int wall)
         {
-            ServiceLocator.SetLocatorProvider(() => new HostServiceLocator());
-            var provider = new KreaPhasageProvider(new PhaseSource { Number = 1, KreaPhaseSourceFile = path, KreaWallChoice = wall == 1 ? EnumWallChoice.Wall1 : EnumWallChoice.Wall2 });
+            var provider = Host.Open(path, wall == 1 ? EnumWallChoice.Wall1 : EnumWallChoice.Wall2);
             return (provider, provider.ExtractPhases(new HostPhasage(), out _));
         }
 
@@ -56,7 +53,7 @@ namespace KreaV6Provider.Tests.Provider
         {
             K6RArchive archive = FullArchive();
             archive.At(2).SlsSynthesis = new double[] { 1, 2, 3, 4, 5, 2 }; // wall 1's P2: the right side has the smaller passive ratio
-            string path = SaveFull(archive);
+            string path = SaveFull(_dir, archive);
             for (int w = 1; w <= 2; w++)
             {
                 (KreaPhasageProvider provider, IList<IPhase> phases) = Open(path, w);
@@ -79,7 +76,7 @@ namespace KreaV6Provider.Tests.Provider
         [Fact]
         public void GetCircularResults_ReadsThePhaseAtItsBranchOrderedIndex_AndCombinations()
         {
-            string path = SaveFull(FullArchive());
+            string path = SaveFull(_dir);
 
             // A-P2 (4) is the last phase of the project's list but the fourth in branch order; it is seismic, so ULS only.
             (KreaPhasageProvider wall1, IList<IPhase> phases1) = Open(path, 1);
@@ -102,7 +99,7 @@ namespace KreaV6Provider.Tests.Provider
             K6RArchive archive = FullArchive();
             // A Kranz row of phase 9 one value short of a situation.
             archive.RawText["file.okz01"] = new[] { "9 1 1 " + string.Join(" ", Enumerable.Range(1, 19)) };
-            string path = SaveFull(archive, false);
+            string path = SaveFull(_dir, archive, false);
             for (int w = 1; w <= 2; w++)
             {
                 (KreaPhasageProvider provider, IList<IPhase> phases) = Open(path, w);
@@ -114,7 +111,7 @@ namespace KreaV6Provider.Tests.Provider
         [Fact]
         public void GetResults_RefusesUnknownPhases_PhasesWithoutResults_UnrequestedCombinations_And3DProjects()
         {
-            (KreaPhasageProvider provider, _) = Open(SaveFull(FullArchive()), 1);
+            (KreaPhasageProvider provider, _) = Open(SaveFull(_dir), 1);
             (string, EnumLimitState) Refused(int number, int combinaison = -1)
             {
                 var phase = new ScageBusinessLibrary.Phasage.Phase { Name = "X", Number = number, CombinaisonNumber = combinaison };

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using CommonServiceLocator;
 using KReaBusinessLibraryV6;
 using KReaBusinessLibraryV6.Actions;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KreaV6Provider.Krea;
 using KreaV6Provider.Tests.Helpers;
-using ScageBusinessLibrary.GenericProviders;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
 using ScageBusinessLibrary.Wall;
@@ -20,25 +18,18 @@ using Phase = KReaBusinessLibraryV6.Phase;
 
 namespace KreaV6Provider.Tests.Provider
 {
-    [Collection("Library state")]
     public class OpenProjectTests : IDisposable
     {
         private readonly string _dir = ProjectBuilder.TempFolder();
 
         public void Dispose() => Directory.Delete(_dir, true);
 
-        private static KreaPhasageProvider Open(string path, EnumWallChoice wall = EnumWallChoice.Wall1)
-        {
-            ServiceLocator.SetLocatorProvider(() => new HostServiceLocator());
-            return new KreaPhasageProvider(new PhaseSource { Number = 1, KreaPhaseSourceFile = path, KreaWallChoice = wall });
-        }
-
         [Fact]
         public void Provider_OpensAK6PAsTheHostDoes_AndListsItsPhases()
         {
             string path = ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "Sample.K6P"));
 
-            KreaPhasageProvider provider = Open(path);
+            KreaPhasageProvider provider = Host.Open(path);
             IList<IPhase> phases = provider.ExtractPhases(new HostPhasage(), out bool isDepth);
 
             Assert.False(isDepth);
@@ -77,7 +68,7 @@ namespace KreaV6Provider.Tests.Provider
             ProjectBuilder.AddAction<KReaBusinessLibraryV6.Actions.Obsoletes.ActionPressionMaximale>(p1, EnumActions.PressionMaximale, a => a.PressionMax.Value = 500);
             string k3p = ProjectBuilder.Save(old, Path.Combine(_dir, "Old.K3P"));
 
-            Assert.Equal(3, Open(k3p).ExtractPhases(new HostPhasage(), out _).Count);
+            Assert.Equal(3, Host.Open(k3p).ExtractPhases(new HostPhasage(), out _).Count);
             string k6p = Path.Combine(_dir, "Old.K6P");
             Assert.True(File.Exists(k6p));
             Project upgraded = XmlProjectCodec.LoadFromFile(k6p);
@@ -98,11 +89,11 @@ namespace KreaV6Provider.Tests.Provider
         public void Open_RefusesAKrp_AndAMissingFileLeavesTheProviderWithoutProject()
         {
             string krp = ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "Old.KRP"));
-            Assert.Throws<NotSupportedException>(() => Open(krp));
+            Assert.Throws<NotSupportedException>(() => Host.Open(krp));
 
             // A project opened before must not stand in for the missing one.
-            Open(ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "Loaded.K6P")));
-            KreaPhasageProvider provider = Open(Path.Combine(_dir, "Missing.K6P"));
+            Host.Open(ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "Loaded.K6P")));
+            KreaPhasageProvider provider = Host.Open(Path.Combine(_dir, "Missing.K6P"));
             var phase = new ScageBusinessLibrary.Phasage.Phase { Name = "P1", Number = 1 };
 
             Assert.Empty(provider.ExtractPhases(new HostPhasage(), out _));
@@ -124,7 +115,7 @@ namespace KreaV6Provider.Tests.Provider
                 archive.UlsAnchors.AddRange(new[] { new K6RArchive.Anchor(p, 1, 1, 0, 0), new K6RArchive.Anchor(p, 2, 1, 0, 0) });
             }
 
-            KreaPhasageProvider provider = Open(SampleResults.Save(project, archive, Path.Combine(_dir, "Fouille3D.K6P")));
+            KreaPhasageProvider provider = Host.Open(SampleResults.Save(project, archive, Path.Combine(_dir, "Fouille3D.K6P")));
 
             IList<IPhase> phases = provider.ExtractPhases(new HostPhasage(), out _);
             Assert.Equal(new[] { 1, 2, 3 }, phases.Select(p => p.Number));
@@ -193,7 +184,7 @@ namespace KreaV6Provider.Tests.Provider
             }
 
             Assert.Equal(EnumTypeProjet.ParoiDouble, p.ProjectOptions.TypeProjet);
-            KreaPhasageProvider provider = Open(path, EnumWallChoice.Wall2);
+            KreaPhasageProvider provider = Host.Open(path, EnumWallChoice.Wall2);
             Assert.True(provider.IsDoubleWall);
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, provider.ExtractPhases(new HostPhasage(), out _).Select(x => x.Number));
         }

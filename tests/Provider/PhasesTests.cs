@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using CommonServiceLocator;
 using KreaV6Provider.Tests.Helpers;
-using ScageBusinessLibrary.GenericProviders;
 using ScageBusinessLibrary.Phasage;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
@@ -13,18 +11,11 @@ using HostPhasage = ScageBusinessLibrary.Phasage.Phasage;
 
 namespace KreaV6Provider.Tests.Provider
 {
-    [Collection("Library state")]
-    public class PhasesTests
+    public class PhasesTests : IDisposable
     {
         private readonly string _dir = ProjectBuilder.TempFolder();
 
-        private static KreaPhasageProvider Open(string path, EnumWallChoice wall = EnumWallChoice.Wall1, bool envelopes = false)
-        {
-            ServiceLocator.SetLocatorProvider(() => new HostServiceLocator());
-            return new KreaPhasageProvider(new PhaseSource { Number = 2, KreaPhaseSourceFile = path, KreaWallChoice = wall, ImportEnvelopesFromKrea = envelopes });
-        }
-
-        private string SaveFull() => SampleResults.Save(SampleResults.Full(), SampleResults.FullArchive(), Path.Combine(_dir, "Full.K6P"));
+        public void Dispose() => Directory.Delete(_dir, true);
 
         /// <summary>Number, combination, MISS flag, situation and last word of the name of each phase.</summary>
         private static IEnumerable<(int, int, bool, EnumUlsSituation, string)> Describe(IEnumerable<IPhase> phases)
@@ -35,9 +26,9 @@ namespace KreaV6Provider.Tests.Provider
         [Fact]
         public void ExtractPhases_WithoutEnvelopes_ListsMissTwinCombinationsAndSituations()
         {
-            KreaPhasageProvider provider = Open(SaveFull());
+            KreaPhasageProvider provider = Host.Open(SampleResults.SaveFull(_dir));
             // A project opened since, without combinations, must not stand in for the provider's own.
-            Open(ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "Other.K6P")));
+            Host.Open(ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "Other.K6P")));
 
             IList<IPhase> phases = provider.ExtractPhases(new HostPhasage(), out _);
 
@@ -54,7 +45,7 @@ namespace KreaV6Provider.Tests.Provider
             }, Describe(phases));
 
             // Wall 2's P1 shows no SSIM results and nothing is accidental or seismic there.
-            Assert.Equal(new[] { (1, -1), (1, 1), (2, -1), (2, 2) }, Open(SaveFull(), EnumWallChoice.Wall2).ExtractPhases(new HostPhasage(), out _).Take(4).Select(p => (p.Number, p.CombinaisonNumber)));
+            Assert.Equal(new[] { (1, -1), (1, 1), (2, -1), (2, 2) }, Host.Open(SampleResults.SaveFull(_dir), EnumWallChoice.Wall2).ExtractPhases(new HostPhasage(), out _).Take(4).Select(p => (p.Number, p.CombinaisonNumber)));
         }
 
         [Fact]
@@ -62,7 +53,7 @@ namespace KreaV6Provider.Tests.Provider
         {
             var phasage = new HostPhasage();
             phasage.AddEnvelope(new Envelope { Number = 1, Name = "left over" });
-            IList<IPhase> phases = Open(SaveFull(), envelopes: true).ExtractPhases(phasage, out _);
+            IList<IPhase> phases = Host.Open(SampleResults.SaveFull(_dir), envelopes: true).ExtractPhases(phasage, out _);
 
             // One envelope per leaf, named after its first and last phases (the provider's localizer
             // leaves the word "Phase" of the automatic names blank); the unused one is cleared first.

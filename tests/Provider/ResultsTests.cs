@@ -13,10 +13,11 @@ using static KreaV6Provider.Tests.Helpers.SampleResults;
 
 namespace KreaV6Provider.Tests.Provider
 {
-    [Collection("Library state")]
-    public class ResultsTests
+    public class ResultsTests : IDisposable
     {
         private readonly string _dir = ProjectBuilder.TempFolder();
+
+        public void Dispose() => Directory.Delete(_dir, true);
 
         private Project Load(K6RArchive archive, bool binary, Project project = null)
         {
