@@ -90,10 +90,7 @@ namespace KReaBusinessLibraryV6.Printing.Configuration
             }
 
             PhasesSelectionnees.Clear();
-            // The phase rows are built from Project.ActiveProject, while PhasesSelectionnees comes
-            // from the project argument. The two must refer to the same project for the lists to
-            // agree.
-            InitListPhase(Project.ActiveProject);
+            InitListPhase(project);
             foreach (Phase itemPhase in project.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy())
             {
                 // Every phase that has 3D results, except index 0, starts out selected.
