@@ -452,7 +452,7 @@ namespace KreaV6Provider.Krea
                         r.V_Miss.Value = missLine.ValeurCalculEffortTranchant.Value;
                         r.MMiss.Value = missLine.ValeurCalculMomentFlechissant.Value;
 
-                        if (requireInterpolation)
+                        if (requireInterpolation && previousIndex2 >= 0)
                         {
                             LigneResultatsELU prevL = resultats.LignesResultats[previousIndex2];
                             LigneResultatsELU nextL = resultats.LignesResultats[index2];
