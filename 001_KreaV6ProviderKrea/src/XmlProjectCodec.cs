@@ -58,7 +58,7 @@ namespace KreaV6Provider.Krea
                 {
                     // The stream is left open if Deserialize throws, because it is not in a using
                     // block.
-                    FileStream fs = new FileStream(fromFile, FileMode.Open);
+                    FileStream fs = new FileStream(fromFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                     XmlSerializer serializer = new XmlSerializer(typeof(Project));
                     toReturn = (Project)serializer.Deserialize(fs);
                     fs.Close();
@@ -72,7 +72,7 @@ namespace KreaV6Provider.Krea
 
                     // Anything that is not plain XML is assumed to be GZip-compressed XML; a
                     // non-GZip file fails during Deserialize.
-                    using (FileStream fs = new FileStream(fromFile, FileMode.Open))
+                    using (FileStream fs = new FileStream(fromFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         using (GZipStream zip = new GZipStream(fs, CompressionMode.Decompress))
                         {
