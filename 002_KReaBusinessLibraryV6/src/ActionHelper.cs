@@ -369,7 +369,7 @@ namespace KReaBusinessLibraryV6
                 for (int i = tmpPhase.Actions.Count - 1; i >= 0; i--)
                 {
                     actionTmp = tmpPhase.Actions[i];
-                    if (actionTmp.TypeAction == typeAction && !currentFound)
+                    if (actionTmp.TypeAction == typeAction)
                     {
                         if ((actionTmp.CoteApplication == coteParoi || actionTmp.CoteApplication == EnumCoteParoi.GaucheEtDroite || coteParoi == EnumCoteParoi.GaucheEtDroite))
                         {
@@ -377,11 +377,12 @@ namespace KReaBusinessLibraryV6
                             {
                                 if (actionTmp.Identifiant == actionCourante.Identifiant)
                                 {
-                                    if (actionAVoir != null)//On cherche à savoir quelle était l'action avant l'action en cours...
-                                        return actionAVoir;
+                                    //On cherche à savoir quelle était l'action avant l'action en cours...
+                                    actionAVoir = null;
+                                    found = false;
                                     currentFound = true;
                                 }
-                                else
+                                else if (!found)
                                 {
                                     actionAVoir = actionTmp;
                                     found = true;
@@ -391,6 +392,7 @@ namespace KReaBusinessLibraryV6
                             {
                                 actionAVoir = actionTmp;
                                 found = true;
+                                break;
                             }
                         }
                     }
