@@ -433,7 +433,7 @@ namespace KReaBusinessLibraryV6.Actions
                     {
                         if (TypeLiaison == EnumTypeAncrageLiaison.Tirant)
                         {
-                            actionStringToPrint.Add(string.Format("\t{0} {1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.EffortMinimal", GetType().Name.ToString()), LocalizedGroup.Controls], EffortMaximal.DisplayUnitAndValue));
+                            actionStringToPrint.Add(string.Format("\t{0} {1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.EffortMaximal", GetType().Name.ToString()), LocalizedGroup.Controls], EffortMaximal.DisplayUnitAndValue));
                         }
                         else
                         {
@@ -460,7 +460,7 @@ namespace KReaBusinessLibraryV6.Actions
                     {
                         if (TypeLiaison == EnumTypeAncrageLiaison.Tirant)
                         {
-                            actionStringToPrint.Add(string.Format("\t{0} {1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.EffortMinimal", GetType().Name.ToString()), LocalizedGroup.Controls], EffortMaximal.DisplayUnitAndValue));
+                            actionStringToPrint.Add(string.Format("\t{0} {1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.EffortMaximal", GetType().Name.ToString()), LocalizedGroup.Controls], EffortMaximal.DisplayUnitAndValue));
                         }
                         else
                         {
