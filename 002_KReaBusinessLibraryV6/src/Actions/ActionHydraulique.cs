@@ -256,7 +256,10 @@ namespace KReaBusinessLibraryV6.Actions
                 }
                 // Gradient, il faut au moins deux points pour que ce soit bon.....
                 if (PointsHydrauliques.Count < 2)
+                {
                     AddError(null, "CommonErrors.DeuxPointsMini");
+                    vret = false;
+                }
             }
             // Only one hydraulic action per side is allowed in a phase. This action is passed so
             // that it does not count against itself.
