@@ -445,9 +445,9 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
                         Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.{1}", GetType().Name.ToString(), TypeActivation), LocalizedGroup.Controls],
                     Project.Localizer[string.Format("KreaPrintSynthPhas.Action.{0}", CoteApplication), LocalizedGroup.Controls],
                     NumeroAction));
-                    // This format string has two placeholders but only one argument is passed.
                     rResult.Add(string.Format("\t{0} {1}",
-                        Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.NiveauApplication", GetType().Name.ToString()), LocalizedGroup.Controls]));
+                        Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.NiveauApplication", GetType().Name.ToString()), LocalizedGroup.Controls],
+                        Noeud.LevelPoint.DisplayUnitAndValue));
                     break;
                 case EnumActiverDesactiver.Desactiver:
                     rResult.Add(string.Format("{0} n°{1}",
