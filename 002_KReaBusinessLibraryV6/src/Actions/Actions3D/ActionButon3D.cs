@@ -63,7 +63,8 @@ public sealed class ActionButon3D : ActionDesactivable, IDoubleCoordinateAction
 
         if (TypeActivation == EnumActiverDesactiver.Activer || TypeActivation == EnumActiverDesactiver.Modifier)
         {
-            CheckGeomData();
+            if (TypeActivation == EnumActiverDesactiver.Activer)
+                CheckGeomData();
 
             CheckMechData();
         }
@@ -79,6 +80,7 @@ public sealed class ActionButon3D : ActionDesactivable, IDoubleCoordinateAction
         {
             Noeud1.CopyFrom(buton.Noeud1);
             Noeud2.CopyFrom(buton.Noeud2);
+            CheckGeomData();
             // With the flag off, the user's value is overwritten, so a prestress typed without
             // ticking the flag is discarded.
             if (!ModifierPrecontrainte) Precontrainte.CopyFrom(buton.Precontrainte);
@@ -356,6 +358,7 @@ public sealed class ActionButon3D : ActionDesactivable, IDoubleCoordinateAction
         initialAction.EffortAdmissibleCompression.CopyFrom(EffortAdmissibleCompression);
         initialAction.EffortAdmissibleTraction.CopyFrom(EffortAdmissibleTraction);
         initialAction.TravailEnTraction = TravailEnTraction;
+        initialAction.RigiditeAxiale.Value = 0.0;
         initialAction.CoefficientDilatationThermiqueLineique.CopyFrom(CoefficientDilatationThermiqueLineique);
         initialAction.Temperature.CopyFrom(Temperature);
         initialAction.IsFakeActivation = true;
