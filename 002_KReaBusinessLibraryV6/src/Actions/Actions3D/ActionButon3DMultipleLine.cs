@@ -120,11 +120,11 @@ public class ActionButon3DMultipleLine
         var strings = new List<string>();
         strings.Add(String.Format("\tButon n°{0} :", ButonAction.NumeroAction));
         strings.Add("\t\tz = " + (Z?.DisplayValueAndUnit ?? ButonAction.Noeud1.LevelPoint.DisplayValueAndUnit));
-        // Prints abscissa and level per node, not the global X and Y that the row columns expose.
-        strings.Add("\t\tx1 = " + ButonAction.Noeud1.AbscissePoint.DisplayValueAndUnit);
-        strings.Add("\t\ty1 = " + ButonAction.Noeud1.LevelPoint.DisplayValueAndUnit);
-        strings.Add("\t\tx2 = " + ButonAction.Noeud2.AbscissePoint.DisplayValueAndUnit);
-        strings.Add("\t\ty2 = " + ButonAction.Noeud2.LevelPoint.DisplayValueAndUnit);
+        // Prints the global X and Y per node, as the row columns expose them.
+        strings.Add("\t\tx1 = " + ButonAction.Noeud1.GlobalX.DisplayValueAndUnit);
+        strings.Add("\t\ty1 = " + ButonAction.Noeud1.GlobalY.DisplayValueAndUnit);
+        strings.Add("\t\tx2 = " + ButonAction.Noeud2.GlobalX.DisplayValueAndUnit);
+        strings.Add("\t\ty2 = " + ButonAction.Noeud2.GlobalY.DisplayValueAndUnit);
         strings.Add("\t\tES = " + ButonAction.RigiditeAxiale.DisplayValueAndUnit);
         strings.Add("\t\tP = " + ButonAction.Precontrainte.DisplayValueAndUnit);
         if (ButonAction.ModifierComportementElasto)
