@@ -60,13 +60,14 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
 			}
 			else
 			{
-				// In later phases two steps on the same side conflict only when either one targets
-				// screen 0; two steps on distinct nonzero screens may share a side.
+				// In later phases two steps on the same side conflict when either one targets
+				// screen 0 or both target the same screen; two steps on distinct nonzero screens
+				// may share a side.
 				foreach (KReaAction act in this.ParentPhase.Actions)
 				{
 					if (act.Identifiant != this.Identifiant && act is ActionHydraulique3D eau2 && eau2.CoteApplication == this.CoteApplication)
 					{
-						if (this.NumeroEcran == 0 || eau2.NumeroEcran == 0)
+						if (this.NumeroEcran == 0 || eau2.NumeroEcran == 0 || eau2.NumeroEcran == this.NumeroEcran)
 						{
 							AddError(null, "CommonErrors.CoteApplicationNonDisponible");
 							retour = false;
