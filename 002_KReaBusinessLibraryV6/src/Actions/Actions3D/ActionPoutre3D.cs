@@ -337,7 +337,7 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
             }
 
             // Dans tous les cas il faut vérifier que car LD1 ou LD2, il semblerait qu'il arrive que la sélection ne soit plus dans la liste
-            if (TypeActivation != EnumActiverDesactiver.Desactiver)
+            if (TypeActivation != EnumActiverDesactiver.Activer)
             {
                 // The selected target must still be among the beams active at this phase. If it is
                 // no longer listed, the selection is dropped and reported as missing instead of
@@ -348,8 +348,8 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
                     ActionCible = null;
                 }
 
-                // This applies to Activer as well as Modifier. Any action that is not a
-                // deactivation is an error while it has no target.
+                // This applies to Modifier as well as Desactiver. Either is an error while it has
+                // no target.
                 if (ActionCible == null)
                 {
                     AddError(null, "LiernePanel3D.AucuneSelection");
