@@ -169,8 +169,8 @@ namespace KReaBusinessLibraryV6.Actions.Obsoletes
         /// </summary>
         public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
         {
-            NiveauPointRaccordPhasePrecedente.Value = oLine.ParametreValueConverted(2, EnumDataType.ProduitInertie);
-            NiveauPointRaccordPhaseActuelle.Value = oLine.ParametreValueConverted(3, EnumDataType.ProduitInertie);
+            NiveauPointRaccordPhasePrecedente.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
+            NiveauPointRaccordPhaseActuelle.Value = oLine.ParametreValueConverted(3, EnumDataType.DistanceCote);
         }
 
         /// <summary>
