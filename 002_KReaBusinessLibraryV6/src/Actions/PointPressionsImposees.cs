@@ -58,8 +58,8 @@ namespace KReaBusinessLibraryV6.Actions
         {
             Niveau = DataHelper.GetInitializedData(Niveau, "z(pt)", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.DistanceCote, false);
             ButeeLimiteImposee = DataHelper.GetInitializedData(ButeeLimiteImposee, "pb(pt)", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.Pression, true);
-            PousseeLimiteImposee = DataHelper.GetInitializedData(PousseeLimiteImposee, "p0(pt)", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.Pression, true);
-            PressionReposImposee = DataHelper.GetInitializedData(PressionReposImposee, "pa(pt)", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.Pression, true);
+            PousseeLimiteImposee = DataHelper.GetInitializedData(PousseeLimiteImposee, "pa(pt)", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.Pression, true);
+            PressionReposImposee = DataHelper.GetInitializedData(PressionReposImposee, "p0(pt)", KReaBusinessLibraryV6.ConvertibleData.EnumDataType.Pression, true);
         }
 
         /// <summary>
@@ -76,9 +76,6 @@ namespace KReaBusinessLibraryV6.Actions
 
             InitDataMembers();
             Niveau.ErrorMessages.Clear();
-            // This clears the parent action's error list too, so errors reported earlier by other
-            // points of the same action are lost whenever one point is checked.
-            parentAction.ErrorMessages.Clear();
             Data localNiveau = DataHelper.CheckDataFormat(Niveau);
 
             if (!localNiveau.IsNullOrVoid())
