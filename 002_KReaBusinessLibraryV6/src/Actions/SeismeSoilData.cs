@@ -306,7 +306,7 @@ namespace KReaBusinessLibraryV6.Actions
 
         /// <summary>
         /// Backfill soils come first. Within a group, soils at the same top level are ordered left
-        /// side first. If both are Gauche, or neither is, the result is 1 both ways. Otherwise the
+        /// side first. If both are Gauche, or neither is, the result is 0. Otherwise the
         /// order falls back to the top level. SolModifie must not be null.
         /// </summary>
         public static int CompareForActionPanel(Project project, SeismeSoilData sol1, SeismeSoilData sol2)
@@ -340,6 +340,10 @@ namespace KReaBusinessLibraryV6.Actions
             }
             if (sol1.SolModifie.NiveauToitCouche.Value == sol2.SolModifie.NiveauToitCouche.Value)
             {
+                if ((sol1.CoteApplication == EnumCoteParoi.Gauche) == (sol2.CoteApplication == EnumCoteParoi.Gauche))
+                {
+                    return 0;
+                }
                 if (sol1.CoteApplication == EnumCoteParoi.Gauche)
                 {
                     return -1;
