@@ -96,35 +96,34 @@ namespace KReaBusinessLibraryV6.Assistants
             }
 
             //Extension stuff
-            string excelExtension = ExcelFile == null ? null : Path.GetExtension(ExcelFile).ToLowerInvariant();
+            string excelExtension = ExcelFile == null || excelDirectoryName == null ? null : Path.GetExtension(ExcelFile).ToLowerInvariant();
 
 
-            // Because && binds tighter than ||, a null ExcelFile adds the file-name error whatever
-            // the export type. The extension test, which allows only .xls or .xlsx in any case,
-            // applies only to an Excel export.
-            if (ExcelFile == null || SelectedExport == EnumTypeExport.ExcelFile &&
+            // For an Excel export only, a null ExcelFile adds the file-name error. The extension
+            // test, which allows only .xls or .xlsx in any case, applies only to an Excel export.
+            if (SelectedExport == EnumTypeExport.ExcelFile && (ExcelFile == null ||
                 (
                 //Accept also .xlsx
                     !(excelExtension == ".xls" || excelExtension == ".xlsx") ||
                     //What if path is like /dir/subdir/.xls
                     Path.GetFileNameWithoutExtension(ExcelFile) == string.Empty
-                )
+                ))
             )
             {
                 // Adds the same message key as the image branch. The two branches are exclusive,
                 // so at most one file-name error is added per check.
                 this.ErrorMessages.Add(Project.Localizer["AssistantExport.FileName", LocalizedGroup.Erreurs]);
             }
-            else if (ImgFile == null || SelectedExport == EnumTypeExport.ImgFile &&
+            else if (SelectedExport == EnumTypeExport.ImgFile && (ImgFile == null || imgDirectoryName == null ||
                 (
                     Path.GetExtension(ImgFile).ToLowerInvariant() != ".png" ||
                     //What if path is like /dir/subdir/.png
                     Path.GetFileNameWithoutExtension(ImgFile) == string.Empty
-                )
+                ))
             )
             {
-                // Reached only when the Excel condition did not fire. A null ImgFile adds the
-                // error whatever the export type. Otherwise an image export requires a .png
+                // Reached only when the Excel condition did not fire. For an image export, a null
+                // ImgFile adds the error. Otherwise an image export requires a .png
                 // extension and a non-empty base name.
                 this.ErrorMessages.Add(Project.Localizer["AssistantExport.FileName", LocalizedGroup.Erreurs]);
             }
