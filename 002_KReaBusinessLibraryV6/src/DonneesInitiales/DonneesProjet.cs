@@ -427,7 +427,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
                     {
                         var res3D = phase.Resultats3D;
                         var meshResult = ParentProject.Structure3D.MeshResults;
-                        var coupesResult = meshResult.ActionGeometries;
+                        var coupesResult = meshResult?.ActionGeometries;
                         if (phase.HasResultats3D && res3D.TirantsForces != null)
                         {
                             var typesActions = new List<EnumActions>(3);
@@ -456,7 +456,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
                                                 var effort = DataHelper.GetInitializedData(null, "", EnumDataType.Effort);
                                                 effort.Value = efforts.ForceKn.Value;
 
-                                                new ResultatsEffortsAncrage(effort, null, null);
+                                                effortAncrages.Add(action, new ResultatsEffortsAncrage(effort, null, null));
                                             }
                                         }
                                     }
