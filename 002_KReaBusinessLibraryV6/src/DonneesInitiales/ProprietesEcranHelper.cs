@@ -93,11 +93,14 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
                     if (sectionEcranjusteSousNiveauBase != null)
                     {
                         // If the remaining boundary section is the first or last one, it is
-                        // dropped and the head level takes its level; otherwise it stays with
-                        // zeroed properties to leave a gap inside the wall.
+                        // dropped, and if it is the first the head level takes its level; otherwise
+                        // it stays with zeroed properties to leave a gap inside the wall.
                         if (sectionEcranjusteSousNiveauBase.Numero == 1 || sectionEcranjusteSousNiveauBase.Numero == proprietes._Sections.Count)
                         {
-                            proprietes.CoteTeteEcran.Value = sectionEcranjusteSousNiveauBase.CoteSection.Value;
+                            if (sectionEcranjusteSousNiveauBase.Numero == 1)
+                            {
+                                proprietes.CoteTeteEcran.Value = sectionEcranjusteSousNiveauBase.CoteSection.Value;
+                            }
                             proprietes._Sections.Remove(sectionEcranjusteSousNiveauBase);
                         }
                         else
