@@ -114,12 +114,12 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
             {
                 return 0;
             }
-            // A section that is not below the other sorts first, so the list runs from top to
-            // bottom; equal levels also return -1, which keeps the comparison non-symmetric for
+            // A section that is above the other sorts first, so the list runs from top to
+            // bottom; equal levels return 0, which keeps the comparison symmetric for
             // ties.
             if (!SoilHelper.Point1EstEnDessousDePoint2(section1.CoteSection, section2.CoteSection, project.ProjectOptions.TypeProjetCotesProfondeurs))
             {
-                return -1;
+                return SoilHelper.Point1EstEnDessousDePoint2(section2.CoteSection, section1.CoteSection, project.ProjectOptions.TypeProjetCotesProfondeurs) ? -1 : 0;
             }
             else
             {
