@@ -233,8 +233,8 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
                     PoidsVolumiqueHumide.Value = oLine.ParametreValueConverted(5, EnumDataType.PoidsVolumique);
                     CoefficientReactionHorizontal.Value = oLine.ParametreValueConverted(7, EnumDataType.CoefficientReaction);
                     IncrementCoefficientReactionHorizontalProf.Value = oLine.ParametreValueConverted(8, EnumDataType.IncrementCoefficientReaction);
-                    ObliquiteContraintePoussee.Value = oLine.ParametreValueConverted(9, EnumDataType.IncrementCoefficientReaction);
-                    ObliquiteContrainteButee.Value = oLine.ParametreValueConverted(10, EnumDataType.IncrementCoefficientReaction);
+                    ObliquiteContraintePoussee.Value = oLine.ParametreValueConverted(9, EnumDataType.SansUnite);
+                    ObliquiteContrainteButee.Value = oLine.ParametreValueConverted(10, EnumDataType.SansUnite);
                     break;
                 case "COEFF":
                     CoefficientPousseeActiveHorizontale.Value = oLine.ParametreValueConverted(1, EnumDataType.SansUnite);
