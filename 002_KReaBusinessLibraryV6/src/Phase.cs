@@ -277,15 +277,15 @@ namespace KReaBusinessLibraryV6
 					_isAccidental = value;
 					if (PreviousPhase != null)
 					{
-						// When the accidental flag is cleared this branch still reinitialises any
-						// existing coefficient actions to the accidental values.
+						// Existing coefficient actions are reinitialised to the accidental values
+						// only when the accidental flag is set.
 						if (_isAccidental && !ActionHelper.ExisteAction(this, EnumActions.CoefficientPartiels))
 						{
 							ActionCoefficientPartiels actionCoefficientPartiels = new ActionCoefficientPartiels(this);
 							InitActionCoefficientPartiels(actionCoefficientPartiels);
 							Actions.Add(actionCoefficientPartiels);
 						}
-						else
+						else if (_isAccidental)
 						{
 							foreach (ActionCoefficientPartiels af in ActionHelper.GetListeDesActionsDuType(this, EnumActions.CoefficientPartiels).Cast<ActionCoefficientPartiels>())
 							{
@@ -780,8 +780,13 @@ namespace KReaBusinessLibraryV6
 				else
 				{
 					// Forces the flag off when cantilever is no longer allowed. This setter calls
-					// back into this method and fires an update, but only when the value changes.
-					EcranConsole = false;
+					// back into this method and fires an update, but only when the value changes;
+					// that call then does the remaining work.
+					if (EcranConsole)
+					{
+						EcranConsole = false;
+						return;
+					}
 					Data exG = null;
 					Data exD = null;
 					foreach (ActionCoefficientMEL item in coefs.Cast<ActionCoefficientMEL>())
