@@ -120,14 +120,15 @@ namespace KReaBusinessLibraryV6
         public static Data Get3DWallBottomValue(Project project)
         {
             var returnData = new Data("z", EnumDataType.DistanceCote, isVoid: false);
+            bool isFirstSection = true;
 
             foreach (var section in project.Structure3D.Sections)
             {
                 // Keeps the lowest base over all 3D sections; the first section always seeds the
-                // value when the result is still void. With no sections the result stays as first
-                // built.
-                if (returnData.IsVoid || returnData.Value > section.BaseSection.Value)
+                // value. With no sections the result stays as first built.
+                if (isFirstSection || returnData.IsVoid || returnData.Value > section.BaseSection.Value)
                 {
+                    isFirstSection = false;
                     returnData.Value = section.BaseSection.Value;
                 }
             }
