@@ -270,10 +270,11 @@ namespace KReaBusinessLibraryV6.Resultats
                 // default constructor set them.
                 if (Array.Exists(elsProperties, p => p.Name == prop.Name) && typeof(LigneResultatsELU).GetProperty(prop.Name).CanWrite)
                 {
-                    // The property is read from the service-state instance and assigned as is,
-                    // without building a new Data. The resulting row holds the same objects as the
-                    // source row for those properties.
-                    typeof(LigneResultatsELU).GetProperty(prop.Name).SetValue(res, typeof(LigneResultatsELU).GetProperty(prop.Name).GetValue(els, null), null);
+                    // The property is read from the service-state instance. A Data value is
+                    // assigned as a new Data built from it, so the resulting row does not share
+                    // Data objects with the source row.
+                    object valeur = typeof(LigneResultatsELU).GetProperty(prop.Name).GetValue(els, null);
+                    typeof(LigneResultatsELU).GetProperty(prop.Name).SetValue(res, valeur is Data ? new Data((Data)valeur) : valeur, null);
                 }
             }
             foreach (MemberInfo me in resMembers)
