@@ -15,11 +15,11 @@ namespace KReaBusinessLibraryV6.Resultats.Resultats3D
             ForceX = new ResultDataStruct(fx, "Fx", EnumDataType.Effort, false);
             ForceY = new ResultDataStruct(fy, "Fy", EnumDataType.Effort, false);
             ForceZ = new ResultDataStruct(fz, "Fz", EnumDataType.Effort, false);
-            // Moments here are tagged Effort, not Moment, so they convert with force units unlike
+            // Moments here are tagged Moment, so they convert with moment units like
             // moments in the other records.
-            MomentX = new ResultDataStruct(mx, "Mx", EnumDataType.Effort, false);
-            MomentY = new ResultDataStruct(my, "My", EnumDataType.Effort, false);
-            MomentZ = new ResultDataStruct(mz, "Mz", EnumDataType.Effort, false);
+            MomentX = new ResultDataStruct(mx, "Mx", EnumDataType.Moment, false);
+            MomentY = new ResultDataStruct(my, "My", EnumDataType.Moment, false);
+            MomentZ = new ResultDataStruct(mz, "Mz", EnumDataType.Moment, false);
         }
 
 
