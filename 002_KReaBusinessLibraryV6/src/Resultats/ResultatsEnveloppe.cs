@@ -316,7 +316,7 @@ namespace KReaBusinessLibraryV6.Resultats
 					// Must match the list InitializeResultList used, so that index i reaches the
 					// result of the same phase. With a combination, phase 0 is kept only if the
 					// combination was requested for it.
-					var listePhases = (indexCombination > -1) ? _combinationPhaseList : _phaseList;
+					var listePhases = (indexCombination > -1) ? _combinationPhaseList : _phaseList.Where(n => n.IndexInOrderedPhaseList > 0).ToList();
 
 					for (int i = 0; i < listePhases.Count; i++)
 					{
