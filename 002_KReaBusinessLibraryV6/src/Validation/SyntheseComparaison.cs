@@ -74,7 +74,7 @@ namespace KReaBusinessLibraryV6.Validation
         public void SaveToCSV(string csvFile)
         {
            // Comparaison can still be null here when the new calculation file is absent.
-           if (ExistReferenceSyntheseFile)
+           if (ExistReferenceSyntheseFile && Comparaison != null)
             {
                 Comparaison.SaveToCSV(csvFile);
             }
