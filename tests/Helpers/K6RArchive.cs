@@ -111,8 +111,8 @@ namespace KreaV6Provider.Tests.Helpers
             e["file.ok023"] = Synthesis(blocks, b => b.UlsSynthesis, binary);
             e["file.ok065"] = Anchors(UlsAnchors, maxPhase, binary);
             e["file.ok062"] = UlsTable(blocks, walls, b => b.Miss ?? b.Uls, binary);
-            e["file.ok072"] = UlsTable(blocks, walls, b => b.Uls, binary);
-            e["file.ok082"] = UlsTable(blocks, walls, b => b.Uls, binary);
+            e["file.ok072"] = UlsTable(blocks, walls, b => b.Mel ?? b.Uls, binary);
+            e["file.ok082"] = UlsTable(blocks, walls, b => b.Mel ?? b.Uls, binary);
             e["file.ok021"] = binary
                 ? Table(blocks, walls, b => b.Uls, false, (bw, l) => WriteLine316(bw, SlsValues(l.Characteristic, l.Level)))
                 : Text(blocks.SelectMany(b => b.Uls.Select((l, i) => LineRow(b, i, SlsValues(l.Characteristic, l.Level)))));
@@ -364,6 +364,8 @@ namespace KreaV6Provider.Tests.Helpers
             public List<UlsLine> Uls { get; } = new List<UlsLine>();
             /// <summary>MISS lines of a MEL phase with SSIM result, written to ok062 instead of <see cref="Uls"/>; null = <see cref="Uls"/>.</summary>
             public List<UlsLine> Miss { get; set; }
+            /// <summary>ULS lines written to ok072 / ok082 instead of <see cref="Uls"/>; null = <see cref="Uls"/>.</summary>
+            public List<UlsLine> Mel { get; set; }
             /// <summary>ok013: passive resultant mobilised left/right, mobilisable left/right, ratio left/right.</summary>
             public double[] SlsSynthesis { get; set; } = new double[6];
             /// <summary>ok023: same six values as <see cref="SlsSynthesis"/>, for the ULS result.</summary>

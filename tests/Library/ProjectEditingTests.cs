@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using KReaBusinessLibraryV6;
 using KReaBusinessLibraryV6.Actions;
+using KReaBusinessLibraryV6.Actions.Actions3D;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KReaBusinessLibraryV6.DonneesInitiales.CoefPartiels;
 using KreaV6Provider.Tests.Helpers;
@@ -93,6 +94,13 @@ namespace KreaV6Provider.Tests.Library
             Assert.DoesNotContain(strut, phases[2].Actions);
             Assert.Empty(ActionHelper.GetActionsActivesAtPhase(EnumActions.Buton, phases[2], true));
             Assert.Equal(new KReaAction[] { strut }, ActionHelper.GetActionsActivesAtPhase(EnumActions.Buton, phases[3], true));
+
+            // A strut in a cantilever phase anchors it: its MEL action gives way to one Kranz options action.
+            phases[1].EcranConsole = true;
+            project.AddActionInSelectedPhase(EnumActions.Buton, _ => true);
+            Assert.False(phases[1].EcranConsole);
+            Assert.Single(phases[1].Actions, a => a.TypeAction == EnumActions.OptionsKranz);
+            Assert.DoesNotContain(phases[1].Actions, a => a.TypeAction == EnumActions.CoefficientMEL);
         }
 
         [Fact]
@@ -117,6 +125,35 @@ namespace KreaV6Provider.Tests.Library
             project.ProjectOptions.PersonalizedPartialCoef = new CoefficientsPartiels(ProgramCoefficientsPartiels.EnumCoefficientsPartiels.Personnalises);
             project.CheckIntegrity();
             Assert.True(project.HasError);
+        }
+
+        [Fact]
+        public void RehausseEcran_DeactivatingTheFootSpanRaisesTheFoot_AndKeepsTheHead()
+        {
+            Project project = ProjectBuilder.Sample();
+            Phase p1 = Ordered(project)[1];
+            ProjectBuilder.AddAction<ActionRehausseEcran>(p1, EnumActions.RehausseEcran, a =>
+            {
+                a.TypeModif = ActionRehausseEcran.EnumTypeModifGeometrieEcran.Desactivation;
+                a.NiveauTeteSection.Value = -8;
+                a.NiveauBaseSection.Value = -12;
+            });
+
+            Assert.Equal(new[] { 0.0, -8 }, new[] { ProjectHelper.GetWallTopAtPhase(p1).Value, ProjectHelper.GetWallBottomAtPhase(p1).Value });
+        }
+
+        [Fact]
+        public void Beam3D_AnActivationNeedsNoTarget_AModificationOrDeactivationDoes()
+        {
+            Project project = ProjectBuilder.NewProject();
+            project.ProjectOptions.TypeProjet = EnumTypeProjet.Ecran3D;
+            Phase p1 = project.AddNewPhase();
+            foreach (EnumActiverDesactiver type in new[] { EnumActiverDesactiver.Activer, EnumActiverDesactiver.Modifier, EnumActiverDesactiver.Desactiver })
+            {
+                var beam = ProjectBuilder.AddAction<ActionPoutre3D>(p1, EnumActions.Poutre3D, a => a.TypeActivation = type);
+                beam.CheckIntegrity();
+                Assert.Equal(type != EnumActiverDesactiver.Activer, beam.ErrorMessages.Contains("LiernePanel3D.AucuneSelection"));
+            }
         }
 
         [Fact]
@@ -266,6 +303,8 @@ namespace KreaV6Provider.Tests.Library
             Assert.Same(s1, removed.ActionOriginelle);
             Assert.Equal(new[] { 1, 2, 1 }, new[] { removed.NumeroAction, s2.NumeroAction, modified.NumeroAction });
             Assert.Same(removed, ActionHelper.GetDerniereAction(EnumActions.Buton, EnumCoteParoi.Gauche, p3));
+            Assert.Same(s2, ActionHelper.GetDerniereAction(EnumActions.Buton, EnumCoteParoi.Gauche, p1));
+            Assert.Null(ActionHelper.GetDerniereAction(EnumActions.Buton, EnumCoteParoi.Gauche, p1, s1));
             Assert.Same(modified, ActionHelper.GetDerniereAction(EnumActions.Buton, EnumCoteParoi.Gauche, p3, removed));
 
             // Removing the phase that activates s1 asks first, then drops the chain built on it.

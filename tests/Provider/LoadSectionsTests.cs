@@ -71,6 +71,20 @@ namespace KreaV6Provider.Tests.Provider
             Assert.Equal(EnumLimitState.Ultimate, twinState);
             Assert.Equal(Levels.Select((z, i) => (z, M * MissM(1, 1, i), M * (50 + i), -M * (5 + i))), twin.Select(s => (s.Level.Meters, s.UlsTorsor.MPos.KilonewtonMeters, s.UlsTorsor.V.Kilonewtons, s.UlsTorsor.N.Kilonewtons)));
             Assert.All(twin, s => Assert.True(s.SlsTorsor.IsEmpty));
+
+            // The MEL file has a level above the first one of the MISS file: the levels below it still take their MISS values.
+            archive = FullArchive();
+            for (int p = 1; p <= 11; p++)
+            {
+                K6RArchive.Block b = archive.At(p);
+                b.Mel = b.Uls.ToList();
+                b.Uls.RemoveAt(0);
+                b.Miss?.RemoveAt(0);
+            }
+
+            (wall1, phases1) = Open(SaveFull(_dir, archive), 1);
+            twin = wall1.GetResults(phases1.Single(p => p.IsUlsMiss), Width, out _, out _);
+            Assert.Equal(Levels.Select((z, i) => (z, M * MissM(1, 1, i))).Skip(1), twin.Skip(1).Select(s => (s.Level.Meters, s.UlsTorsor.MPos.KilonewtonMeters)));
         }
 
         [Fact]
