@@ -251,7 +251,7 @@ namespace KReaBusinessLibraryV6.Actions
                 {
                     if (!SoilHelper.Point1EstEnDessousDePoint2(point1.Niveau, point2.Niveau, project.ProjectOptions.TypeProjetCotesProfondeurs))
                     {
-                        return -1;
+                        return SoilHelper.Point1EstEnDessousDePoint2(point2.Niveau, point1.Niveau, project.ProjectOptions.TypeProjetCotesProfondeurs) ? -1 : 0;
                     }
                     else
                     {

@@ -838,7 +838,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
             }
             else if (!SoilHelper.Point1EstEnDessousDePoint2(sol1.NiveauToitCouche, sol2.NiveauToitCouche, project.ProjectOptions.TypeProjetCotesProfondeurs))
             {
-                return -1;
+                return SoilHelper.Point1EstEnDessousDePoint2(sol2.NiveauToitCouche, sol1.NiveauToitCouche, project.ProjectOptions.TypeProjetCotesProfondeurs) ? -1 : 0;
             }
 
             return 1;
