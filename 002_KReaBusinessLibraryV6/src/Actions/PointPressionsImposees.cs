@@ -133,8 +133,8 @@ namespace KReaBusinessLibraryV6.Actions
 
         /// <summary>
         /// Same ordering as the hydraulic points, except that equal levels are split by Numero so
-        /// the sort is stable on duplicates. Equal Numero values return 1 both ways, so two points
-        /// with the same level and the same number are never seen as equal.
+        /// the sort is stable on duplicates. Two points with the same level and the same number are
+        /// equal.
         /// </summary>
         public static int ComparePointsByCote(Project project, PointPressionsImposees point1, PointPressionsImposees point2)
         {
@@ -171,7 +171,11 @@ namespace KReaBusinessLibraryV6.Actions
             {
                 if (point1.Niveau.IsSameValue(point2.Niveau))
                 {
-                    if(point1.Numero >= point2.Numero)
+                    if (point1.Numero == point2.Numero)
+                    {
+                        return 0;
+                    }
+                    if(point1.Numero > point2.Numero)
                     {
                         return 1;
                     }
