@@ -113,8 +113,8 @@ namespace KReaBusinessLibraryV6.Actions
 
         public override bool CheckIntegrity()
         {
-            // The result ignores errors added through AddError, such as too few points or a side
-            // already used. Only the point checks and an empty list make it false.
+            // The result ignores errors added through AddError for a side already used. Only the
+            // point checks and too few points make it false.
             bool b = true;
             ErrorMessages.Clear();
             // Points are checked only when at least one pressure is imposed; with none, the list
@@ -133,6 +133,7 @@ namespace KReaBusinessLibraryV6.Actions
                 if (PointsPressionImposees.Count < 2)
                 {
                     AddError(null, "CommonErrors.DeuxPointsMini");
+                    b = false;
                 }
             }
             // Only one imposed-pressure action per side is allowed among the actions this search
