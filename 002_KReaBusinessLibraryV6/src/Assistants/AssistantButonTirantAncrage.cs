@@ -57,10 +57,10 @@ namespace KReaBusinessLibraryV6.Assistants
                 // K stays void unless all four inputs are set and both divisors are non-zero.
                 if (!DataHelper.IsNullOrVoid(ModuleYoung) && !DataHelper.IsNullOrVoid(LongueurUtile) && !DataHelper.IsNullOrVoid(EspacementPieux) && !DataHelper.IsNullOrVoid(AireSection) && LongueurUtile.Value != 0.0 && EspacementPieux.Value != 0.0)
                 {
-                    double num = ModuleYoung.Value * AireSection.Value;
+                    double rigiditeAxiale = ModuleYoung.Value * AireSection.Value;
                     // For example, E = 2.1e8, S = 0.01, Lu = 10 and eh = 3 give K = 2.1e6/30 =
                     // 70000.
-                    data.Value = num / (LongueurUtile.Value * EspacementPieux.Value);
+                    data.Value = rigiditeAxiale / (LongueurUtile.Value * EspacementPieux.Value);
                 }
 
                 return data;

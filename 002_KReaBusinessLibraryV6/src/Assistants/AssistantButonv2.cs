@@ -187,7 +187,7 @@ namespace KReaBusinessLibraryV6.Assistants
                     LongueurUtile.Value = 1.0;
                 }
 
-                double num = ModuleYoung.Value * AireSection.Value / LongueurUtile.Value;
+                double raideurAxiale = ModuleYoung.Value * AireSection.Value / LongueurUtile.Value;
                 if (!OptionBracon)
                 {
                     // Without the raking option, the stored angle and Ksem are overwritten: α = 0
@@ -196,11 +196,11 @@ namespace KReaBusinessLibraryV6.Assistants
                     RaideurVerticaleSemelle.Value = 100000000000.0;
                 }
 
-                double num2 = Angle.Value * Math.PI / 180.0;
-                // num3 is the sum of the axial stiffness and the projected footing stiffness; it
-                // is the denominator of the series combination.
-                double num3 = num + RaideurVerticaleSemelle.Value * Math.Sin(num2) * Math.Sin(num2);
-                if ((num3 != 0.0 && EntreAxe.Value != 0.0) || Is3D)
+                double angleRadians = Angle.Value * Math.PI / 180.0;
+                // The denominator of the series combination is the sum of the axial stiffness and
+                // the projected footing stiffness.
+                double denominateur = raideurAxiale + RaideurVerticaleSemelle.Value * Math.Sin(angleRadians) * Math.Sin(angleRadians);
+                if ((denominateur != 0.0 && EntreAxe.Value != 0.0) || Is3D)
                 {
                     if (Is3D)
                     {
@@ -211,11 +211,11 @@ namespace KReaBusinessLibraryV6.Assistants
                     {
                         // K = (k·Ksem·sin²α)/(k + Ksem·sin²α)/eh. For example, k = 1000, Ksem =
                         // 1000 and α = 90° give 500/eh.
-                        data.Value = ((num * RaideurVerticaleSemelle.Value * Math.Sin(num2) * Math.Sin(num2)) / num3) / EntreAxe.Value;
+                        data.Value = ((raideurAxiale * RaideurVerticaleSemelle.Value * Math.Sin(angleRadians) * Math.Sin(angleRadians)) / denominateur) / EntreAxe.Value;
                     }
                     else
                     {
-                        data.Value = num / EntreAxe.Value;
+                        data.Value = raideurAxiale / EntreAxe.Value;
                     }
                 }
             }
@@ -232,10 +232,10 @@ namespace KReaBusinessLibraryV6.Assistants
             // In 2D the result starts void and gets a value only when eh ≠ 0; in 3D the prestress
             // is returned unchanged.
             Data data = new Data("P", EnumDataType.Effort, !Is3D);
-            double num = (!Is3D) ? EntreAxe.Value : 1.0;
-            if (num != 0.0)
+            double entreAxe = (!Is3D) ? EntreAxe.Value : 1.0;
+            if (entreAxe != 0.0)
             {
-                data.Value = Precontrainte.Value / num;
+                data.Value = Precontrainte.Value / entreAxe;
             }
 
             return data;
@@ -250,18 +250,18 @@ namespace KReaBusinessLibraryV6.Assistants
             // Defaults to 0. It stays 0 unless compression is enabled and the divisor is non-zero;
             // CalculerFadm is not checked here.
             Data data = new Data("Fadm,comp", 0.0, EnumDataType.Effort, !Is3D);
-            double num = (!Is3D) ? EntreAxe.Value : 1.0;
-            if (num != 0.0 && EnCompression)
+            double entreAxe = (!Is3D) ? EntreAxe.Value : 1.0;
+            if (entreAxe != 0.0 && EnCompression)
             {
                 if (ModeFadm == AssistantTirantv2.EnumModeFadm.Effort)
                 {
-                    data.Value = EffortUltimeCompression.Value / num;
+                    data.Value = EffortUltimeCompression.Value / entreAxe;
                 }
                 else
                 {
                     // In stress mode, the force is the stress times the section area, divided by
                     // eh.
-                    data.Value = ContrainteUltimeCompression.Value * AireSection.Value / num;
+                    data.Value = ContrainteUltimeCompression.Value * AireSection.Value / entreAxe;
                 }
             }
 
@@ -275,16 +275,16 @@ namespace KReaBusinessLibraryV6.Assistants
         public Data GetEffortAdmissibleTraction()
         {
             Data data = new Data("Fadm,tract", 0.0, EnumDataType.Effort, !Is3D);
-            double num = (!Is3D) ? EntreAxe.Value : 1.0;
-            if (num != 0.0 && EnTraction)
+            double entreAxe = (!Is3D) ? EntreAxe.Value : 1.0;
+            if (entreAxe != 0.0 && EnTraction)
             {
                 if (ModeFadm == AssistantTirantv2.EnumModeFadm.Effort)
                 {
-                    data.Value = EffortUltimeTraction.Value / num;
+                    data.Value = EffortUltimeTraction.Value / entreAxe;
                 }
                 else
                 {
-                    data.Value = ContrainteUltimeTraction.Value * AireSection.Value / num;
+                    data.Value = ContrainteUltimeTraction.Value * AireSection.Value / entreAxe;
                 }
             }
 
@@ -405,12 +405,12 @@ namespace KReaBusinessLibraryV6.Assistants
         {
             // Left void when the denominator is zero, so the check that follows reports it.
             RaideurVerticaleSemelle.IsVoid = true;
-            double num = 0.6;
+            double largeurReference = 0.6;
             // The denominator is λc·B·α + 2·0.6·(λd·B/0.6)^α, and Ksem = 9·EM·B·L/denominator.
-            double num2 = LambdaC.Value * DimB.Value * AlphaRheo.Value + 2.0 * num * Math.Pow(LambdaD.Value * DimB.Value / num, AlphaRheo.Value);
-            if (num2 != 0.0)
+            double denominateur = LambdaC.Value * DimB.Value * AlphaRheo.Value + 2.0 * largeurReference * Math.Pow(LambdaD.Value * DimB.Value / largeurReference, AlphaRheo.Value);
+            if (denominateur != 0.0)
             {
-                RaideurVerticaleSemelle.Value = 9.0 * EM.Value * DimB.Value * DimL.Value / num2;
+                RaideurVerticaleSemelle.Value = 9.0 * EM.Value * DimB.Value * DimL.Value / denominateur;
             }
         }
 
