@@ -52,16 +52,16 @@ namespace KReaBusinessLibraryV6
         {
             // For a double-wall project, tie and slab actions are read from wall 1 only; every
             // other kind also takes wall 2's actions, after wall 1's.
-            List<KReaAction> list1 = ActionHelper.GetAllActionsOfType(project.DonneesProjet1.Phasage, typeAction, true);
+            List<KReaAction> actions = ActionHelper.GetAllActionsOfType(project.DonneesProjet1.Phasage, typeAction, true);
 
             if (project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran
                 && typeAction != EnumActions.AncrageLiaison
                 && typeAction != EnumActions.Dalle)
             {
-                list1.AddRange(ActionHelper.GetAllActionsOfType(project.DonneesProjet2.Phasage, typeAction, true));
+                actions.AddRange(ActionHelper.GetAllActionsOfType(project.DonneesProjet2.Phasage, typeAction, true));
             }
 
-            return list1;
+            return actions;
         }
     }
 }

@@ -176,10 +176,10 @@ namespace KReaBusinessLibraryV6.Actions
                 Data TmpPrecontrainte = DataHelper.CheckDataFormat(PrecontrainteSurfacique, ErrorMessages);
                 if (!DataHelper.IsNullOrVoid(TmpPrecontrainte))
                 {
-                    double num = TmpPrecontrainte.Value;
+                    double precontrainte = TmpPrecontrainte.Value;
                     // A nonzero prestress, or any value that differs from the target's, marks the
                     // prestress as changed. Once set, the flag is never cleared here.
-                    if (num != 0.0 || this.ActionCible != null && num != ((ActionDalle)this.ActionCible).PrecontrainteSurfacique.Value)
+                    if (precontrainte != 0.0 || this.ActionCible != null && precontrainte != ((ActionDalle)this.ActionCible).PrecontrainteSurfacique.Value)
                     {
                         this.ChangePrecontrainte = true;
                         this.PrecontrainteSurfacique.CopyFrom(TmpPrecontrainte);

@@ -247,11 +247,11 @@ namespace KReaBusinessLibraryV6.Actions
                 // Once vret is false, the && stops further point checks, but the loop still
                 // renumbers every point.
                 vret = vret && (PointsHydrauliques.Count > 0);
-                int num = 0;
+                int numero = 0;
                 foreach (PointHydraulique pt in PointsHydrauliques)
                 {
-                    num += 1;
-                    pt.Numero = num;
+                    numero += 1;
+                    pt.Numero = numero;
                     vret = vret && pt.CheckIntegrity(this);
                 }
                 // Gradient, il faut au moins deux points pour que ce soit bon.....

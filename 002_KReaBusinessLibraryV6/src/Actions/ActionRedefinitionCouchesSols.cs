@@ -244,22 +244,22 @@ namespace KReaBusinessLibraryV6.Actions
                 // later parameter index shifts by one.
                 case "COUCHE":
                     {
-                        int num = 1;
+                        int indexNiveau = 1;
                         if (oLine.Parametres(1) == "INTERIEUR")
                         {
                             CoteApplication = EnumCoteParoi.Gauche;
-                            num++;
+                            indexNiveau++;
                         }
                         else if (oLine.Parametres(1) == "EXTERIEUR")
                         {
                             CoteApplication = EnumCoteParoi.Droite;
-                            num++;
+                            indexNiveau++;
                         }
                         else
                         {
                             CoteApplication = EnumCoteParoi.GaucheEtDroite;
                         }
-                        double num2 = oLine.ParametreValueConverted(num, EnumDataType.DistanceCote);
+                        double niveauToit = oLine.ParametreValueConverted(indexNiveau, EnumDataType.DistanceCote);
                         SolApresModifications = new Soil();
                         List<Soil> geometrieSol = ParentPhase.ParentPhasage.ParentDonneesProjet.GetGeometrieSol(CoteApplication, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true);
                         // The layer is matched on exact equality of its top level. If no layer
@@ -267,7 +267,7 @@ namespace KReaBusinessLibraryV6.Actions
                         // SolAModifier held before.
                         foreach (Soil item in geometrieSol)
                         {
-                            if (item.NiveauToitCouche.Value == num2)
+                            if (item.NiveauToitCouche.Value == niveauToit)
                             {
                                 SolAModifier = item;
                                 SolApresModifications.CopyFrom(SolAModifier);
@@ -276,15 +276,15 @@ namespace KReaBusinessLibraryV6.Actions
                             }
                         }
                         SolApresModifications.IsModified = true;
-                        SolApresModifications.NiveauToitCouche.Value = num2;
-                        SolApresModifications.AngleFrottement.Value = oLine.ParametreValueConverted(num + 1, EnumDataType.Angle);
-                        SolApresModifications.Cohesion.Value = oLine.ParametreValueConverted(num + 2, EnumDataType.Cohesion);
-                        SolApresModifications.CoefficientReactionHorizontal.Value = oLine.ParametreValueConverted(num + 3, EnumDataType.CoefficientReaction);
-                        SolApresModifications.IncrementCoefficientReactionHorizontalProf.Value = oLine.ParametreValueConverted(num + 4, EnumDataType.IncrementCoefficientReaction);
-                        // The positions are swapped on purpose: num+5 holds the active obliquity
-                        // and num+6 the passive one.
-                        SolApresModifications.ObliquiteContrainteButee.Value = oLine.ParametreValueConverted(num + 6, EnumDataType.SansUnite);
-                        SolApresModifications.ObliquiteContraintePoussee.Value = oLine.ParametreValueConverted(num + 5, EnumDataType.SansUnite);
+                        SolApresModifications.NiveauToitCouche.Value = niveauToit;
+                        SolApresModifications.AngleFrottement.Value = oLine.ParametreValueConverted(indexNiveau + 1, EnumDataType.Angle);
+                        SolApresModifications.Cohesion.Value = oLine.ParametreValueConverted(indexNiveau + 2, EnumDataType.Cohesion);
+                        SolApresModifications.CoefficientReactionHorizontal.Value = oLine.ParametreValueConverted(indexNiveau + 3, EnumDataType.CoefficientReaction);
+                        SolApresModifications.IncrementCoefficientReactionHorizontalProf.Value = oLine.ParametreValueConverted(indexNiveau + 4, EnumDataType.IncrementCoefficientReaction);
+                        // The positions are swapped on purpose: indexNiveau+5 holds the active
+                        // obliquity and indexNiveau+6 the passive one.
+                        SolApresModifications.ObliquiteContrainteButee.Value = oLine.ParametreValueConverted(indexNiveau + 6, EnumDataType.SansUnite);
+                        SolApresModifications.ObliquiteContraintePoussee.Value = oLine.ParametreValueConverted(indexNiveau + 5, EnumDataType.SansUnite);
                         break;
                     }
                 // COEFF must come after COUCHE, because it writes into the soil that COUCHE

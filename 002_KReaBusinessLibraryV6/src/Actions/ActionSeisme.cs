@@ -261,10 +261,9 @@ namespace KReaBusinessLibraryV6.Actions
             // not be null.
             foreach (SeismeSoilData item in _seismeSoilData)
             {
-                string text = string.Empty;
                 // Aggregate without a seed throws if an item returns an empty list.
-                text = item.GetStringToPrint(inline).Aggregate((string s0, string s1) => s0 + "\t" + s1);
-                list.Add($"\t{text}");
+                string ligne = item.GetStringToPrint(inline).Aggregate((string s0, string s1) => s0 + "\t" + s1);
+                list.Add($"\t{ligne}");
             }
             if (list.Count > 0)
             {
@@ -302,11 +301,11 @@ namespace KReaBusinessLibraryV6.Actions
         {
             if (_seismeSoilData != null)
             {
-                int num = 1;
+                int numero = 1;
                 foreach (SeismeSoilData item in _seismeSoilData)
                 {
-                    item.NumeroSol = num;
-                    num++;
+                    item.NumeroSol = numero;
+                    numero++;
                 }
             }
         }
@@ -318,33 +317,33 @@ namespace KReaBusinessLibraryV6.Actions
         /// </summary>
         private Dictionary<Soil, EnumCoteParoi> GetNewListFromBothside()
         {
-            List<Soil> listSols = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSols(EnumCoteParoi.Gauche, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true, inclureRedefinitions: true, null, 0);
-            List<Soil> listSols2 = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSols(EnumCoteParoi.Droite, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true, inclureRedefinitions: true, null, 0);
-            Dictionary<Soil, EnumCoteParoi> dictionary = [];
-            foreach (Soil item in listSols)
+            List<Soil> solsGauche = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSols(EnumCoteParoi.Gauche, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true, inclureRedefinitions: true, null, 0);
+            List<Soil> solsDroite = ParentPhase.ParentPhasage.ParentDonneesProjet.GetListeSols(EnumCoteParoi.Droite, ParentPhase, inclureSolsInitiaux: true, inclureRemblais: true, inclureRedefinitions: true, null, 0);
+            Dictionary<Soil, EnumCoteParoi> solsParCote = [];
+            foreach (Soil solGauche in solsGauche)
             {
-                dictionary.Add(item, EnumCoteParoi.Gauche);
+                solsParCote.Add(solGauche, EnumCoteParoi.Gauche);
             }
-            foreach (Soil item2 in listSols2)
+            foreach (Soil solDroite in solsDroite)
             {
-                Soil solInListSols = Soil.GetSolInListSols(item2, [.. dictionary.Keys]);
+                Soil solInListSols = Soil.GetSolInListSols(solDroite, [.. solsParCote.Keys]);
                 if (solInListSols == null)
                 {
-                    dictionary.Add(item2, EnumCoteParoi.Droite);
+                    solsParCote.Add(solDroite, EnumCoteParoi.Droite);
                 }
-                else if (solInListSols.IsModified != item2.IsModified)
+                else if (solInListSols.IsModified != solDroite.IsModified)
                 {
-                    dictionary.Add(item2, EnumCoteParoi.Droite);
+                    solsParCote.Add(solDroite, EnumCoteParoi.Droite);
                 }
                 else
                 {
                     // The key is removed and re-added because a dictionary value cannot change its
                     // key; only the stored side changes here.
-                    dictionary.Remove(solInListSols);
-                    dictionary.Add(solInListSols, EnumCoteParoi.GaucheEtDroite);
+                    solsParCote.Remove(solInListSols);
+                    solsParCote.Add(solInListSols, EnumCoteParoi.GaucheEtDroite);
                 }
             }
-            return dictionary;
+            return solsParCote;
         }
 
         /// <summary>
@@ -414,11 +413,11 @@ namespace KReaBusinessLibraryV6.Actions
         private void RemoveNotUpdatedSoils()
         {
             // Iterates backwards so removals do not shift the indices still to be visited.
-            for (int num = SeismeSoilsData.Count - 1; num >= 0; num--)
+            for (int index = SeismeSoilsData.Count - 1; index >= 0; index--)
             {
-                if (!SeismeSoilsData[num].IsUpdatedFromProjectSoils)
+                if (!SeismeSoilsData[index].IsUpdatedFromProjectSoils)
                 {
-                    SeismeSoilsData.Remove(SeismeSoilsData[num]);
+                    SeismeSoilsData.Remove(SeismeSoilsData[index]);
                 }
             }
         }

@@ -219,15 +219,15 @@ namespace KReaBusinessLibraryV6.Actions
 
 		public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
 		{
-			// Parameters are read relative to num. An optional "SUPERPOSER" token at index 2
+			// Parameters are read relative to indexBase. An optional "SUPERPOSER" token at index 2
 			// shifts every following field by one.
-			int num = 2;
-			if (oLine.Parametres(num) == "SUPERPOSER")
+			int indexBase = 2;
+			if (oLine.Parametres(indexBase) == "SUPERPOSER")
 			{
-				num++;
+				indexBase++;
 			}
-			NiveauApplication.Value = oLine.ParametreValueConverted(num + 3, EnumDataType.DistanceCote);
-			DistanceEcran.Value = oLine.ParametreValueConverted(num + 1, EnumDataType.DistanceCote);
+			NiveauApplication.Value = oLine.ParametreValueConverted(indexBase + 3, EnumDataType.DistanceCote);
+			DistanceEcran.Value = oLine.ParametreValueConverted(indexBase + 1, EnumDataType.DistanceCote);
 			// The legacy line encodes the side by the sign of the distance, negative meaning left.
 			// The value is stored positive, so -3 becomes 3 on the left side.
 			if (DistanceEcran.Value < 0.0)
@@ -239,11 +239,11 @@ namespace KReaBusinessLibraryV6.Actions
 			{
 				CoteApplication = EnumCoteParoi.Droite;
 			}
-			LargeurApplication.Value = oLine.ParametreValueConverted(num + 2, EnumDataType.DistanceCote);
-			ValeurSurcharge.Value = oLine.ParametreValueConverted(num, EnumDataType.Pression);
-			// A zero flag at num + 5 means permanent and any other integer means variable.
+			LargeurApplication.Value = oLine.ParametreValueConverted(indexBase + 2, EnumDataType.DistanceCote);
+			ValeurSurcharge.Value = oLine.ParametreValueConverted(indexBase, EnumDataType.Pression);
+			// A zero flag at indexBase + 5 means permanent and any other integer means variable.
 			// Convert.ToInt32 throws if the field is not numeric.
-			if (Convert.ToInt32(oLine.Parametres(num + 5)) == 0)
+			if (Convert.ToInt32(oLine.Parametres(indexBase + 5)) == 0)
 			{
 				NatureSurcharge = EnumNatureChargePermanenteVariable.Permanente;
 			}

@@ -87,37 +87,37 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
         /// </summary>
         public string GetStringToPrint(bool inline)
         {
-            var text1 = "{0} {1}";
+            var format = "{0} {1}";
             // Inline mode uses a single tab between values because everything shares one line. The
             // multi-line layout uses two tabs to space the pairs on each line.
             var numberSeparator = inline ? 1 : 2;
 
             string result = inline ? "\t\t" : string.Empty;
             result +=
-                (string.Format(text1, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCouchePhi", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
+                (string.Format(format, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCouchePhi", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
                     this.Phi.DisplayUnitAndValue)).AddTab(numberSeparator);
             result +=
-                (string.Format(text1, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheC", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
+                (string.Format(format, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheC", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
                                 this.C.DisplayUnitAndValue)).AddTab(numberSeparator);
             // The line breaks are added only in multi-line mode. They group the values as 2, 1, 2,
             // 2, so moving one of them changes which values share a printed line.
             if (!inline) result += "\r\n";
             result +=
-                (string.Format(text1, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheDc", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
+                (string.Format(format, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheDc", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
                                 this.DeltaC.DisplayUnitAndValue)).AddTab(numberSeparator);
             if (!inline) result += "\r\n";
             result +=
-                (string.Format(text1, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheKay", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
+                (string.Format(format, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheKay", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
                                 this.KaY.DisplayUnitAndValue)).AddTab(numberSeparator);
             result +=
-                (string.Format(text1, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheKpy", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
+                (string.Format(format, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheKpy", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
                                 this.KpY.DisplayUnitAndValue)).AddTab(numberSeparator);
             if (!inline) result += "\r\n";
             result +=
-                (string.Format(text1, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheKac", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
+                (string.Format(format, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheKac", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
                                 this.Kac.DisplayUnitAndValue)).AddTab(numberSeparator);
             result +=
-                (string.Format(text1, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheKpc", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
+                (string.Format(format, Project.Localizer["Resultats2DForm.Control.ctlRowLibelleCoucheKpc", Localization.LocalizedGroup.Controls] + Project.Localizer["Resultats2DForm.Control.ctlDesignSuffix", Localization.LocalizedGroup.Controls],
                                  this.Kpc.DisplayUnitAndValue)).AddTab(numberSeparator);
 
             // No trailing line break is added here. The caller, SoilDesignValues.GetStringToPrint,

@@ -166,19 +166,19 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
                     if (oPoutreAnte != null && oPoutreAnte.Count > 0)
                     {
                         int i = 0;
-                        bool bNotXX = true;
-                        while (bNotXX && i < oPoutreAnte.Count)
+                        bool estUnique = true;
+                        while (estUnique && i < oPoutreAnte.Count)
                         {
                             ScreenPointCoordinates oN1 = oPoutreAnte[i].Noeud1;
                             ScreenPointCoordinates oN2 = oPoutreAnte[i].Noeud2;
-                            // bNotXX becomes false as soon as an earlier beam has the same two
+                            // estUnique becomes false as soon as an earlier beam has the same two
                             // nodes, whichever way round they are. For example, an earlier beam
                             // A→B and this beam B→A count as duplicates. The loop stops at the
                             // first match.
-                            bNotXX = ((!oN1.AreSameCoordinates(Noeud1)) || (!oN2.AreSameCoordinates(Noeud2))) && ((!oN1.AreSameCoordinates(Noeud2)) || (!oN2.AreSameCoordinates(Noeud1)));
+                            estUnique = ((!oN1.AreSameCoordinates(Noeud1)) || (!oN2.AreSameCoordinates(Noeud2))) && ((!oN1.AreSameCoordinates(Noeud2)) || (!oN2.AreSameCoordinates(Noeud1)));
                             i++;
                         }
-                        if (!bNotXX)
+                        if (!estUnique)
                         {
                             AddError(null, "CommonErrors.AncrageDuplication");
                         }

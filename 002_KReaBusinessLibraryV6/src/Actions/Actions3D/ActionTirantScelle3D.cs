@@ -144,17 +144,17 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
                 List<ActionTirantScelle3D> list = ActionHelper.GetActionsActivesAtPhase(EnumActions.ActionTirantScelle3D, ParentPhase, true, this).Cast<ActionTirantScelle3D>().ToList();
                 if (list != null && list.Count > 0)
                 {
-                    int num = 0;
-                    bool flag = true;
+                    int i = 0;
+                    bool estUnique = true;
                     // Stops at the first match, so one duplicate error is added however many
                     // anchors coincide.
-                    while (flag && num < list.Count)
+                    while (estUnique && i < list.Count)
                     {
-                        ScreenPointCoordinates noeud = list[num].Noeud;
-                        flag = !Noeud.AreSameCoordinates(noeud);
-                        num++;
+                        ScreenPointCoordinates noeud = list[i].Noeud;
+                        estUnique = !Noeud.AreSameCoordinates(noeud);
+                        i++;
                     }
-                    if (!flag)
+                    if (!estUnique)
                     {
                         AddError(null, "CommonErrors.AncrageDuplication");
                     }
