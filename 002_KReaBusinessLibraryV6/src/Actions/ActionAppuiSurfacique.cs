@@ -102,27 +102,27 @@ namespace KReaBusinessLibraryV6.Actions
                     // the original action. Only stiffness, prestress and limits may differ from
                     // it.
                     ActionDesactivable oDefaultValues = (ActionOriginelle);
-                    this.NiveauSuperieur.CopyFrom(((ActionAppuiSurfacique)(object)oDefaultValues).NiveauSuperieur);
-                    this.NiveauInferieur.CopyFrom(((ActionAppuiSurfacique)(object)oDefaultValues).NiveauInferieur);
-                    this.Angle.CopyFrom(((ActionAppuiSurfacique)(object)oDefaultValues).Angle);
+                    this.NiveauSuperieur.CopyFrom(((ActionAppuiSurfacique)oDefaultValues).NiveauSuperieur);
+                    this.NiveauInferieur.CopyFrom(((ActionAppuiSurfacique)oDefaultValues).NiveauInferieur);
+                    this.Angle.CopyFrom(((ActionAppuiSurfacique)oDefaultValues).Angle);
 
 
-                    this.TravailEnTraction = ((ActionAppuiSurfacique)(object)oDefaultValues).TravailEnTraction;
-                    this.TravailEnCompression = ((ActionAppuiSurfacique)(object)oDefaultValues).TravailEnCompression;
-                    this.ModeTravail = ((ActionAppuiSurfacique)(object)oDefaultValues).ModeTravail;
+                    this.TravailEnTraction = ((ActionAppuiSurfacique)oDefaultValues).TravailEnTraction;
+                    this.TravailEnCompression = ((ActionAppuiSurfacique)oDefaultValues).TravailEnCompression;
+                    this.ModeTravail = ((ActionAppuiSurfacique)oDefaultValues).ModeTravail;
                     this.CoteApplication = oDefaultValues.CoteApplication;
                     // The prestress is kept from the original unless the user asked to change it.
                     if (!ChangePrecontrainte)
                     {
-                        Precontrainte.CopyFrom(((ActionAppuiSurfacique)(object)oDefaultValues).Precontrainte);
+                        Precontrainte.CopyFrom(((ActionAppuiSurfacique)oDefaultValues).Precontrainte);
                     }
                     // When the elastoplastic option is off, the option and its pressure limits are
                     // inherited from the original action.
                     if (!OptionElastoplastique)
                     {
-                        OptionElastoplastique = ((ActionAppuiSurfacique)(object)oDefaultValues).OptionElastoplastique;
-                        PressionMaximale.CopyFrom(((ActionAppuiSurfacique)(object)oDefaultValues).PressionMaximale);
-                        PressionMinimale.CopyFrom(((ActionAppuiSurfacique)(object)oDefaultValues).PressionMinimale);
+                        OptionElastoplastique = ((ActionAppuiSurfacique)oDefaultValues).OptionElastoplastique;
+                        PressionMaximale.CopyFrom(((ActionAppuiSurfacique)oDefaultValues).PressionMaximale);
+                        PressionMinimale.CopyFrom(((ActionAppuiSurfacique)oDefaultValues).PressionMinimale);
                     }
                 }
                 Data oKs = RaideurSurfacique.CheckDataFormat(ErrorMessages);
@@ -142,7 +142,7 @@ namespace KReaBusinessLibraryV6.Actions
                 if (!DataHelper.IsNullOrVoid(oPrecontrainte))
                 {
                     //Si la valeur de précontrainte est différente de 0, on modifie toujours la précontrainte
-                    if (oPrecontrainte.Value != 0 || (ActionCible != null && oPrecontrainte.Value != ((ActionAppuiSurfacique)(object)ActionCible).Precontrainte.Value))
+                    if (oPrecontrainte.Value != 0 || (ActionCible != null && oPrecontrainte.Value != ((ActionAppuiSurfacique)ActionCible).Precontrainte.Value))
                     {
                         ChangePrecontrainte = true;
                         Precontrainte.CopyFrom(oPrecontrainte);

@@ -109,23 +109,23 @@ namespace KReaBusinessLibraryV6.Actions
                     // action.
                     ActionDesactivable oDefaultValues = (ActionOriginelle);
 
-                    this.NiveauApplication.CopyFrom(((ActionButon)(object)oDefaultValues).NiveauApplication);
-                    this.Angle.CopyFrom(((ActionButon)(object)oDefaultValues).Angle);
+                    this.NiveauApplication.CopyFrom(((ActionButon)oDefaultValues).NiveauApplication);
+                    this.Angle.CopyFrom(((ActionButon)oDefaultValues).Angle);
 
 
-                    this.TravailEnTraction = ((ActionButon)(object)oDefaultValues).TravailEnTraction;
-                    this.TravailEnCompression = ((ActionButon)(object)oDefaultValues).TravailEnCompression;
-                    this.ModeTravail = ((ActionButon)(object)oDefaultValues).ModeTravail;
+                    this.TravailEnTraction = ((ActionButon)oDefaultValues).TravailEnTraction;
+                    this.TravailEnCompression = ((ActionButon)oDefaultValues).TravailEnCompression;
+                    this.ModeTravail = ((ActionButon)oDefaultValues).ModeTravail;
                     this.CoteApplication = oDefaultValues.CoteApplication;
                     if (!ChangePrecontrainte)
                     {
-                        Precontrainte.CopyFrom(((ActionButon)(object)oDefaultValues).Precontrainte);
+                        Precontrainte.CopyFrom(((ActionButon)oDefaultValues).Precontrainte);
                     }
                     if (!OptionElastoplastique)
                     {
-                        OptionElastoplastique = ((ActionButon)(object)oDefaultValues).OptionElastoplastique;
-                        EffortMaximal.CopyFrom(((ActionButon)(object)oDefaultValues).EffortMaximal);
-                        EffortMinimal.CopyFrom(((ActionButon)(object)oDefaultValues).EffortMinimal);
+                        OptionElastoplastique = ((ActionButon)oDefaultValues).OptionElastoplastique;
+                        EffortMaximal.CopyFrom(((ActionButon)oDefaultValues).EffortMaximal);
+                        EffortMinimal.CopyFrom(((ActionButon)oDefaultValues).EffortMinimal);
                     }
                 }
 
@@ -146,7 +146,7 @@ namespace KReaBusinessLibraryV6.Actions
                 if (!DataHelper.IsNullOrVoid(oP0))
                 {
                     //Si la valeur de précontrainte est différente de 0, on modifie toujours la précontrainte
-                    if (oP0.Value != 0 || (ActionCible != null && oP0.Value != ((ActionButon)(object)ActionCible).Precontrainte.Value))
+                    if (oP0.Value != 0 || (ActionCible != null && oP0.Value != ((ActionButon)ActionCible).Precontrainte.Value))
                     {
                         ChangePrecontrainte = true;
                         Precontrainte.CopyFrom(oP0);
@@ -249,7 +249,7 @@ namespace KReaBusinessLibraryV6.Actions
                 case EnumActiverDesactiver.Desactiver:
                     // The deactivation line prints the target's number, not this action's number.
                     // ActionCible must therefore be set, or this line throws.
-                    int iNumNonDesactive = ((ActionButon)(object)ActionCible).NumeroAction;
+                    int iNumNonDesactive = ((ActionButon)ActionCible).NumeroAction;
                     lstResult.Add(string.Format("{0} n°{1}", Project.Localizer[string.Format("KreaPrintSynthPhas.{0}.{1}", GetType().Name.ToString(), TypeActivation), LocalizedGroup.Controls], iNumNonDesactive));
                     break;
                 case EnumActiverDesactiver.Modifier:

@@ -516,7 +516,7 @@ namespace KReaBusinessLibraryV6.Resultats
 
                 if (actionsCoefficientsMel.Count > 0)
                 {
-                    ActionCoefficientMEL ac = (ActionCoefficientMEL)(object)actionsCoefficientsMel[0];
+                    ActionCoefficientMEL ac = (ActionCoefficientMEL)actionsCoefficientsMel[0];
                     if (!ac.SelectionAutoCoteButee)
                     {
                         autoCoteButee = false;
