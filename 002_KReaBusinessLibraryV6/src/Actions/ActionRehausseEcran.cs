@@ -288,7 +288,7 @@ namespace KReaBusinessLibraryV6.Actions
 			InitDataMembers();
 			// These are starting values for a new step. R and Rc are still validated later, and
 			// both accept zero.
-			RigiditeCylindriqueSection.Value = 0;
+			RigiditeCylindriqueSection.Value = RIGIDITECYLINDRIQUE_DEFAULT_VALUE;
 			Rayon.Value = RAYON_DEFAULT_VALUE;
 		}
 
