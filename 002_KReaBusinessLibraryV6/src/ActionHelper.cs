@@ -261,7 +261,7 @@ namespace KReaBusinessLibraryV6
                         //on est arrivé à l'action limite on s'arrête.
                         break;
 
-                    if (numeroEcran != 0 && act is IChoiceScreen actChoice && actChoice.NumeroEcran != 0 && actChoice.NumeroEcran != numeroEcran)
+                    if (numeroEcran != TousLesEcrans && act is IChoiceScreen actChoice && actChoice.NumeroEcran != TousLesEcrans && actChoice.NumeroEcran != numeroEcran)
                         continue;
 
                     if (withHasError || !act.HasError)

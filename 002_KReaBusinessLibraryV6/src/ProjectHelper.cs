@@ -77,12 +77,12 @@ namespace KReaBusinessLibraryV6
 
             // Takes the last matching action, so the most recent one for this face and wall wins;
             // an action with NumeroEcran 0 applies to every wall and counts equally here.
-            ActionHydraulique3D actionActuelle = actions.LastOrDefault(a => a.NumeroEcran == numeroEcran || a.NumeroEcran == 0);
+            ActionHydraulique3D actionActuelle = actions.LastOrDefault(a => a.NumeroEcran == numeroEcran || a.NumeroEcran == TousLesEcrans);
             if (actionActuelle == null)
             {
                 // Only reached when the search above found nothing, and that search already
                 // accepts NumeroEcran 0, so this second pass can only return null as well.
-                actionActuelle = actions.LastOrDefault(a => a.NumeroEcran == 0);
+                actionActuelle = actions.LastOrDefault(a => a.NumeroEcran == TousLesEcrans);
             }
 
             if (actionActuelle != null)

@@ -803,7 +803,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
                                 // NumeroEcran 0 means the 3D redefinition applies to every wall;
                                 // otherwise only to the wall whose number is passed in
                                 // numeroEcran.
-                                var predicateNumeroEcran = actionRedefinitionCouchesSols3D.NumeroEcran == 0 || actionRedefinitionCouchesSols3D.NumeroEcran == numeroEcran;
+                                var predicateNumeroEcran = actionRedefinitionCouchesSols3D.NumeroEcran == TousLesEcrans || actionRedefinitionCouchesSols3D.NumeroEcran == numeroEcran;
 
                                 if ((action.CoteApplication == coteParoi || action.CoteApplication == EnumCoteParoi.GaucheEtDroite) && predicateNumeroEcran)
                                 {
@@ -880,7 +880,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
                             if (action.TypeAction == EnumActions.Remblaiement3D && inclureRemblais)
                             {
                                 var remblai3D = action as ActionRemblaiement3D;
-                                var predicateNumeroEcran = remblai3D.NumeroEcran == 0 || (remblai3D.NumeroEcran == numeroEcran);
+                                var predicateNumeroEcran = remblai3D.NumeroEcran == TousLesEcrans || (remblai3D.NumeroEcran == numeroEcran);
                                 if ((action.CoteApplication == coteParoi && !remblai3D.SolRemblai.NiveauToitCouche.IsVoid) && predicateNumeroEcran)
                                 {
                                     couches.Insert(0, new Soil());
@@ -1102,7 +1102,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
                                     var actionRedefinitionCouchesSols3D = ((ActionRedefinitionCouchesSols3D)action);
                                     // A 3D redefinition not restricted to one wall (UnSeulEcran
                                     // false) applies whatever NumeroEcran is.
-                                    var predicateNumeroEcran = !actionRedefinitionCouchesSols3D.UnSeulEcran || actionRedefinitionCouchesSols3D.NumeroEcran == 0 || actionRedefinitionCouchesSols3D.NumeroEcran == numeroEcran;
+                                    var predicateNumeroEcran = !actionRedefinitionCouchesSols3D.UnSeulEcran || actionRedefinitionCouchesSols3D.NumeroEcran == TousLesEcrans || actionRedefinitionCouchesSols3D.NumeroEcran == numeroEcran;
 
                                     if ((action.CoteApplication == coteParoi || action.CoteApplication == EnumCoteParoi.GaucheEtDroite) && predicateNumeroEcran)
                                     {
@@ -1129,7 +1129,7 @@ namespace KReaBusinessLibraryV6.DonneesInitiales
                                 if (action.TypeAction == EnumActions.Remblaiement3D && inclureRemblais)
                                 {
                                     var remblai3D = action as ActionRemblaiement3D;
-                                    var predicateNumeroEcran = remblai3D.NumeroEcran == 0 || (remblai3D.NumeroEcran == numeroEcran);
+                                    var predicateNumeroEcran = remblai3D.NumeroEcran == TousLesEcrans || (remblai3D.NumeroEcran == numeroEcran);
                                     if ((action.CoteApplication == coteParoi && !remblai3D.SolRemblai.NiveauToitCouche.IsVoid) && predicateNumeroEcran)
                                     {
                                         soils.Insert(0, remblai3D.SolRemblai);

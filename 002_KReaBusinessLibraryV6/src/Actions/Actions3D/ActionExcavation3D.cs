@@ -87,7 +87,7 @@ public class ActionExcavation3D : ActionExcavationEau, IChoiceMultipleScreen
                 if (oAction is ActionRemblaiement3D action && CoteApplication == action.CoteApplication)
                 {
                     // A fill whose wall number is 0 is treated as covering every wall.
-                    bool nonCoteContenuAction = action.NumeroEcran == 0;
+                    bool nonCoteContenuAction = action.NumeroEcran == TousLesEcrans;
                     if (this.EstTousLesEcrans || nonCoteContenuAction || this.NumerosEcrans.Contains(action.NumeroEcran))
                     {
                         this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");

@@ -28,7 +28,7 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
 		{
 			// In the initial phase the screen number is forced to 0 before the base checks run.
 			if (this.ParentPhase.PreviousPhase == null)
-				this.NumeroEcran = 0;
+				this.NumeroEcran = TousLesEcrans;
 
 			bool retour = base.CheckIntegrity();
 			if (this.ParentPhase.PreviousPhase == null)
@@ -67,7 +67,7 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
 				{
 					if (act.Identifiant != this.Identifiant && act is ActionHydraulique3D eau2 && eau2.CoteApplication == this.CoteApplication)
 					{
-						if (this.NumeroEcran == 0 || eau2.NumeroEcran == 0 || eau2.NumeroEcran == this.NumeroEcran)
+						if (this.NumeroEcran == TousLesEcrans || eau2.NumeroEcran == TousLesEcrans || eau2.NumeroEcran == this.NumeroEcran)
 						{
 							AddError(null, "CommonErrors.CoteApplicationNonDisponible");
 							retour = false;

@@ -143,7 +143,7 @@ namespace KReaBusinessLibraryV6.Actions.Actions3D
             foreach (KReaAction action in this.ParentPhase.Actions)
             {
                 if (action is ActionExcavation3D excAction && this.CoteApplication == excAction.CoteApplication
-                    && (this.NumeroEcran == 0 || excAction.NumerosEcrans.Count == 0 || excAction.NumerosEcrans.Contains(this.NumeroEcran))
+                    && (this.NumeroEcran == TousLesEcrans || excAction.NumerosEcrans.Count == 0 || excAction.NumerosEcrans.Contains(this.NumeroEcran))
                     )
                 {
                     this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
