@@ -157,6 +157,21 @@ namespace KreaV6Provider.Tests.Library
         }
 
         [Fact]
+        public void Excavation3D_TwoOnOneSideOfTheSameWalls_AreRefused()
+        {
+            Project project = ProjectBuilder.NewProject();
+            project.ProjectOptions.TypeProjet = EnumTypeProjet.Ecran3D;
+            var section = new Section3D();
+            section.BaseSection.Value = -12;
+            project.Structure3D.Sections.Add(section);
+            Phase p1 = project.AddNewPhase();
+            ProjectBuilder.AddAction<ActionExcavation3D>(p1, EnumActions.Excavation3D, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauExcavation.Value = -3; });
+            var second = ProjectBuilder.AddAction<ActionExcavation3D>(p1, EnumActions.Excavation3D, a => { a.CoteApplication = EnumCoteParoi.Gauche; a.NiveauExcavation.Value = -4; });
+            Assert.False(second.CheckIntegrity());
+            Assert.Equal(new[] { "CommonErrors.CoteApplicationNonDisponible3d" }, second.ErrorMessages);
+        }
+
+        [Fact]
         public void Transpose_SwitchesBetweenLevelsAndDepths_AndBack()
         {
             Project project = ValidatedSample();

@@ -81,28 +81,28 @@ public class ActionExcavation3D : ActionExcavationEau, IChoiceMultipleScreen
         if (DataHelper.IsNullOrVoid(wallBottum) || SoilHelper.Point1EstEnDessousDePoint2(zh, wallBottum, this.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjetCotesProfondeurs))
         {
             AddError(NiveauExcavation, "ExcavationEauPanel.ZhInfEcran");
-            // Vérification de l'existence d'un remblai sur la meme côté
-            foreach (var oAction in this.ParentPhase.Actions)
+        }
+        // Vérification de l'existence d'un remblai sur la meme côté
+        foreach (var oAction in this.ParentPhase.Actions)
+        {
+            if (oAction is ActionRemblaiement3D action && CoteApplication == action.CoteApplication)
             {
-                if (oAction is ActionRemblaiement3D action && CoteApplication == action.CoteApplication)
+                // A fill whose wall number is 0 is treated as covering every wall.
+                bool nonCoteContenuAction = action.NumeroEcran == TousLesEcrans;
+                if (this.EstTousLesEcrans || nonCoteContenuAction || this.NumerosEcrans.Contains(action.NumeroEcran))
                 {
-                    // A fill whose wall number is 0 is treated as covering every wall.
-                    bool nonCoteContenuAction = action.NumeroEcran == TousLesEcrans;
-                    if (this.EstTousLesEcrans || nonCoteContenuAction || this.NumerosEcrans.Contains(action.NumeroEcran))
-                    {
-                        this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
-                        action.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
-                        break;
-                    }
+                    this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
+                    action.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
+                    break;
                 }
-                if (oAction is ActionExcavation3D exc && oAction != this && CoteApplication == exc.CoteApplication)
+            }
+            if (oAction is ActionExcavation3D exc && oAction != this && CoteApplication == exc.CoteApplication)
+            {
+                if (this.EstTousLesEcrans || exc.EstTousLesEcrans || this.NumerosEcrans.Intersect(exc.NumerosEcrans).Any())
                 {
-                    if (this.EstTousLesEcrans || exc.EstTousLesEcrans || this.NumerosEcrans.Intersect(exc.NumerosEcrans).Any())
-                    {
-                        this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
-                        exc.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
-                        break;
-                    }
+                    this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
+                    exc.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
+                    break;
                 }
             }
         }
