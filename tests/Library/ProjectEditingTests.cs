@@ -350,6 +350,10 @@ namespace KreaV6Provider.Tests.Library
             Assert.Equal(3, manager.PartialFactorsCount);
             Assert.Same(project.ProjectOptions, manager.GetFromIndex(0).Factors);
             Assert.Equal(new[] { 1, 2, 3, 2, 1 }, new[] { phases[0], phases[1], phases[2], phases[3], branch }.Select(manager.GetIndiceForPhase));
+
+            // A new set starts from the project's own.
+            project.ProjectOptions.SelectedPartialCoef = ProgramCoefficientsPartiels.EnumCoefficientsPartiels.Approche_3;
+            Assert.Equal(ProgramCoefficientsPartiels.EnumCoefficientsPartiels.Approche_3, ((ActionCoefficientPartiels)ActionFactory.CreateAction(EnumActions.CoefficientPartiels, branch)).SelectedPartialCoef);
         }
     }
 }

@@ -67,8 +67,8 @@ namespace KReaBusinessLibraryV6.Actions
 
         public ActionCoefficientPartiels(Phase parentPhase)
         {
-            InitData();
             ParentPhase = parentPhase;
+            InitData();
         }
 
         /// <summary>
@@ -125,7 +125,9 @@ namespace KReaBusinessLibraryV6.Actions
 
             if (ParentPhase != null)
             {
-                this.CopyFrom(ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions);
+                // The options' current set is copied, so that the action always gets a personalised
+                // set of its own.
+                this.CopyFrom(ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.PartialCoefs);
             }
             else
             {
