@@ -963,10 +963,10 @@ namespace KReaBusinessLibraryV6
         {
             #region Combinaisons de phases
             // If the load-case combinations cannot restore their references, they are dropped
-            // entirely rather than kept inconsistent.
+            // entirely rather than kept inconsistent: an empty, disabled table takes their place.
             if (ProjectOptions.CombinaisonsDeCharges != null)
                 if (!ProjectOptions.CombinaisonsDeCharges.CheckAndRestoreReferences())
-                    ProjectOptions.CombinaisonsDeCharges = null;
+                    ProjectOptions.CombinaisonsDeCharges = new TableauCombinaisons();
             #endregion
 
             #region Les donnees du projet
@@ -1287,6 +1287,8 @@ namespace KReaBusinessLibraryV6
 
             int indexPhaseToInsert = phasage.GetPhasesOrderedByBranchHierarchy().IndexOf(beforePhase);
             Phase newPhase = this.AddNewPhase(parent);
+            // At the cap on phases, nothing was added and nothing is inserted.
+            if (newPhase == null) return null;
             // AddNewPhase appends at the end of the ordered list, so the last index is moved to
             // where beforePhase was. beforePhase then shifts one place down.
             this.MovePhaseFromTo(this.PhasesCount - 1, indexPhaseToInsert);
@@ -1323,6 +1325,7 @@ namespace KReaBusinessLibraryV6
             // Puis enfants de l'ancienne phase
 
             Phase insertedPhase = AddNewPhase(afterPhase);
+            if (insertedPhase == null) return null;
             // The new phase lands right after afterPhase, ahead of afterPhase's former children.
             // For example, if afterPhase is at 4, the new phase goes to 5.
             MovePhaseFromTo(PhasesCount - 1, indexPhaseToInsert);

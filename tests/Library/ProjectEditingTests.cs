@@ -68,6 +68,13 @@ namespace KreaV6Provider.Tests.Library
             Assert.Equal(1, project.SelectedPhaseIndex);
             project.MovePhaseFromTo(0, 2);
             Assert.Same(p3, project.DonneesProjet1.Phasage.Phases[1]);
+
+            // At the cap of 100 phases nothing is inserted and nothing moves.
+            while (project.AddNewPhase() != null) { }
+            var full = project.DonneesProjet1.Phasage.Phases.ToList();
+            Assert.Null(project.InsertPhaseBeforePhase(p1, false));
+            Assert.Null(project.InsertPhaseAfterPhase(p1, false));
+            Assert.Equal(full, project.DonneesProjet1.Phasage.Phases);
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using KReaBusinessLibraryV6;
 using KReaBusinessLibraryV6.Actions;
+using KReaBusinessLibraryV6.CasDeCharges;
 using KReaBusinessLibraryV6.DonneesInitiales;
 using KreaV6Provider.Krea;
 using KreaV6Provider.Tests.Helpers;
@@ -40,6 +41,13 @@ namespace KreaV6Provider.Tests.Provider
             Assert.Empty(provider.GetResults(phases[0], Length.FromMeters(1), out string error, out EnumLimitState state));
             Assert.Equal(EnumLimitState.Undefined, state);
             Assert.Contains(phases[0].Name, error);
+
+            // Combination rows that name a combination the table lacks are dropped on opening.
+            Project broken = ProjectBuilder.Sample();
+            broken.ProjectOptions.CombinaisonsDeCharges.IsEnabled = true;
+            broken.ProjectOptions.CombinaisonsDeCharges.PhasageCombinaisons.Add(new TableauPhasageRow { NumPhase = 1, CombinaisonsDemandees = { new Combinaison { Numero = 3, Nom = "C3" } } });
+            phases = Host.Open(ProjectBuilder.Save(broken, Path.Combine(_dir, "Broken.K6P"))).ExtractPhases(new HostPhasage(), out _);
+            Assert.Equal(new[] { (1, -1), (2, -1), (3, -1) }, phases.Select(p => (p.Number, p.CombinaisonNumber)));
         }
 
         [Fact]
