@@ -137,9 +137,14 @@ namespace KreaV6Provider.Tests.Provider
             string first = ProjectBuilder.Save(ProjectBuilder.Sample(), Path.Combine(_dir, "First.K6P"));
             Project loaded = KreaProjectProvider.LoadsKreaProject(first);
             AssertSampleValues(loaded);
+            // The 3D patches a soil redefinition names are saved with it.
+            Guid patch = Guid.NewGuid();
+            ProjectBuilder.AddAction<ActionRedefinitionCouchesSols3D>(loaded.DonneesProjet1.Phasage.InitialPhase, EnumActions.RedefinitionCouchesSols3D, a => a.PatchGuids.Add(patch));
             string second = Path.Combine(_dir, "Second.K6P");
             new XmlProjectCodec().Save(loaded, second);
-            AssertSampleValues(KreaProjectProvider.LoadsKreaProject(second));
+            Project reloaded = KreaProjectProvider.LoadsKreaProject(second);
+            AssertSampleValues(reloaded);
+            Assert.Equal(new[] { patch }, reloaded.DonneesProjet1.Phasage.InitialPhase.Actions.OfType<ActionRedefinitionCouchesSols3D>().Single().PatchGuids);
 
             // Alias names are read as their value and written under the first name.
             string alias = Path.Combine(_dir, "Alias.K6P");

@@ -31,13 +31,13 @@ namespace KReaBusinessLibraryV6.Actions
         {
             get
             {
-                // The list is built on first read and cached. Later changes to `_patchGuids` or to
+                // The list is built on first read and cached. Later changes to `PatchGuids` or to
                 // the project's patches are not reflected once `_patches` is set.
                 if (_patches != null) return _patches;
 
                 _patches = [];
 
-                foreach (Guid id in _patchGuids)
+                foreach (Guid id in PatchGuids)
                 {
                     // Each identifier triggers a fresh `GetAllPatches3D` lookup, including the
                     // reflective call, so building the list costs one full scan per stored
@@ -45,7 +45,7 @@ namespace KReaBusinessLibraryV6.Actions
                     SoilPatch3D? patch = GetAllPatches3D().FirstOrDefault(p => p.Identifiant == id);
 
                     // Identifiers that match no patch in the project are dropped, so `Patches` can
-                    // be shorter than `_patchGuids`.
+                    // be shorter than `PatchGuids`.
                     if (patch != null)
                     {
                         _patches.Add(patch);
@@ -56,9 +56,10 @@ namespace KReaBusinessLibraryV6.Actions
             }
         }
 
+        /// <summary>Identifiants des patches 3D à modifier : ce sont eux qui sont enregistrés.</summary>
         [XmlArray("Patches")]
         [XmlArrayItem("PatchGuid")]
-        private readonly List<Guid> _patchGuids = [];
+        public List<Guid> PatchGuids { get; set; } = [];
 
         public ActionRedefinitionCouchesSols3D()
         {
