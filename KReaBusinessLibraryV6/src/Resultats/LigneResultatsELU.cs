@@ -312,12 +312,11 @@ namespace KReaBusinessLibraryV6.Resultats
 
         private double InterpolateValue(double previousZ, double nextZ, double targetZ, double previousValue, double nextValue)
         {
-            // When both levels coincide, the result is 0 rather than either value. This avoids
-            // dividing by zero but means two rows at the same level yield zero, not their shared
-            // value.
+            // When both levels coincide there is no slope to follow and no division to make: the
+            // previous row's value is kept, which is the shared value when both rows agree.
             if (nextZ - previousZ == 0)
             {
-                return 0;
+                return previousValue;
             }
             // Linear interpolation between the two levels. For example, previousZ = 0, nextZ = 2,
             // targetZ = 0.5, previousValue = 10 and nextValue = 30 give 10 + 20 × 0.5 / 2 = 15. A
