@@ -201,8 +201,7 @@ namespace KReaBusinessLibraryV6.Actions
             // earlier values.
             InitInfos();
             NiveauApplication.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
-            // The value is converted with the Raideur type, not Moment.
-            ValeurMoment.Value = oLine.ParametreValueConverted(3, EnumDataType.Raideur);
+            ValeurMoment.Value = oLine.ParametreValueConverted(3, EnumDataType.Moment);
             // 0 means unfavourable and any other integer means favourable; the same rule applies
             // to parameter 5, where 0 means permanent and anything else means variable.
             if (Convert.ToInt32(oLine.Parametres(4)) == 0)
