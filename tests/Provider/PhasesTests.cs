@@ -46,6 +46,14 @@ namespace KreaV6Provider.Tests.Provider
 
             // Wall 2's P1 shows no SSIM results and nothing is accidental or seismic there.
             Assert.Equal(new[] { (1, -1), (1, 1), (2, -1), (2, 2) }, Host.Open(SampleResults.SaveFull(_dir), EnumWallChoice.Wall2).ExtractPhases(new HostPhasage(), out _).Take(4).Select(p => (p.Number, p.CombinaisonNumber)));
+
+            // Wall 2's P1 made MEL with SSIM results too: its MISS twin takes wall 2's situation, not wall 1's.
+            KReaBusinessLibraryV6.Project project = SampleResults.Full();
+            KReaBusinessLibraryV6.ActionHelper.GetActionMEL(project.DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy()[1]).ShowSSIMResults = true;
+            K6RArchive archive = SampleResults.FullArchive();
+            archive.At(1, 2).Miss = archive.At(1).Miss;
+            phases = Host.Open(SampleResults.Save(project, archive, Path.Combine(_dir, "Twin.K6P")), EnumWallChoice.Wall2).ExtractPhases(new HostPhasage(), out _);
+            Assert.Equal(new[] { (1, -1, false, EnumUlsSituation.Fundamental, "MEL"), (1, -1, true, EnumUlsSituation.Fundamental, "MISS") }, Describe(phases).Take(2));
         }
 
         [Fact]

@@ -764,9 +764,9 @@ namespace KreaV6Provider
                     // phase's own name before the suffix is added.
                     missPhasageScage.Name = phase.NomPhasePourOnglet + " " + phase.NomPhase;
                     //Set the ULS situation
-                    if (_kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[missPhasageScage.Number].IsAccidental)
+                    if (phase.IsAccidental)
                         missPhasageScage.InitialUlsSituation = EnumUlsSituation.Accidental;
-                    else if (_kreaProject.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[missPhasageScage.Number].EstDynamique)
+                    else if (phase.EstDynamique)
                         missPhasageScage.InitialUlsSituation = EnumUlsSituation.Seismic;
 
                     missPhasageScage.Name += " MISS";
